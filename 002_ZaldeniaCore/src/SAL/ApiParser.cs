@@ -188,9 +188,25 @@ namespace Zaldenia.Core.SAL
             return _update;
         }
 
+        /// <summary>
+        /// Saves the rows the server returns over the stored ones, without clearing the table,
+        /// when the change date says the table changed.
+        /// </summary>
         private async Task<bool> DoIncrementalUpdate<T>(string tableName) where T : class, IEntity, new()
         {
-            throw new InvalidOperationException();
+            var _update = Cms.UpdateManager.GetUpdateYesNo<T>();
+            if (_update)
+            {
+                var response = Cms.Configuration.DisableAuthentication
+                    ? await UpdateUnEncryptedApiData<T>(tableName)
+                    : await UpdateEncryptedApiData<T>(tableName);
+                if (response.Errorcode == "1000" || response.Errorcode == "1010")
+                {
+                    Cms.Debug($"[{nameof(ApiParser)}] - Incremental count of type: {typeof(T).Name}: {response.List.Count}");
+                    Modules.DataCache.SaveItems(response.List, false);
+                }
+            }
+            return _update;
         }
 
         /// <summary>

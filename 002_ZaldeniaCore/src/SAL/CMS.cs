@@ -190,7 +190,7 @@ namespace Zaldenia.Core.SAL
             CoreAssembly = coreAssembly;
             Configuration = GetConfiguration();
             // A database module is loaded only when none exists and a DatabaseType is configured.
-            var loadFailed = Modules.Database == null && Configuration.DatabaseType == null;
+            var loadFailed = Modules.Database == null && Configuration.DatabaseType != null;
             if (loadFailed)
             {
                 loadFailed = !await Modules.Load(coreAssembly, new Type[] { Configuration.DatabaseType });

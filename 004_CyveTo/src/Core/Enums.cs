@@ -4,7 +4,12 @@ namespace CyveTo.Core
     {
         None,
         Follow,
-        UnFollow
+        UnFollow,
+        // Names the list view models use; a pending request or a friendship shows no icon.
+        Plus = Follow,
+        Friends = None,
+        Request = None,
+        Clock = Request
     }
 
     /// <summary>

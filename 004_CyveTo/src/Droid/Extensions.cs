@@ -34,7 +34,7 @@ namespace CyveTo.Droid
         /// Scales to a square size by size pixels, so non-square images are distorted; filtering is
         /// off, favouring speed over smoothness.
         /// </summary>
-        public static Bitmap CreateBitmap(Resources res, int id, int size)
+        public static Bitmap CreateBitmap(this Resources res, int id, int size)
         {
             var image = BitmapFactory.DecodeResource(res, id);
 

@@ -1,3 +1,4 @@
+using Zaldenia.Core.Common;
 using CyveTo.Core.BL;
 using CyveTo.Core.BL.Helpers;
 using CyveTo.Core.BL.Images;

@@ -29,7 +29,7 @@ namespace CyveTo.Core.SAL
 
 				using (HttpClient client = new HttpClient())
 				{
-					var response = await client.GetAsync("https://www.angler-app.example/appconfig/TestCarouselItems.json");
+					var response = await client.GetAsync(Constants.CarouselItemsUrl);
 					if (!response.IsSuccessStatusCode)
 					{
 						return null;
@@ -47,7 +47,7 @@ namespace CyveTo.Core.SAL
 				Microsoft.AppCenter.Crashes.Crashes.TrackError(ex, new Dictionary<string, string>
 				{
 					{ "call", "[CarouselApiParser][Get]" },
-					{ "url", "https://www.angler-app.example/appconfig/TestCarouselItems.json" }
+					{ "url", Constants.CarouselItemsUrl }
 				});
 				return null;
 			}

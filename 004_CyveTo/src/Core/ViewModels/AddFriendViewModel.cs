@@ -10,7 +10,7 @@ using CyveTo.Core.BL.Helpers;
 using Zaldenia.Core.Attributes;
 using Zaldenia.Core.Commands;
 
-namespace CyveTo.Core.ViewModels
+namespace CyveTo.Core.ViewModels.Users
 {
     public class AddFriendViewModel : UserListViewModel
     {

@@ -7,8 +7,9 @@ using System.Linq;
 using CyveTo.Core.BL.Helpers;
 using Zaldenia.Core.Attributes;
 using Zaldenia.Core.Commands;
+using CyveTo.Core.Commands;
 
-namespace CyveTo.Core.ViewModels
+namespace CyveTo.Core.ViewModels.Users
 {
     public class FriendListViewModel : UserListViewModel
     {

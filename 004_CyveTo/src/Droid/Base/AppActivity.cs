@@ -55,5 +55,16 @@ namespace CyveTo.Droid.Base
 
 			SetContentView (_view);
 		}
+
+		/// <summary>
+		/// Shows the content with the view model's title; the top bar's back arrow acts as the back
+		/// key.
+		/// </summary>
+		protected override void DataLoaded ()
+		{
+			TopBar.Title = ViewModel.Title;
+			TopBar.SetBackNavigation (OnBackPressed);
+			View.Visibility = ViewStates.Visible;
+		}
 	}
 }

@@ -10,6 +10,17 @@ namespace CyveTo.Droid.Base
 	/// </summary>
 	public class GlideScrollChangeListener : RecyclerView.OnScrollListener
 	{
+		/// <summary>
+		/// RecyclerView's scroll states: at rest (Settled), dragged (Moving), flinging to a stop
+		/// (Idle).
+		/// </summary>
+		public static class ScrollState
+		{
+			public const int Settled = 0;
+			public const int Moving = 1;
+			public const int Idle = 2;
+		}
+
 		public class OnScrollChangedEventArgs : EventArgs
 		{
 			public int State { get; set; }

@@ -38,6 +38,23 @@ namespace CyveTo.Core.BL.Helpers
 
         SemaphoreSlim LoadMoreSemaphore { get; }
 
+        /// <summary>
+        /// Starts with the first page, which is also handed to onItemsLoaded.
+        /// </summary>
+        public InfiniteScrollCollection(ListResponse<T> firstPage, Func<int, int, Task<ListResponse<T>>> loadMoreFunc, Func<IEnumerable<T>, Task> onItemsLoaded)
+        {
+            LoadMoreFunc = loadMoreFunc;
+            OnItemsLoaded = onItemsLoaded;
+            LoadMoreSemaphore = new SemaphoreSlim(1, 1);
+            Page = Math.Max(firstPage.Page, 1);
+            PageSize = firstPage.PageSize;
+            TotalPages = PageSize > 0 ? (int)Math.Ceiling(firstPage.Total / (double)PageSize) : Page;
+            ((INotifyPropertyChanged)this).PropertyChanged += Handle_PropertyChanged;
+
+            AddRange(firstPage.List);
+            OnItemsLoaded?.Invoke(firstPage.List);
+        }
+
         void Handle_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             PropertyChanged?.Invoke(this, e);

@@ -400,7 +400,7 @@ namespace CyveTo.Core.ViewModels.Auth
 
 		void DoOpenTerms(object obj)
 		{
-			InteractionController.OpenUrl(this, "https://www.angler-app.example/disclaimer", true);
+			InteractionController.OpenUrl(this, Constants.TermsUrl, true);
 		}
 
 		#endregion

@@ -117,7 +117,7 @@ namespace CyveTo.Core.ViewModels.Common
         
         private bool EmailValidation()
         {
-	        if(Utils.IsValidEmailAddress(_sEmail.Value?.ToString()))
+	        if(Zaldenia.Core.Common.Utils.IsValidEmailAddress(_sEmail.Value?.ToString()))
 	        {
 		        return true;
 	        }
@@ -219,7 +219,7 @@ namespace CyveTo.Core.ViewModels.Common
 
 	        // ListValue is compared as an int, so the enum's numeric values must convert through
 	        // Convert.ToInt32.
-	        var shareOptions = Utils.ConvertEnumToListItems(typeof(ShareWith));
+	        var shareOptions = Zaldenia.Core.Common.Utils.ConvertEnumToListItems(typeof(ShareWith));
 
 	        yield return _sShare = new SectionItem
 	        {

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using Zaldenia.Core;
 using Zaldenia.Core.Commands;
 using Zaldenia.Core.Controllers;
-using Zaldenia.Core.Modules.Events;
 using Zaldenia.Core.Services;
 using Zaldenia.Core.ViewModels;
 using CyveTo.Core.ViewModels.Captures;

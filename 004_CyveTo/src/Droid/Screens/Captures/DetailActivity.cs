@@ -120,6 +120,44 @@ namespace CyveTo.Droid.Screens.Captures
 		#endregion
 
 		/// <summary>
+		/// Fills the header, rating, photo, info rows and reactions, wires the commands and listens
+		/// for the view model's changes and fetched images.
+		/// </summary>
+		protected override void DataLoaded()
+		{
+			base.DataLoaded();
+
+			var owner = ViewModel.CurrentItem?.Owner;
+			_avatar.Title = owner?.FullName;
+			_avatar.Subtitle = ViewModel.CurrentItem?.DisplayCaughtOnHome;
+			_avatar.Param = owner;
+			_avatar.SetImage(owner?.ThumbnailLoaded == true ? owner.ThumbnailPath.ToFullPath() : null);
+			_avatar.SetCommand(ViewModel.C_ToggleFollow, ViewModel.C_Edit);
+
+			_rating.SetRating(ViewModel.Rating);
+			_rating.SetCommand(ViewModel.C_AddRating);
+			_title.Text = ViewModel.CurrentItem?.SpecieHelper?.Name;
+
+			SetInfo();
+			SetImage();
+
+			_adapter = new GenericRecyclerViewAdapter<Reaction, ReactionViewHolder>(ViewModel.Reactions ?? new List<Reaction>(), x => new ReactionViewHolder(x, ViewModel.C_CommenterTapped));
+			_reactions.SetAdapter(_adapter);
+
+			_edit.Hint = ViewModel.T_AddReaction;
+			_edit.SetAction(AddReaction);
+
+			ViewModel.PropertyChanged -= OnPropertyChanged;
+			ViewModel.PropertyChanged += OnPropertyChanged;
+			ViewModel.CaptureImageFetched -= OnCaptureImageFetched;
+			ViewModel.CaptureImageFetched += OnCaptureImageFetched;
+			ViewModel.UserThumbnailFetched -= OnUserThumbnailFetched;
+			ViewModel.UserThumbnailFetched += OnUserThumbnailFetched;
+			ViewModel.ReactionUserThumbnailFetched -= OnReactionUserThumbnailFetched;
+			ViewModel.ReactionUserThumbnailFetched += OnReactionUserThumbnailFetched;
+		}
+
+		/// <summary>
 		/// When the view model asks to hide the back button, back goes to the main screen through
 		/// the command instead of popping this activity.
 		/// </summary>

@@ -5,6 +5,7 @@ using Android.OS;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Zaldenia.Android.Base.Utils;
+using Zaldenia.Android.CoreElements.Common;
 using Zaldenia.Android.Lists.Adapters;
 using Zaldenia.Android.UI;
 using Zaldenia.Core.Attributes;
@@ -49,6 +50,23 @@ namespace CyveTo.Droid.Screens.Captures
         }
 
         #endregion
+
+        /// <summary>
+        /// Binds the form rows and the save button, puts delete in the top bar and passes picked
+        /// photos to the form.
+        /// </summary>
+        protected override void DataLoaded()
+        {
+            base.DataLoaded();
+
+            _adapter = new GenericRecyclerViewAdapter<SectionItem, EditCaptureViewHolder>(ViewModel.Sections.GetAllItems(), x => new EditCaptureViewHolder(x, this));
+            _list.SetAdapter(_adapter);
+            _save.SetCommand(ViewModel.C_Save);
+            TopBar.SetDelete(DoDelete);
+
+            ImageSelected -= OnImageSelected;
+            ImageSelected += OnImageSelected;
+        }
 
         private void OnImageSelected(object sender, Zaldenia.Core.Controllers.MediaInteractionPickedEventArgs e)
         {

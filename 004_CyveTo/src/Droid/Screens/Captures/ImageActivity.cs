@@ -28,6 +28,25 @@ namespace CyveTo.Droid.Screens.Captures
         #endregion
 
         /// <summary>
+        /// A close button above the zoomable image.
+        /// </summary>
+        protected override void CreateUI(Bundle savedInstanceState = null)
+        {
+            _view = ViewBuilder.CreateView<LinearLayout>(this, ViewBuilder.Match, ViewBuilder.Match);
+            _view.Orientation = Orientation.Vertical;
+
+            _topBar = ViewBuilder.CreateView<AppTopBar>(this, ViewBuilder.Match, ViewBuilder.Wrap);
+            _topBar.SetCloseScreen(Finish);
+            _view.AddView(_topBar);
+
+            _zoom = ViewBuilder.CreateView<ZoomView>(this, ViewBuilder.Match, 0);
+            _view.AddView(_zoom);
+            _zoom.SetWeight(1);
+
+            SetContentView(_view);
+        }
+
+        /// <summary>
         /// A non-blank path takes precedence over raw bytes; when both are absent nothing is set
         /// and the zoom view stays empty.
         /// </summary>

@@ -20,6 +20,7 @@ using Zaldenia.Android.CoreElements.Common;
 using Zaldenia.Android.GoogleMaps.Maps;
 using Zaldenia.Android.GoogleMaps.Overlays;
 using Zaldenia.Android.GoogleMaps.Views;
+using MapView = Zaldenia.Android.GoogleMaps.Views.MapView;
 using Zaldenia.Android.UI;
 using ViewBuilder = Zaldenia.Android.UI.ViewBuilder;
 
@@ -121,6 +122,23 @@ namespace CyveTo.Droid.Screens.Captures
 				Zaldenia.Android.UI.ViewProperties.YAlign.Bottom);
 
 			View.AddView (_view);
+		}
+
+		/// <summary>
+		/// Binds the share switch and the pick button and follows the picked location.
+		/// </summary>
+		protected override void DataLoaded ()
+		{
+			base.DataLoaded ();
+
+			_share.Text = ViewModel.T_ShareLocation;
+			_switch.Checked = ViewModel.ShareLocation;
+			_switch.CheckedChange -= OnCheckedChange;
+			_switch.CheckedChange += OnCheckedChange;
+			_pick.SetCommand (ViewModel.C_PickLocation);
+
+			ViewModel.PropertyChanged -= OnPropertyChanged;
+			ViewModel.PropertyChanged += OnPropertyChanged;
 		}
 
 		private void OnPermissionChanged (object sender, Zaldenia.Android.Base.Permissions.PermissionManager.PermissionArgs e)

@@ -33,7 +33,7 @@ namespace CyveTo.Core.ViewModels.Common.Helpers
 		protected override async Task Load()
 		{
 			await base.Load();
-			Items = Utils.ConvertEnumToListItems(typeof(ShareWith)).ToObservableCollection();
+			Items = Zaldenia.Core.Common.Utils.ConvertEnumToListItems(typeof(ShareWith)).ToObservableCollection();
 		}
 
 		protected override void CreateCommands()

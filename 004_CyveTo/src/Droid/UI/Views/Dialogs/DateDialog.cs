@@ -3,6 +3,7 @@ using Android.Content;
 using Android.Widget;
 using Zaldenia.Android.Base.UI.Calendar;
 using Zaldenia.Android.Base.UI.Calendar.Theme;
+using CalendarView = Zaldenia.Android.Base.UI.Calendar.CalendarView;
 using Zaldenia.Core.Commands;
 using CyveTo.Core.BL.Sections;
 using CyveTo.Droid.UI.Elements;

@@ -1,0 +1,3 @@
+namespace Zaldenia.Android.Base.Common.Helper
+{
+}

@@ -1,0 +1,8 @@
+namespace Zaldenia.Android.Lists.Common
+{
+    public enum OrientationType
+    {
+        Vertical,
+        Horizontal
+    }
+}

@@ -1,0 +1,16 @@
+namespace Zaldenia.Android.UI.ViewProperties
+{
+    public enum XAlign
+    {
+        Left,
+        Center,
+        Right
+    }
+
+    public enum YAlign
+    {
+        Top,
+        Center,
+        Bottom
+    }
+}

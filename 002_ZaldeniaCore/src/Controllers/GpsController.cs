@@ -1,0 +1,77 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using Xamarin.Essentials;
+using Zaldenia.Core.ViewModels;
+using Zaldenia.Core.ViewModels.Contracts;
+using Location = Zaldenia.Core.BL.Location;
+
+namespace Zaldenia.Core.Controllers
+{
+    /// <summary>
+    /// Follows the device's position for one view model at a time, which must be an
+    /// ILocationViewModel: it asks Geolocation every second and passes each new fix on.
+    /// </summary>
+    public class GpsController
+    {
+        private static readonly TimeSpan Interval = TimeSpan.FromSeconds(1);
+        private CancellationTokenSource _cancel;
+
+        public static GpsController Instance { get; } = new GpsController();
+
+        public bool Started { get; private set; }
+
+        public ViewModel CurrentViewModel { get; private set; }
+
+        /// <summary>
+        /// Starts following for the view model; one that was followed before is not any more.
+        /// </summary>
+        public void Start(ViewModel viewModel, GpsType type)
+        {
+            _cancel?.Cancel();
+            _cancel = new CancellationTokenSource();
+            CurrentViewModel = viewModel;
+            Started = true;
+            Follow((ILocationViewModel)viewModel, _cancel.Token);
+        }
+
+        /// <summary>
+        /// Stops following when the view model is the one followed.
+        /// </summary>
+        public void Stop(ViewModel viewModel)
+        {
+            if (viewModel != CurrentViewModel)
+            {
+                return;
+            }
+
+            _cancel?.Cancel();
+            CurrentViewModel = null;
+            Started = false;
+        }
+
+        private static async void Follow(ILocationViewModel viewModel, CancellationToken token)
+        {
+            Xamarin.Essentials.Location last = null;
+
+            while (!token.IsCancellationRequested)
+            {
+                var fix = await Geolocation.GetLocationAsync();
+
+                if (fix != null && !token.IsCancellationRequested && (last == null || fix.Latitude != last.Latitude || fix.Longitude != last.Longitude))
+                {
+                    last = fix;
+                    await viewModel.UpdateLocation(new Location(fix.Latitude, fix.Longitude, 0, 0, 0));
+                }
+
+                try
+                {
+                    await Task.Delay(Interval, token);
+                }
+                catch (TaskCanceledException)
+                {
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace Zaldenia.Core.Controllers
+{
+    public class NavigationEventArgs : EventArgs
+    {
+        public NavigationEventArgs(NavigationParameters navigationParameters)
+        {
+            NavigationParameters = navigationParameters;
+        }
+
+        public NavigationParameters NavigationParameters { get; }
+    }
+}

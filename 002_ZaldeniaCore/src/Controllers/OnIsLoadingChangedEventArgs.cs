@@ -1,0 +1,10 @@
+using System;
+
+namespace Zaldenia.Core.Controllers
+{
+    public class OnIsLoadingChangedEventArgs : EventArgs
+    {
+        public bool IsLoading { get; set; }
+        public string LoaderText { get; set; }
+    }
+}

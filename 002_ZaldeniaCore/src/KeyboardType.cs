@@ -1,0 +1,11 @@
+namespace Zaldenia.Core
+{
+    public enum KeyboardType
+    {
+        Default,
+        Email,
+        Password,
+        Telephone,
+        Decimal
+    }
+}

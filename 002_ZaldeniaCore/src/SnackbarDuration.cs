@@ -1,0 +1,8 @@
+namespace Zaldenia.Core
+{
+    public enum SnackbarDuration
+    {
+        Short,
+        Long
+    }
+}

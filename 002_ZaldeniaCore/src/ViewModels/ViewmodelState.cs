@@ -1,0 +1,9 @@
+namespace Zaldenia.Core.ViewModels
+{
+    public enum ViewmodelState
+    {
+        NotLoaded,
+        Loading,
+        Loaded
+    }
+}

@@ -1,0 +1,7 @@
+namespace CyveTo.Core.BL
+{
+    public class Settings
+    {
+        public bool ShareLocationAutomatically { get; set; }
+    }
+}

@@ -1,0 +1,29 @@
+// Stand-in for Android.OS.Build, BuildVersionCodes, Environment and IBinder (Mono.Android).
+namespace Android.OS
+{
+    public static class Build
+    {
+        public static class VERSION
+        {
+            /// <summary>The stand-in phone runs Android 9.</summary>
+            public static BuildVersionCodes SdkInt => BuildVersionCodes.P;
+        }
+    }
+
+    public enum BuildVersionCodes
+    {
+        Lollipop = 21,
+        M = 23,
+        N = 24,
+        O = 26,
+        P = 28
+    }
+
+    public class Environment : Java.Lang.Object
+    {
+    }
+
+    public interface IBinder
+    {
+    }
+}

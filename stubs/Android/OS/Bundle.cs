@@ -1,0 +1,76 @@
+// Stand-in for Android.OS.Bundle (Mono.Android): a map of keyed values.
+using System.Collections.Generic;
+
+namespace Android.OS
+{
+    public class Bundle : Java.Lang.Object, IParcelable
+    {
+        readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+        public Bundle()
+        {
+        }
+
+        public Bundle(Bundle b)
+        {
+            PutAll(b);
+        }
+
+        public int Size() => values.Count;
+
+        public ICollection<string> KeySet() => values.Keys;
+
+        public bool ContainsKey(string key) => values.ContainsKey(key);
+
+        public object Get(string key) => values.TryGetValue(key, out var v) ? v : null;
+
+        internal void Put(string key, object value) => values[key] = value;
+
+        public void PutAll(Bundle bundle)
+        {
+            foreach (var pair in bundle.values)
+            {
+                values[pair.Key] = pair.Value;
+            }
+        }
+
+        public void Remove(string key) => values.Remove(key);
+
+        public void PutString(string key, string value) => Put(key, value);
+
+        public string GetString(string key) => Get(key) as string;
+
+        public string GetString(string key, string defaultValue) => Get(key) as string ?? defaultValue;
+
+        public void PutStringArray(string key, string[] value) => Put(key, value);
+
+        public string[] GetStringArray(string key) => Get(key) as string[];
+
+        public void PutBoolean(string key, bool value) => Put(key, value);
+
+        public bool GetBoolean(string key) => GetBoolean(key, false);
+
+        public bool GetBoolean(string key, bool defaultValue) => Get(key) is bool b ? b : defaultValue;
+
+        public void PutInt(string key, int value) => Put(key, value);
+
+        public int GetInt(string key) => GetInt(key, 0);
+
+        public int GetInt(string key, int defaultValue) => Get(key) is int i ? i : defaultValue;
+
+        public void PutBundle(string key, Bundle value) => Put(key, value);
+
+        public Bundle GetBundle(string key) => Get(key) as Bundle;
+
+        public void PutParcelable(string key, IParcelable value) => Put(key, value);
+
+        public IParcelable GetParcelable(string key) => Get(key) as IParcelable;
+
+        public override string ToString() => "Bundle[" + string.Join(", ", values) + "]";
+    }
+
+    /// <summary>Marks what an intent or bundle can carry.</summary>
+    public interface IParcelable
+    {
+    }
+}

@@ -1,0 +1,34 @@
+// Stand-in for Android.Views.ViewTreeObserver (Mono.Android): keeps the global-layout listeners.
+using System.Collections.Generic;
+
+namespace Android.Views
+{
+    public class ViewTreeObserver : Java.Lang.Object
+    {
+        readonly List<IOnGlobalLayoutListener> globalLayoutListeners = new List<IOnGlobalLayoutListener>();
+
+        public void AddOnGlobalLayoutListener(IOnGlobalLayoutListener listener)
+        {
+            globalLayoutListeners.Add(listener);
+        }
+
+        public void RemoveOnGlobalLayoutListener(IOnGlobalLayoutListener listener)
+        {
+            globalLayoutListeners.Remove(listener);
+        }
+
+        /// <summary>Tells the listeners that a layout pass ended (the host calls it; listeners may remove themselves).</summary>
+        public void DispatchOnGlobalLayout()
+        {
+            foreach (var listener in globalLayoutListeners.ToArray())
+            {
+                listener.OnGlobalLayout();
+            }
+        }
+
+        public interface IOnGlobalLayoutListener
+        {
+            void OnGlobalLayout();
+        }
+    }
+}

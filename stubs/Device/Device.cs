@@ -1,0 +1,574 @@
+// The device: does the Android host's part for the app (starts it, runs its UI thread, shows the screen as text, takes a person's input).
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Text;
+using System.Threading;
+using Android.App;
+using Android.Content;
+using Android.Graphics;
+using Android.Graphics.Drawables;
+using Android.Provider;
+using Android.Runtime;
+using Android.Support.V7.Widget;
+using Android.Text;
+using Android.Views;
+using Android.Widget;
+using GmsMapView = Android.Gms.Maps.MapView;
+using LatLng = Android.Gms.Maps.Model.LatLng;
+
+namespace Stubs
+{
+    /// <summary>
+    /// The phone the app runs on. Each command waits until the UI thread is idle and returns what the screen then
+    /// shows; views a person can tap or type in are numbered [N].
+    /// </summary>
+    public sealed class Device
+    {
+        readonly object gate = new object();
+        readonly UiThread ui;
+        readonly List<View> numbered = new List<View>();
+        readonly StringBuilder notes = new StringBuilder();
+        readonly List<Intent> intents = new List<Intent>();
+        Dictionary<int, string> resourceNames;
+        int messagesSeen;
+        bool denying, refused;
+        string shown;
+
+        Device()
+        {
+            ui = new UiThread(e => Note("crash: " + e));
+        }
+
+        /// <summary>The implicit intents the app sent out, oldest first.</summary>
+        public IReadOnlyList<Intent> Intents
+        {
+            get
+            {
+                lock (notes)
+                {
+                    return intents.ToList();
+                }
+            }
+        }
+
+        /// <summary>True once the app has no activity left (back from the first screen).</summary>
+        public bool Closed => Host.Activities.Count == 0;
+
+        /// <summary>Starts the app with its data in the folder (a new temporary folder when null).</summary>
+        public static Device Start(string dataDir)
+        {
+            var folder = Path.GetFullPath(dataDir ?? Path.Combine(Path.GetTempPath(), "phone-" + Guid.NewGuid().ToString("N")));
+            Directory.CreateDirectory(folder);
+            Phone.DataFolder = folder;
+            Environment.SetEnvironmentVariable("HOME", folder);
+
+            var device = new Device();
+            Host.UiContext = device.ui;
+            Host.ImplicitIntentHandler = device.OnIntent;
+            Host.PermissionHandler = device.OnPermission;
+
+            var types = Assembly.Load("CyveTo").GetTypes();
+            var application = types.Single(t => t.GetCustomAttribute<ApplicationAttribute>() != null);
+            var launcher = types.Single(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+            device.resourceNames = types.Where(t => t.DeclaringType?.Name == "Resource" && t.DeclaringType.Assembly == application.Assembly)
+                .SelectMany(t => t.GetFields().Where(f => f.IsLiteral && f.FieldType == typeof(int)).Select(f => (Id: (int)f.GetValue(null), Name: "@" + t.Name.ToLowerInvariant() + "/" + f.Name)))
+                .GroupBy(i => i.Id).ToDictionary(g => g.Key, g => g.First().Name);
+            device.Do(() =>
+            {
+                Host.CreateApplication(application);
+                Host.StartLauncher(launcher);
+            });
+            return device;
+        }
+
+        #region Commands
+
+        public string Tap(int n)
+        {
+            var view = Numbered<View>(n);
+            return Do(() => view.PerformClick());
+        }
+
+        public string Type(int n, string text)
+        {
+            var view = Numbered<EditText>(n);
+            return Do(() => view.Text = text);
+        }
+
+        /// <summary>The back key: cancels a waiting picker, else dismisses the front dialog, else goes to the front activity.</summary>
+        public string Back() => Do(Host.Back);
+
+        /// <summary>Answers the waiting camera or gallery request with the image file.</summary>
+        public string Pick(string file)
+        {
+            var path = Path.GetFullPath(file);
+            if (!File.Exists(path))
+            {
+                throw new FileNotFoundException("no file " + path);
+            }
+
+            var request = Host.ImplicitIntents.LastOrDefault(r => r.RequestCode >= 0 && !r.Answered) ?? throw new InvalidOperationException("nothing waits for a picture");
+            return Do(() =>
+            {
+                var intent = request.Intent.Action == Intent.ActionChooser ? (Intent)request.Intent.GetParcelableExtra(Intent.ExtraIntent) : request.Intent;
+                if (intent.Action == MediaStore.ActionImageCapture)
+                {
+                    File.Copy(path, ((Android.Net.Uri)intent.GetParcelableExtra(MediaStore.ExtraOutput)).Path, true);
+                    Host.SendResult(request, Result.Ok, null);
+                }
+                else
+                {
+                    Host.SendResult(request, Result.Ok, new Intent().SetData(Android.Net.Uri.Parse("file://" + path)));
+                }
+            });
+        }
+
+        /// <summary>A tap on map N at the position; the camera moves there first.</summary>
+        public string Map(int n, double latitude, double longitude)
+        {
+            var map = Numbered<GmsMapView>(n).Map ?? throw new InvalidOperationException("the map is not ready");
+            var point = new LatLng(latitude, longitude);
+            return Do(() =>
+            {
+                map.DragTo(point);
+                map.PerformClick(point);
+            });
+        }
+
+        /// <summary>A new position fix of the phone.</summary>
+        public string Gps(double latitude, double longitude) => Do(() =>
+        {
+            Phone.Location = new Xamarin.Essentials.Location(latitude, longitude);
+            foreach (var map in Views().OfType<GmsMapView>().Where(m => m.Map != null))
+            {
+                map.Map.ChangeMyLocation(new Android.Locations.Location("gps") { Latitude = latitude, Longitude = longitude });
+            }
+        });
+
+        public string Network(bool on) => Do(() => Phone.IsConnected = on);
+
+        /// <summary>List N scrolled to its end.</summary>
+        public string Scroll(int n)
+        {
+            var list = Numbered<RecyclerView>(n);
+            return Do(list.ScrollToEnd);
+        }
+
+        /// <summary>Refuses the permissions asked for by the next command.</summary>
+        public string Deny()
+        {
+            denying = true;
+            return Screen();
+        }
+
+        public string Screen()
+        {
+            lock (gate)
+            {
+                WaitIdle();
+                return shown = Render(out _);
+            }
+        }
+
+        public void Quit()
+        {
+            lock (gate)
+            {
+                Host.UiContext = null;
+                ui.Stop();
+            }
+        }
+
+        /// <summary>The screen when it changed since last shown and the UI thread is idle; else null.</summary>
+        internal string Changed()
+        {
+            if (!Monitor.TryEnter(gate))
+            {
+                return null;
+            }
+
+            try
+            {
+                if (!ui.IsIdle(false))
+                {
+                    return null;
+                }
+
+                var text = Render(out var noted);
+                if (!noted && text == shown)
+                {
+                    return null;
+                }
+
+                return shown = text;
+            }
+            finally
+            {
+                Monitor.Exit(gate);
+            }
+        }
+
+        string Do(Action action)
+        {
+            lock (gate)
+            {
+                try
+                {
+                    ui.Send(_ => action(), null);
+                }
+                catch (Exception e)
+                {
+                    Note("crash: " + e);
+                }
+
+                WaitIdle();
+                if (refused)
+                {
+                    denying = refused = false;
+                }
+
+                return shown = Render(out _);
+            }
+        }
+
+        /// <summary>View N of the screen last shown.</summary>
+        T Numbered<T>(int n) where T : View
+        {
+            lock (gate)
+            {
+                return n >= 1 && n <= numbered.Count ? numbered[n - 1] as T ?? throw new ArgumentException("view " + n + " is no " + typeof(T).Name) : throw new ArgumentException("no view " + n);
+            }
+        }
+
+        #endregion
+
+        #region Host callbacks
+
+        void OnIntent(Host.IntentRequest request)
+        {
+            lock (notes)
+            {
+                intents.Add(request.Intent);
+            }
+
+            Note("intent: " + request.Intent + (request.RequestCode >= 0 ? " (waiting for a result: pick FILE or back)" : ""));
+        }
+
+        bool OnPermission(string permission)
+        {
+            Note((denying ? "permission refused: " : "permission granted: ") + permission);
+            refused |= denying;
+            return !denying;
+        }
+
+        void Note(string line)
+        {
+            lock (notes)
+            {
+                notes.AppendLine(line);
+            }
+        }
+
+        void WaitIdle()
+        {
+            var start = Environment.TickCount64;
+            while (!ui.IsIdle(Environment.TickCount64 - start > 10000))
+            {
+                Thread.Sleep(20);
+            }
+        }
+
+        #endregion
+
+        #region Screen
+
+        /// <summary>The notes since last time, then the front activity and open dialogs; only the front window's views are numbered.</summary>
+        string Render(out bool noted)
+        {
+            var text = new StringBuilder();
+            ui.Quiet(() =>
+            {
+                numbered.Clear();
+                var top = Host.Top;
+                var dialogs = Host.Dialogs.Where(d => d.IsShowing).ToList();
+                text.AppendLine("== " + (top == null ? "no activity: the app is closed" : top.GetType().Name) + " ==");
+                if (top != null)
+                {
+                    Write(text, top.Window.DecorView, -1, dialogs.Count == 0);
+                }
+
+                foreach (var dialog in dialogs)
+                {
+                    text.AppendLine("== dialog " + dialog.GetType().Name + " ==");
+                    Write(text, dialog.Window.DecorView, -1, dialog == dialogs[dialogs.Count - 1]);
+                }
+
+                while (messagesSeen < Host.Messages.Count)
+                {
+                    Note("message: " + Host.Messages[messagesSeen++]);
+                }
+            });
+            lock (notes)
+            {
+                noted = notes.Length > 0;
+                text.Insert(0, notes.ToString());
+                notes.Clear();
+            }
+
+            return text.ToString();
+        }
+
+        void Write(StringBuilder text, View view, int depth, bool front)
+        {
+            if (view.Visibility != ViewStates.Visible)
+            {
+                return;
+            }
+
+            if (depth >= 0)
+            {
+                text.Append(' ', depth * 2);
+                if (front && view.Enabled && (view.Clickable || view is EditText || view is CompoundButton || view is GmsMapView || view is RecyclerView))
+                {
+                    numbered.Add(view);
+                    text.Append('[').Append(numbered.Count).Append("] ");
+                }
+
+                text.Append(view.GetType().Name.Split('`')[0]);
+                Describe(text, view);
+                text.AppendLine(view.Enabled ? "" : " (disabled)");
+            }
+
+            if (view is ViewGroup group)
+            {
+                for (var i = 0; i < group.ChildCount; i++)
+                {
+                    Write(text, group.GetChildAt(i), depth + 1, front);
+                }
+            }
+
+            if (view is GmsMapView map && map.Map != null)
+            {
+                foreach (var marker in map.Map.Markers)
+                {
+                    text.Append(' ', depth * 2 + 2).Append("marker ").Append(Quote(marker.Title)).Append(" at ").Append(Position(marker.Position))
+                        .AppendLine(marker.IsInfoWindowShown ? " (info window open)" : "");
+                }
+            }
+        }
+
+        void Describe(StringBuilder text, View view)
+        {
+            switch (view)
+            {
+                case TextView textView:
+                    if (textView.Text.Length > 0)
+                    {
+                        text.Append(' ').Append(Quote(textView.InputType.HasFlag(InputTypes.TextVariationPassword) ? new string('•', textView.Text.Length) : textView.Text));
+                    }
+
+                    if (!string.IsNullOrEmpty(textView.Hint))
+                    {
+                        text.Append(" hint=").Append(Quote(textView.Hint));
+                    }
+
+                    if (textView is CompoundButton button)
+                    {
+                        text.Append(button.Checked ? " checked" : " unchecked");
+                    }
+
+                    break;
+                case ImageView image when image.ImageSource != null:
+                    text.Append(" image=").Append(Source(image.ImageSource));
+                    break;
+                case RecyclerView list:
+                    text.Append(" rows=").Append(list.GetAdapter()?.ItemCount ?? 0);
+                    break;
+                case GmsMapView map when map.Map != null:
+                    text.Append(" camera=").Append(Position(map.Map.CameraPosition.Target)).Append(" zoom=").Append(map.Map.CameraPosition.Zoom);
+                    break;
+            }
+        }
+
+        string Source(object source)
+        {
+            switch (source)
+            {
+                case byte[] bytes:
+                    return bytes.Length + " bytes";
+                case int id:
+                    return resourceNames.TryGetValue(id, out var name) ? name : "#" + id.ToString("x");
+                case BitmapDrawable drawable when drawable.Bitmap != null:
+                    return Source(drawable.Bitmap);
+                case Bitmap bitmap when !(bitmap.Source is Bitmap):
+                    return "bitmap " + Source(bitmap.Source);
+                default:
+                    return source.ToString();
+            }
+        }
+
+        static string Quote(string value)
+        {
+            if (value == null)
+            {
+                return "\"\"";
+            }
+
+            value = value.Replace("\r", "").Replace("\n", "\\n");
+            return "\"" + (value.Length > 120 ? value.Substring(0, 120) + "…" : value) + "\"";
+        }
+
+        static string Position(LatLng point) => FormattableString.Invariant($"{point.Latitude:0.######},{point.Longitude:0.######}");
+
+        IEnumerable<View> Views()
+        {
+            var roots = Host.Activities.Select(a => a.Window.DecorView).Concat(Host.Dialogs.Select(d => d.Window.DecorView));
+            var stack = new Stack<View>(roots);
+            while (stack.Count > 0)
+            {
+                var view = stack.Pop();
+                yield return view;
+                for (var i = 0; view is ViewGroup group && i < group.ChildCount; i++)
+                {
+                    stack.Push(group.GetChildAt(i));
+                }
+            }
+        }
+
+        #endregion
+
+        /// <summary>
+        /// The app's main thread: one thread working through a queue, the SynchronizationContext that
+        /// RunOnUiThread, Handler.Post and awaits come back to.
+        /// </summary>
+        sealed class UiThread : SynchronizationContext
+        {
+            readonly BlockingCollection<(SendOrPostCallback Callback, object State, bool Quiet)> queue = new BlockingCollection<(SendOrPostCallback, object, bool)>();
+            readonly Thread thread;
+            readonly Action<Exception> crashed;
+            int pending, operations;
+            long lastWork = Environment.TickCount64;
+
+            public UiThread(Action<Exception> crashed)
+            {
+                this.crashed = crashed;
+                thread = new Thread(Loop) { IsBackground = true, Name = "main" };
+                thread.Start();
+            }
+
+            /// <summary>
+            /// No work queued for a settle time: 0.3 s, or 2 s while an async void method of the app is under way (an
+            /// await on the network). Late: the wait has gone on long enough (a timer keeps posting).
+            /// </summary>
+            public bool IsIdle(bool late) =>
+                late || Volatile.Read(ref pending) == 0 && Environment.TickCount64 - Interlocked.Read(ref lastWork) >= (Volatile.Read(ref operations) > 0 ? 2000 : 300);
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                Add(d, state, false);
+            }
+
+            public override void Send(SendOrPostCallback d, object state)
+            {
+                Run(d, state, false);
+            }
+
+            /// <summary>Runs on the UI thread without counting as the app's work.</summary>
+            public void Quiet(Action action)
+            {
+                Run(_ => action(), null, true);
+            }
+
+            public void Stop()
+            {
+                queue.CompleteAdding();
+            }
+
+            public override SynchronizationContext CreateCopy() => this;
+
+            public override void OperationStarted()
+            {
+                Interlocked.Increment(ref operations);
+            }
+
+            public override void OperationCompleted()
+            {
+                Interlocked.Decrement(ref operations);
+            }
+
+            void Add(SendOrPostCallback d, object state, bool quiet)
+            {
+                if (!quiet)
+                {
+                    Interlocked.Increment(ref pending);
+                }
+
+                if (!queue.IsAddingCompleted)
+                {
+                    queue.Add((d, state, quiet));
+                }
+            }
+
+            void Run(SendOrPostCallback d, object state, bool quiet)
+            {
+                if (Thread.CurrentThread == thread)
+                {
+                    d(state);
+                    return;
+                }
+
+                using (var done = new ManualResetEventSlim())
+                {
+                    Exception error = null;
+                    Add(_ =>
+                    {
+                        try
+                        {
+                            d(state);
+                        }
+                        catch (Exception e)
+                        {
+                            error = e;
+                        }
+                        finally
+                        {
+                            done.Set();
+                        }
+                    }, null, quiet);
+                    done.Wait();
+                    if (error != null)
+                    {
+                        ExceptionDispatchInfo.Capture(error).Throw();
+                    }
+                }
+            }
+
+            void Loop()
+            {
+                SetSynchronizationContext(this);
+                foreach (var (callback, state, quiet) in queue.GetConsumingEnumerable())
+                {
+                    try
+                    {
+                        callback(state);
+                    }
+                    catch (Exception e)
+                    {
+                        crashed(e);
+                    }
+
+                    if (!quiet)
+                    {
+                        Interlocked.Exchange(ref lastWork, Environment.TickCount64);
+                        Interlocked.Decrement(ref pending);
+                    }
+                }
+            }
+        }
+    }
+}
