@@ -5,3 +5,12 @@ namespace CyveTo.Core.Models { }
 namespace CyveTo.Droid.Screens.Dialog { }
 namespace CyveTo.Droid.Collections.Adapters { }
 namespace CyveTo.Droid.Base.Elements { }
+namespace Zaldenia.Core.Adapters { }
+namespace Zaldenia.Core.BL.Accounts { }
+namespace Zaldenia.Core.Common.Analytics { }
+namespace Zaldenia.Core.Enums { }
+namespace Zaldenia.Core.Extensions { }
+namespace Zaldenia.Core.Interfaces.Content { }
+namespace Zaldenia.Core.Resources { }
+namespace Zaldenia.Core.Responses { }
+namespace Zaldenia.Core.Services { }

@@ -4,9 +4,11 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Android.App;
 using Android.Content;
@@ -17,6 +19,7 @@ using Android.Runtime;
 using Android.Support.V7.Widget;
 using Android.Text;
 using Android.Views;
+using Android.Webkit;
 using Android.Widget;
 using GmsMapView = Android.Gms.Maps.MapView;
 using LatLng = Android.Gms.Maps.Model.LatLng;
@@ -78,20 +81,30 @@ namespace Stubs
             device.resourceNames = types.Where(t => t.DeclaringType?.Name == "Resource" && t.DeclaringType.Assembly == application.Assembly)
                 .SelectMany(t => t.GetFields().Where(f => f.IsLiteral && f.FieldType == typeof(int)).Select(f => (Id: (int)f.GetValue(null), Name: "@" + t.Name.ToLowerInvariant() + "/" + f.Name)))
                 .GroupBy(i => i.Id).ToDictionary(g => g.Key, g => g.First().Name);
-            device.Do(() =>
+            device.Run(() =>
             {
                 Host.CreateApplication(application);
                 Host.StartLauncher(launcher);
+                device.Note(device.Render(out _).TrimEnd());
             });
             return device;
         }
 
         #region Commands
 
+        /// <summary>A tap: touch down and up; when the touch is not taken, the click.</summary>
         public string Tap(int n)
         {
             var view = Numbered<View>(n);
-            return Do(() => view.PerformClick());
+            return Do(() =>
+            {
+                var position = (view.Width / 2f, view.Height / 2f);
+                view.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, position));
+                if (!view.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, position)))
+                {
+                    view.PerformClick();
+                }
+            });
         }
 
         public string Type(int n, string text)
@@ -194,7 +207,7 @@ namespace Stubs
 
             try
             {
-                if (!ui.IsIdle(false))
+                if (!ui.IsQuiet(300))
                 {
                     return null;
                 }
@@ -217,15 +230,7 @@ namespace Stubs
         {
             lock (gate)
             {
-                try
-                {
-                    ui.Send(_ => action(), null);
-                }
-                catch (Exception e)
-                {
-                    Note("crash: " + e);
-                }
-
+                Run(action);
                 WaitIdle();
                 if (refused)
                 {
@@ -233,6 +238,19 @@ namespace Stubs
                 }
 
                 return shown = Render(out _);
+            }
+        }
+
+        /// <summary>Runs on the UI thread; what the app throws is a crash, shown with the next screen.</summary>
+        void Run(Action action)
+        {
+            try
+            {
+                ui.Send(_ => action(), null);
+            }
+            catch (Exception e)
+            {
+                Note("crash: " + e);
             }
         }
 
@@ -274,10 +292,11 @@ namespace Stubs
             }
         }
 
+        /// <summary>Waits till no work has come for 0.3 s, 2 s while the app awaits something, at most 10 s (a timer may keep posting).</summary>
         void WaitIdle()
         {
             var start = Environment.TickCount64;
-            while (!ui.IsIdle(Environment.TickCount64 - start > 10000))
+            while (!ui.IsQuiet(ui.Awaiting ? 2000 : 300) && Environment.TickCount64 - start < 10000)
             {
                 Thread.Sleep(20);
             }
@@ -333,7 +352,7 @@ namespace Stubs
             if (depth >= 0)
             {
                 text.Append(' ', depth * 2);
-                if (front && view.Enabled && (view.Clickable || view is EditText || view is CompoundButton || view is GmsMapView || view is RecyclerView))
+                if (front && view.Enabled && (view.Clickable || view is EditText || view is CompoundButton || view is GmsMapView || view is RecyclerView || view is WebView))
                 {
                     numbered.Add(view);
                     text.Append('[').Append(numbered.Count).Append("] ");
@@ -386,6 +405,9 @@ namespace Stubs
                 case ImageView image when image.ImageSource != null:
                     text.Append(" image=").Append(Source(image.ImageSource));
                     break;
+                case WebView web:
+                    text.Append(' ').Append(Quote(web.Html == null ? web.Url : WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(web.Html, "<(style|script)[^>]*>.*?</\\1>|<[^>]*>", " ", RegexOptions.Singleline), @"\s+", " ")).Trim()));
+                    break;
                 case RecyclerView list:
                     text.Append(" rows=").Append(list.GetAdapter()?.ItemCount ?? 0);
                     break;
@@ -408,7 +430,7 @@ namespace Stubs
                 case Bitmap bitmap when !(bitmap.Source is Bitmap):
                     return "bitmap " + Source(bitmap.Source);
                 default:
-                    return source.ToString();
+                    return Regex.Replace(source.ToString(), "0x7f[0-9a-f]{6}", m => Source(Convert.ToInt32(m.Value, 16)));
             }
         }
 
@@ -461,12 +483,11 @@ namespace Stubs
                 thread.Start();
             }
 
-            /// <summary>
-            /// No work queued for a settle time: 0.3 s, or 2 s while an async void method of the app is under way (an
-            /// await on the network). Late: the wait has gone on long enough (a timer keeps posting).
-            /// </summary>
-            public bool IsIdle(bool late) =>
-                late || Volatile.Read(ref pending) == 0 && Environment.TickCount64 - Interlocked.Read(ref lastWork) >= (Volatile.Read(ref operations) > 0 ? 2000 : 300);
+            /// <summary>True while an async void method of the app is under way (an await on the network or a dialog).</summary>
+            public bool Awaiting => Volatile.Read(ref operations) > 0;
+
+            /// <summary>No work queued, none run for the settle time.</summary>
+            public bool IsQuiet(int settle) => Volatile.Read(ref pending) == 0 && Environment.TickCount64 - Interlocked.Read(ref lastWork) >= settle;
 
             public override void Post(SendOrPostCallback d, object state)
             {

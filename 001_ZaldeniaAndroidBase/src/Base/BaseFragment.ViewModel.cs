@@ -5,12 +5,13 @@ namespace Zaldenia.Android.Base.Base
     public abstract partial class BaseFragment<T> where T : ViewModel, new()
     {
         /// <summary>
-        /// The view model that navigation spawned for NavigationGuid; a fragment created without
-        /// navigation gets a new one.
+        /// The view model that navigation spawned for NavigationGuid, or null. A fragment made
+        /// without navigation gets none until its host hands one over, so it never loads data of
+        /// its own.
         /// </summary>
         protected virtual T GetViewModel()
         {
-            return NavigationViewModels.Find(NavigationGuid) as T ?? new T();
+            return NavigationViewModels.Find(NavigationGuid) as T;
         }
     }
 }

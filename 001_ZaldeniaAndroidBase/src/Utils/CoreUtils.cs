@@ -27,7 +27,7 @@ namespace Zaldenia.Android.Base.Utils
             return new MediaInteractionPickedEventArgs
             {
                 Bytes = bytes,
-                Location = new ExifInterface(path).GetLatLong(latLong) ? new Location { Latitude = latLong[0], Longitude = latLong[1] } : null
+                Location = new ExifInterface(path).GetLatLong(latLong) ? new Location(latLong[0], latLong[1], 0, 0, 0) : null
             };
         }
 

@@ -157,6 +157,22 @@ namespace Zaldenia.Android.Base.Utils
             activity.StartActivity(intent);
         }
 
+        /// <summary>
+        /// No biometric sensor is used, so the answer is always no.
+        /// </summary>
+        public static void Biometrics(Activity activity, GetAvailableBioMetricsEventArgs args)
+        {
+            args.Callback?.Invoke(false);
+        }
+
+        /// <summary>
+        /// No biometric sensor is used, so authentication never succeeds.
+        /// </summary>
+        public static void AuthWithFingerprint(Activity activity, AuthenticateWithBiometricsEventArgs args)
+        {
+            args.Callback?.Invoke(false);
+        }
+
         public static bool HasCameraPermission(Activity activity)
         {
             return ContextCompat.CheckSelfPermission(activity, global::Android.Manifest.Permission.Camera) == Permission.Granted;

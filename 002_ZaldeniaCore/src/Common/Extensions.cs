@@ -14,7 +14,7 @@ namespace Zaldenia.Core.Common
         /// </summary>
         public static string BaseTranslate(this string key)
         {
-            return key != null && Translations.TryGet(key, out var text) ? text : key;
+            return Translations.TryGet(key, out var text) ? text : key;
         }
 
         /// <summary>

@@ -9,9 +9,9 @@ namespace Zaldenia.Core.Controllers
     {
         public static event EventHandler<OnIsLoadingChangedEventArgs> OnIsLoadingChanged;
 
-        internal static void RaiseIsLoadingChanged(object sender, bool isLoading, string loaderText = null)
+        internal static void RaiseIsLoadingChanged(object sender, bool isLoading)
         {
-            OnIsLoadingChanged?.Invoke(sender, new OnIsLoadingChangedEventArgs { IsLoading = isLoading, LoaderText = loaderText });
+            OnIsLoadingChanged?.Invoke(sender, new OnIsLoadingChangedEventArgs { IsLoading = isLoading });
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Zaldenia.Core.Controllers
         /// <summary>
         /// The language whose texts are used; when no translation is in it, all of them are.
         /// </summary>
-        public string LanguageCode { get; set; }
+        internal string LanguageCode { get; set; }
 
         /// <summary>
         /// Uses the given translations as they are, without fetching newer ones; for a key that

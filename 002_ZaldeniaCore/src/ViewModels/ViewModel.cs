@@ -53,7 +53,7 @@ namespace Zaldenia.Core.ViewModels
         /// <summary>
         /// How this view model was last spawned; Undefined when not by a navigation.
         /// </summary>
-        public NavigationSourceType SourceType { get; private set; }
+        internal NavigationSourceType SourceType { get; private set; }
 
         protected abstract Task Load();
 
@@ -79,7 +79,7 @@ namespace Zaldenia.Core.ViewModels
         {
             SourceType = sourceType;
             this.InternalSetTranslations();
-            Title = Extensions.TranslationKey(GetType(), nameof(Title)).BaseTranslate();
+            Title = Zaldenia.Core.Common.Extensions.TranslationKey(GetType(), nameof(Title)).BaseTranslate();
             SetParameter(parameter);
             CreateCommands();
             LoadTask = RunLoad(Load);

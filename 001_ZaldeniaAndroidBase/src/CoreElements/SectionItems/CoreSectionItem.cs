@@ -182,23 +182,24 @@ namespace Zaldenia.Android.CoreElements.SectionItems
         private static InputTypes InputTypeOf(SectionItem item)
         {
             var type = item.Type;
+            var keyboard = item.KeyboardType;
 
-            if (type == SectionItemType.PasswordInput || type == SectionItemType.Custom3)
+            if (type == SectionItemType.PasswordInput || type == SectionItemType.Custom3 || keyboard == KeyboardType.Password)
             {
                 return InputTypes.ClassText | InputTypes.TextVariationPassword;
             }
 
-            if (type == SectionItemType.Email || type == SectionItemType.EmailAddress)
+            if (type == SectionItemType.Email || keyboard == KeyboardType.Email)
             {
                 return InputTypes.ClassText | InputTypes.TextVariationEmailAddress;
             }
 
-            if (type == SectionItemType.DecimalField || type == SectionItemType.Metric)
+            if (type == SectionItemType.DecimalField || keyboard == KeyboardType.Decimal)
             {
                 return InputTypes.ClassNumber | InputTypes.NumberFlagDecimal;
             }
 
-            return item.KeyboardType == KeyboardType.Telephone ? InputTypes.ClassPhone : InputTypes.ClassText | InputTypes.TextFlagCapSentences;
+            return keyboard == KeyboardType.Telephone ? InputTypes.ClassPhone : InputTypes.ClassText | InputTypes.TextFlagCapSentences;
         }
     }
 }

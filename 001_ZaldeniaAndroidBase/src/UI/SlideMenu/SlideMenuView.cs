@@ -6,8 +6,8 @@ using Android.Widget;
 namespace Zaldenia.Android.Base.UI.SlideMenu
 {
     /// <summary>
-    /// Content with a menu on each side that slides out over it. With Enabled false the menus
-    /// open only from code.
+    /// Content with a menu on each side that slides out over it and covers it. With Enabled false
+    /// the menus open only from code.
     /// </summary>
     public class SlideMenuView : FrameLayout
     {
@@ -99,6 +99,11 @@ namespace Zaldenia.Android.Base.UI.SlideMenu
             if (_rightMenu != null)
             {
                 _rightMenu.Visibility = RightMenuOut ? ViewStates.Visible : ViewStates.Gone;
+            }
+
+            if (_content != null)
+            {
+                _content.Visibility = LeftMenuOut || RightMenuOut ? ViewStates.Invisible : ViewStates.Visible;
             }
 
             OnPositionChanged?.Invoke(this, LeftMenuOut ? 1f : RightMenuOut ? -1f : 0f);

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Zaldenia.Core.DL;
+using Zaldenia.Core;
 using CyveTo.Core.BL;
 using CyveTo.Core.BL.Images;
 using CyveTo.Core.SAL;
@@ -32,9 +32,7 @@ namespace CyveTo.Core.Controllers
                     break;
             }
 
-            Cache.DeleteItems(Cache.GetItems<Specie>().ToArray());
-            foreach (var specie in species)
-                Cache.SaveItem(specie);
+            Modules.DataCache.SaveItems(species, true);
         }
 
         protected override IFolder GetFolder()

@@ -7,7 +7,6 @@ using System.Linq;
 using CyveTo.Core.BL.Helpers;
 using Zaldenia.Core.Attributes;
 using Zaldenia.Core.Commands;
-using CyveTo.Core.Commands;
 
 namespace CyveTo.Core.ViewModels.Users
 {

@@ -1,0 +1,4 @@
+// BaseActivity imports Zaldenia.Core.Views, which Zaldenia.Core does not declare.
+namespace Zaldenia.Core.Views
+{
+}
