@@ -83,9 +83,17 @@ namespace Stubs
                 .GroupBy(i => i.Id).ToDictionary(g => g.Key, g => g.First().Name);
             device.Run(() =>
             {
-                Host.CreateApplication(application);
-                Host.StartLauncher(launcher);
-                device.Note(device.Render(out _).TrimEnd());
+                // One application a process, as on Android: a second start in the same process reuses it.
+                if (!application.IsInstanceOfType(Host.Application))
+                {
+                    Host.CreateApplication(application);
+                }
+
+                device.Note("== " + launcher.Name + " (starting window, theme " + launcher.GetCustomAttribute<ActivityAttribute>().Theme + ") ==");
+                if (Host.StartLauncher(launcher)?.GetType() == launcher)
+                {
+                    device.Note(device.Render(out _).TrimEnd());
+                }
             });
             return device;
         }
@@ -184,15 +192,20 @@ namespace Stubs
             lock (gate)
             {
                 WaitIdle();
-                return shown = Render(out _);
+                return Render(out shown);
             }
         }
 
+        /// <summary>Ends the app as the phone does when it stops the process: every activity goes, then the UI thread.</summary>
         public void Quit()
         {
             lock (gate)
             {
+                Run(() => Host.Top?.FinishAffinity());
+                WaitIdle();
                 Host.UiContext = null;
+                Host.ImplicitIntentHandler = null;
+                Host.PermissionHandler = null;
                 ui.Stop();
             }
         }
@@ -212,13 +225,14 @@ namespace Stubs
                     return null;
                 }
 
-                var text = Render(out var noted);
-                if (!noted && text == shown)
+                var text = Render(out var screen);
+                if (text == screen && screen == shown)
                 {
                     return null;
                 }
 
-                return shown = text;
+                shown = screen;
+                return text;
             }
             finally
             {
@@ -237,7 +251,7 @@ namespace Stubs
                     denying = refused = false;
                 }
 
-                return shown = Render(out _);
+                return Render(out shown);
             }
         }
 
@@ -307,7 +321,7 @@ namespace Stubs
         #region Screen
 
         /// <summary>The notes since last time, then the front activity and open dialogs; only the front window's views are numbered.</summary>
-        string Render(out bool noted)
+        string Render(out string screen)
         {
             var text = new StringBuilder();
             ui.Quiet(() =>
@@ -332,9 +346,9 @@ namespace Stubs
                     Note("message: " + Host.Messages[messagesSeen++]);
                 }
             });
+            screen = text.ToString();
             lock (notes)
             {
-                noted = notes.Length > 0;
                 text.Insert(0, notes.ToString());
                 notes.Clear();
             }
@@ -522,17 +536,21 @@ namespace Stubs
                 Interlocked.Decrement(ref operations);
             }
 
-            void Add(SendOrPostCallback d, object state, bool quiet)
+            /// <summary>Queues the work; false once the thread has stopped.</summary>
+            bool Add(SendOrPostCallback d, object state, bool quiet)
             {
+                if (queue.IsAddingCompleted)
+                {
+                    return false;
+                }
+
                 if (!quiet)
                 {
                     Interlocked.Increment(ref pending);
                 }
 
-                if (!queue.IsAddingCompleted)
-                {
-                    queue.Add((d, state, quiet));
-                }
+                queue.Add((d, state, quiet));
+                return true;
             }
 
             void Run(SendOrPostCallback d, object state, bool quiet)
@@ -546,7 +564,7 @@ namespace Stubs
                 using (var done = new ManualResetEventSlim())
                 {
                     Exception error = null;
-                    Add(_ =>
+                    var added = Add(_ =>
                     {
                         try
                         {
@@ -561,7 +579,11 @@ namespace Stubs
                             done.Set();
                         }
                     }, null, quiet);
-                    done.Wait();
+                    if (added)
+                    {
+                        done.Wait();
+                    }
+
                     if (error != null)
                     {
                         ExceptionDispatchInfo.Capture(error).Throw();

@@ -17,6 +17,7 @@ namespace Stubs
             var at = Array.IndexOf(args, "--data");
             var device = Device.Start(at >= 0 && at + 1 < args.Length ? args[at + 1] : null);
             Console.WriteLine(Help);
+            Print(device.Screen());
             using (new Timer(_ => Print(device.Changed()), null, 250, 250))
             {
                 string line;

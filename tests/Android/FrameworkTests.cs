@@ -27,13 +27,6 @@ namespace Tests.Droid
     public class PageVm : StartVm { }
     public class DetailVm : StartVm { }
 
-    public class TestApp : BaseApplication
-    {
-        public TestApp(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }
-        protected override string AppCenterKey => "test";
-        public override void OnNavigation(object sender, NavigationEventArgs e) { }
-    }
-
     public abstract class Screen<T> : BaseActivity<T> where T : StartVm, new()
     {
         public T Model => ViewModel;
@@ -79,9 +72,9 @@ namespace Tests.Droid
     {
         static FrameworkTests()
         {
-            if (!(Host.Application is BaseApplication))
+            if (Host.Application == null)
             {
-                Host.CreateApplication(typeof(TestApp));
+                Host.CreateApplication(typeof(CyveTo.Droid.Base.Application));
             }
         }
 

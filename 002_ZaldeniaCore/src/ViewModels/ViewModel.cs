@@ -100,13 +100,9 @@ namespace Zaldenia.Core.ViewModels
             }
         }
 
-        /// <summary>
-        /// Yields first, so whoever spawned the view model has it before its load runs.
-        /// </summary>
         private async Task RunLoad(Func<Task> load)
         {
             State = ViewmodelState.Loading;
-            await Task.Yield();
             await load();
             State = ViewmodelState.Loaded;
         }

@@ -54,7 +54,7 @@ namespace Zaldenia.Android.GoogleMaps.Utils
             List<LatLng> resultLocations = new List<LatLng>();
             if (!string.IsNullOrEmpty(joinedWaypoints))
             {
-                string url = "https://roads.googleapis.com/v1/nearestRoads?points=" + joinedWaypoints + "&key=" + key;
+                string url = (Environment.GetEnvironmentVariable("GOOGLE_MAPS_HOST")?.TrimEnd('/') ?? "https://roads.googleapis.com") + "/v1/nearestRoads?points=" + joinedWaypoints + "&key=" + key;
 
                 var httpClient = new HttpClient();
                 var response = await httpClient.GetAsync(url);
@@ -116,7 +116,7 @@ namespace Zaldenia.Android.GoogleMaps.Utils
 
                 // The whole list, including the first and last points, is also passed as
                 // waypoints; optimize:true lets the service reorder them.
-                string url = "https://maps.googleapis.com/maps/api/directions/json?origin=" + origin + "," + origin1 + "&destination=" + destination + "," + destination1 + "&waypoints=optimize:true," + joinedWaypoints + "&sensor=false&units=metric&mode=" + strMode + "&key=" + key;
+                string url = (Environment.GetEnvironmentVariable("GOOGLE_MAPS_HOST")?.TrimEnd('/') ?? "https://maps.googleapis.com") + "/maps/api/directions/json?origin=" + origin + "," + origin1 + "&destination=" + destination + "," + destination1 + "&waypoints=optimize:true," + joinedWaypoints + "&sensor=false&units=metric&mode=" + strMode + "&key=" + key;
                 var httpClient = new HttpClient();
                 var response = await httpClient.GetAsync(url);
                 if (response.IsSuccessStatusCode)

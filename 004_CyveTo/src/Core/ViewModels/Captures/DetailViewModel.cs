@@ -375,9 +375,10 @@ namespace CyveTo.Core.ViewModels.Captures
 
         private async void DoAddReaction(object obj)
         {
+            var text = Reaction;
             Task.Run(async () =>
             {
-                var reaction = await CaptureController.Instance.AddReaction(CurrentItem, Reaction);
+                var reaction = await CaptureController.Instance.AddReaction(CurrentItem, text);
 
                 // After posting, the capture is fetched again so the list matches the server. Only
                 // when that fetch yields no capture is the returned reaction put at the top of the

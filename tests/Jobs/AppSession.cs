@@ -1,0 +1,102 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Microsoft.AspNetCore.Builder;
+using Xunit;
+
+namespace Tests.Jobs
+{
+    /// <summary>
+    /// Starts the server stand-in with fresh seed data on one loopback port (the app's host setting points
+    /// there) and the app on the device, in this process.
+    /// </summary>
+    public static class AppSession
+    {
+        static readonly int Port = FreePort();
+        static WebApplication server;
+
+        public static string Url => "http://127.0.0.1:" + Port;
+
+        public static Stubs.Device Start(string dataDir = null)
+        {
+            Environment.SetEnvironmentVariable("CYVETO_HOST", Url);
+            if (server == null)
+            {
+                server = Server.Program.Build(new[] { "--urls", Url });
+                server.StartAsync().Wait();
+            }
+
+            return Stubs.Device.Start(dataDir);
+        }
+
+        /// <summary>Fresh server data for the next test.</summary>
+        public static void Reset()
+        {
+            server?.StopAsync().Wait();
+            server = null;
+        }
+
+        public static Stubs.Device SignIn(string email = "jan@example.com", string password = "Snoek2024!")
+        {
+            Reset();
+            var device = Start();
+            var screen = WaitFor(device, "== LoginActivity ==");
+            device.Type(Number(screen, "hint=\"E-mailadres\""), email);
+            device.Type(Number(screen, "hint=\"Wachtwoord\""), password);
+            device.Tap(Number(screen, "\"Inloggen\"", before: true));
+            WaitFor(device, "== MainActivity ==");
+            return device;
+        }
+
+        /// <summary>The screen once it holds the text (tries for ten seconds).</summary>
+        public static string WaitFor(Stubs.Device device, string text)
+        {
+            var screen = device.Screen();
+            for (var i = 0; i < 100 && !screen.Contains(text); i++)
+            {
+                Thread.Sleep(100);
+                screen = device.Screen();
+            }
+
+            Assert.Contains(text, screen);
+            return screen;
+        }
+
+        /// <summary>
+        /// The number of the line holding the text, or with before, of the nearest numbered line above it
+        /// (a tappable row whose text sits in a child).
+        /// </summary>
+        public static int Number(string screen, string text, bool before = false)
+        {
+            var lines = screen.Split('\n');
+            var at = Array.FindIndex(lines, l => l.Contains(text));
+            Assert.True(at >= 0, "not on screen: " + text);
+            for (var i = at; i >= 0; i--)
+            {
+                var line = lines[i].TrimStart();
+                if (line.StartsWith("["))
+                {
+                    return int.Parse(line.Substring(1, line.IndexOf(']') - 1));
+                }
+
+                if (!before)
+                {
+                    break;
+                }
+            }
+
+            throw new Xunit.Sdk.XunitException("no number for: " + text);
+        }
+
+        static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+    }
+}
