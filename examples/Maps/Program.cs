@@ -26,7 +26,11 @@ namespace MapsExample
             base.OnCreate(savedInstanceState);
             _map = new MapView(this);
             _map.Init(savedInstanceState);
-            _map.OnMapReady += (s, e) => _map.AddMarker(Harbour, "Harbour");
+            _map.OnMapReady += (s, e) =>
+            {
+                _map.MoveCamera(Harbour, 12f, false);
+                _map.AddMarker(Harbour, "Harbour");
+            };
             _map.OnMapMarkerClick += (s, e) => Console.WriteLine($"marker tap: {e.Marker.Title} at {Program.Text(e.Marker.Position)}");
             _map.OnMapLocationClick += (s, point) => Console.WriteLine($"map tap at {Program.Text(point)}");
             SetContentView(_map);
@@ -79,6 +83,7 @@ namespace MapsExample
             device.Screen();
             Host.Post(() => Host.StartLauncher(typeof(MapActivity)));
             var screen = device.Screen();
+            Console.Write(screen.Substring(screen.IndexOf("== MapActivity")));
             var map = int.Parse(Regex.Match(screen, @"\[(\d+)\] MapView camera=").Groups[1].Value);
             device.Map(map, MapActivity.Harbour.Latitude, MapActivity.Harbour.Longitude);
             device.Map(map, 52.2, 4.5);

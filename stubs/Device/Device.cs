@@ -358,7 +358,8 @@ namespace Stubs
 
         void Write(StringBuilder text, View view, int depth, bool front)
         {
-            if (view.Visibility != ViewStates.Visible)
+            // A view moved out of its parent (a panel parked below the screen) is not seen.
+            if (view.Visibility != ViewStates.Visible || (view.Parent is View parent && parent.Height > 0 && Math.Abs(view.TranslationY) >= parent.Height))
             {
                 return;
             }

@@ -15,6 +15,7 @@ namespace Stubs
         static int Main(string[] args)
         {
             var at = Array.IndexOf(args, "--data");
+            Phone.IsConnected = Array.IndexOf(args, "--offline") < 0;
             var device = Device.Start(at >= 0 && at + 1 < args.Length ? args[at + 1] : null);
             Console.WriteLine(Help);
             Print(device.Screen());

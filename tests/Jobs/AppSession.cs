@@ -1,7 +1,11 @@
 using System;
 using System.Linq;
 using System.Net;
+using System.Net.Http;
+using System.Net.Http.Headers;
 using System.Net.Sockets;
+using System.Text;
+using System.Text.Json.Nodes;
 using System.Threading;
 using Microsoft.AspNetCore.Builder;
 using Xunit;
@@ -42,12 +46,49 @@ namespace Tests.Jobs
         {
             Reset();
             var device = Start();
-            var screen = WaitFor(device, "== LoginActivity ==");
+            var screen = device.Screen();
+            for (var i = 0; i < 100 && !screen.Contains("== LoginActivity ==") && !screen.Contains("== MainActivity =="); i++)
+            {
+                Thread.Sleep(100);
+                screen = device.Screen();
+            }
+
+            // An earlier test that ended signed in left its account in this process.
+            if (!screen.Contains("== LoginActivity =="))
+            {
+                SignOut(device);
+            }
+
+            screen = WaitFor(device, "== LoginActivity ==");
             device.Type(Number(screen, "hint=\"E-mailadres\""), email);
             device.Type(Number(screen, "hint=\"Wachtwoord\""), password);
             device.Tap(Number(screen, "\"Inloggen\"", before: true));
             WaitFor(device, "== MainActivity ==");
             return device;
+        }
+
+        /// <summary>
+        /// Signs out through the menu: the signed-in account lives on in this process, so the next start would
+        /// skip the sign-in screen.
+        /// </summary>
+        public static void SignOut(Stubs.Device device)
+        {
+            var screen = device.Tap(Number(WaitFor(device, "IconMenu"), "IconMenu", before: true));
+            screen = device.Tap(Number(screen, "\"Uitloggen\"", before: true));
+            screen = screen.Substring(screen.LastIndexOf("== dialog"));
+            device.Tap(Number(screen, "\"Uitloggen\"", before: true));
+            WaitFor(device, "== LoginActivity ==");
+        }
+
+        /// <summary>What the server answers the user for GET path, as JSON.</summary>
+        public static JsonNode Get(string path, string email = "jan@example.com", string password = "Snoek2024!")
+        {
+            using var http = new HttpClient { BaseAddress = new Uri(Url + "/") };
+            var basic = Convert.ToBase64String(Encoding.UTF8.GetBytes(email + ":" + password));
+            var login = new HttpRequestMessage(HttpMethod.Post, "token/basic") { Headers = { Authorization = new AuthenticationHeaderValue("Basic", basic) } };
+            var token = (string)JsonNode.Parse(http.Send(login).Content.ReadAsStringAsync().Result)["TokenKey"];
+            http.DefaultRequestHeaders.TryAddWithoutValidation("Authorization", "token=" + token);
+            return JsonNode.Parse(http.GetStringAsync(path).Result);
         }
 
         /// <summary>The screen once it holds the text (tries for ten seconds).</summary>

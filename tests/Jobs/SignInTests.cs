@@ -12,9 +12,34 @@ namespace Tests.Jobs
             try
             {
                 AppSession.WaitFor(device, "Piet Bos");
+                AppSession.SignOut(device);
             }
             finally
             {
+                device.Quit();
+            }
+        }
+
+        [Fact]
+        public void NextStartSkipsSignInAndOfflineSplashRetries()
+        {
+            var device = AppSession.SignIn();
+            var folder = Stubs.Phone.DataFolder;
+            device.Quit();
+            Stubs.Phone.IsConnected = false;
+            try
+            {
+                device = AppSession.Start(folder);
+                var screen = AppSession.WaitFor(device, "Geen internetverbinding");
+                Assert.DoesNotContain("LoginActivity", screen);
+                device.Network(true);
+                device.Tap(AppSession.Number(screen, "\"Opnieuw\"", before: true));
+                AppSession.WaitFor(device, "Piet Bos");
+                AppSession.SignOut(device);
+            }
+            finally
+            {
+                Stubs.Phone.IsConnected = true;
                 device.Quit();
             }
         }

@@ -7,6 +7,8 @@ using Android.Graphics;
 using Android.OS;
 using Android.Provider;
 using Android.Support.V4.Content;
+using Android.Support.V4.Hardware.Fingerprint;
+using Android.Support.V4.OS;
 using Android.Views;
 using Android.Widget;
 using Zaldenia.Core;
@@ -158,19 +160,48 @@ namespace Zaldenia.Android.Base.Utils
         }
 
         /// <summary>
-        /// No biometric sensor is used, so the answer is always no.
+        /// True when the phone has a fingerprint sensor with a fingerprint enrolled.
         /// </summary>
         public static void Biometrics(Activity activity, GetAvailableBioMetricsEventArgs args)
         {
-            args.Callback?.Invoke(false);
+            var fingerprint = FingerprintManagerCompat.From(activity);
+            args.Callback?.Invoke(fingerprint.IsHardwareDetected && fingerprint.HasEnrolledFingerprints);
         }
 
         /// <summary>
-        /// No biometric sensor is used, so authentication never succeeds.
+        /// Listens on the fingerprint sensor; the callback gets true for a recognised finger, false
+        /// when the sensor gives up (or the phone has none).
         /// </summary>
         public static void AuthWithFingerprint(Activity activity, AuthenticateWithBiometricsEventArgs args)
         {
-            args.Callback?.Invoke(false);
+            var fingerprint = FingerprintManagerCompat.From(activity);
+            if (!fingerprint.IsHardwareDetected || !fingerprint.HasEnrolledFingerprints)
+            {
+                args.Callback?.Invoke(false);
+                return;
+            }
+
+            fingerprint.Authenticate(null, 0, new CancellationSignal(), new FingerprintCallback(args.Callback), null);
+        }
+
+        private class FingerprintCallback : FingerprintManagerCompat.AuthenticationCallback
+        {
+            private readonly System.Action<bool> _callback;
+
+            public FingerprintCallback(System.Action<bool> callback)
+            {
+                _callback = callback;
+            }
+
+            public override void OnAuthenticationSucceeded(FingerprintManagerCompat.AuthenticationResult result)
+            {
+                _callback?.Invoke(true);
+            }
+
+            public override void OnAuthenticationError(int errMsgId, Java.Lang.ICharSequence errString)
+            {
+                _callback?.Invoke(false);
+            }
         }
 
         public static bool HasCameraPermission(Activity activity)

@@ -14,6 +14,9 @@ namespace Zaldenia.Core.Controllers
     {
         private readonly List<NavigationEventArgs> _stack = new List<NavigationEventArgs>();
 
+        [ThreadStatic]
+        private static Queue<Action> _pending;
+
         public static BaseNavigationController Instance { get; } = new BaseNavigationController();
 
         public static event EventHandler<NavigationEventArgs> OnNavigationRequest;
@@ -28,11 +31,39 @@ namespace Zaldenia.Core.Controllers
         }
 
         /// <summary>
+        /// A navigation asked for while another is handed out (a view model moving on within its
+        /// own load) follows once that one's screen is shown.
+        /// </summary>
+        public void Navigate(ViewModel sender, Type viewModelType, object parameter, NavigationSourceType sourceType)
+        {
+            if (_pending != null)
+            {
+                _pending.Enqueue(() => Navigate(sender, viewModelType, parameter, sourceType));
+                return;
+            }
+
+            var pending = _pending = new Queue<Action>();
+            try
+            {
+                Show(sender, viewModelType, parameter, sourceType);
+            }
+            finally
+            {
+                _pending = null;
+            }
+
+            while (pending.Count > 0)
+            {
+                pending.Dequeue()();
+            }
+        }
+
+        /// <summary>
         /// Root and Security start a new stack. A view model spawned outside navigation, such as a
         /// menu beside the screen, has no screen of its own: its Root navigations are shown inside
         /// the current screen, as View.
         /// </summary>
-        public void Navigate(ViewModel sender, Type viewModelType, object parameter, NavigationSourceType sourceType)
+        private void Show(ViewModel sender, Type viewModelType, object parameter, NavigationSourceType sourceType)
         {
             if (sourceType == NavigationSourceType.Root || sourceType == NavigationSourceType.Security)
             {

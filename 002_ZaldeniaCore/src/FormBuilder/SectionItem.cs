@@ -31,8 +31,8 @@ namespace Zaldenia.Core.FormBuilder
         public Func<bool> ValidateFunction { get; set; }
 
         /// <summary>
-        /// Every set is announced and passed to OnValueChanged, even the same value, so setting
-        /// Value to itself refreshes the row.
+        /// Every set is passed to OnValueChanged and then announced, even the same value, so setting
+        /// Value to itself refreshes the row and the row shows what OnValueChanged wrote.
         /// </summary>
         public object Value
         {
@@ -40,8 +40,8 @@ namespace Zaldenia.Core.FormBuilder
             set
             {
                 _value = value;
-                NotifyPropertyChanged();
                 OnValueChanged?.Invoke(value);
+                NotifyPropertyChanged();
             }
         }
 

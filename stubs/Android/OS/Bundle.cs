@@ -1,5 +1,6 @@
 // Stand-in for Android.OS.Bundle (Mono.Android): a map of keyed values.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Android.OS
 {
@@ -66,7 +67,7 @@ namespace Android.OS
 
         public IParcelable GetParcelable(string key) => Get(key) as IParcelable;
 
-        public override string ToString() => "Bundle[" + string.Join(", ", values) + "]";
+        public override string ToString() => "Bundle[" + string.Join(", ", values.Select(v => "[" + v.Key + ", " + (v.Value is object[] a ? "[" + string.Join(", ", a) + "]" : v.Value) + "]")) + "]";
     }
 
     /// <summary>Marks what an intent or bundle can carry.</summary>

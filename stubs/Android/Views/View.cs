@@ -2,6 +2,7 @@
 using System;
 using System.Threading;
 using Android.Content;
+using Android.Content.Res;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.OS;
@@ -59,7 +60,8 @@ namespace Android.Views
 
         public int MinimumHeight { get; private set; }
 
-        public float Y { get; private set; }
+        /// <summary>The top edge on screen: nothing is laid out, so every view's own top is 0 and Y is its translation.</summary>
+        public float Y => TranslationY;
 
         public StatusBarVisibility SystemUiVisibility { get; set; }
 
@@ -71,14 +73,16 @@ namespace Android.Views
 
         public bool VerticalFadingEdgeEnabled { get; set; }
 
-        /// <summary>The laid-out size: nothing is measured, so a fixed size in the layout parameters or 0.</summary>
-        public int Width => Math.Max(LayoutParameters?.Width ?? 0, 0);
+        /// <summary>The laid-out size: nothing is measured, so a fixed size in the layout parameters, the parent's for match-parent (the display's at the top), or 0.</summary>
+        public int Width => Size(LayoutParameters?.Width, Parent?.Width, Resources.Instance.DisplayMetrics.WidthPixels);
 
-        public int Height => Math.Max(Math.Max(LayoutParameters?.Height ?? 0, 0), MinimumHeight);
+        public int Height => Math.Max(Size(LayoutParameters?.Height, Parent?.Height, Resources.Instance.DisplayMetrics.HeightPixels), MinimumHeight);
 
         public int MeasuredHeight => Height;
 
         public IBinder WindowToken => null;
+
+        static int Size(int? size, int? parent, int display) => size == ViewGroup.LayoutParams.MatchParent ? parent ?? display : Math.Max(size ?? 0, 0);
 
         public ViewTreeObserver ViewTreeObserver => viewTreeObserver ?? (viewTreeObserver = new ViewTreeObserver());
 
@@ -117,7 +121,7 @@ namespace Android.Views
 
         public void SetY(float y)
         {
-            Y = y;
+            TranslationY = y;
         }
 
         public void SetOnTouchListener(IOnTouchListener listener)

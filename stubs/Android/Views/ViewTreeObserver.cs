@@ -1,4 +1,4 @@
-// Stand-in for Android.Views.ViewTreeObserver (Mono.Android): keeps the global-layout listeners.
+// Stand-in for Android.Views.ViewTreeObserver (Mono.Android): keeps the global-layout listeners; a layout pass follows each added one.
 using System.Collections.Generic;
 
 namespace Android.Views
@@ -10,6 +10,7 @@ namespace Android.Views
         public void AddOnGlobalLayoutListener(IOnGlobalLayoutListener listener)
         {
             globalLayoutListeners.Add(listener);
+            Runtime.Host.Post(DispatchOnGlobalLayout);
         }
 
         public void RemoveOnGlobalLayoutListener(IOnGlobalLayoutListener listener)
@@ -17,7 +18,7 @@ namespace Android.Views
             globalLayoutListeners.Remove(listener);
         }
 
-        /// <summary>Tells the listeners that a layout pass ended (the host calls it; listeners may remove themselves).</summary>
+        /// <summary>Tells the listeners that a layout pass ended (listeners may remove themselves).</summary>
         public void DispatchOnGlobalLayout()
         {
             foreach (var listener in globalLayoutListeners.ToArray())

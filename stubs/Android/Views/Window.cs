@@ -10,7 +10,7 @@ namespace Android.Views
         public Window(Context context)
         {
             Context = context;
-            DecorView = new FrameLayout(context);
+            DecorView = new FrameLayout(context) { LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent) };
         }
 
         public Context Context { get; }

@@ -127,6 +127,15 @@ namespace CyveTo.Droid.Screens.Captures
 		{
 			base.DataLoaded();
 
+			ViewModel.PropertyChanged -= OnPropertyChanged;
+			ViewModel.PropertyChanged += OnPropertyChanged;
+			ViewModel.CaptureImageFetched -= OnCaptureImageFetched;
+			ViewModel.CaptureImageFetched += OnCaptureImageFetched;
+			ViewModel.UserThumbnailFetched -= OnUserThumbnailFetched;
+			ViewModel.UserThumbnailFetched += OnUserThumbnailFetched;
+			ViewModel.ReactionUserThumbnailFetched -= OnReactionUserThumbnailFetched;
+			ViewModel.ReactionUserThumbnailFetched += OnReactionUserThumbnailFetched;
+
 			var owner = ViewModel.CurrentItem?.Owner;
 			_avatar.Title = owner?.FullName;
 			_avatar.Subtitle = ViewModel.CurrentItem?.DisplayCaughtOnHome;
@@ -146,15 +155,6 @@ namespace CyveTo.Droid.Screens.Captures
 
 			_edit.Hint = ViewModel.T_AddReaction;
 			_edit.SetAction(AddReaction);
-
-			ViewModel.PropertyChanged -= OnPropertyChanged;
-			ViewModel.PropertyChanged += OnPropertyChanged;
-			ViewModel.CaptureImageFetched -= OnCaptureImageFetched;
-			ViewModel.CaptureImageFetched += OnCaptureImageFetched;
-			ViewModel.UserThumbnailFetched -= OnUserThumbnailFetched;
-			ViewModel.UserThumbnailFetched += OnUserThumbnailFetched;
-			ViewModel.ReactionUserThumbnailFetched -= OnReactionUserThumbnailFetched;
-			ViewModel.ReactionUserThumbnailFetched += OnReactionUserThumbnailFetched;
 		}
 
 		/// <summary>
@@ -186,6 +186,8 @@ namespace CyveTo.Droid.Screens.Captures
 		{
 			base.DataReloaded();
 
+			_avatar.Subtitle = ViewModel.CurrentItem?.DisplayCaughtOnHome;
+			_title.Text = ViewModel.CurrentItem?.SpecieHelper?.Name;
 			SetImage();
 
 			if (_info.ChildCount > 0)

@@ -1,0 +1,63 @@
+using System;
+using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Text;
+using System.Text.Json.Nodes;
+using Xunit;
+
+namespace Tests.Jobs
+{
+    [Collection("Android host")]
+    public class CaptureDetailTests
+    {
+        [Fact]
+        public void OpensACaptureRatesAndCommentsOnIt()
+        {
+            var device = AppSession.SignIn();
+            try
+            {
+                // The feed row is numbered just above its name line; Piet's newest catch is his first row.
+                var screen = AppSession.WaitFor(device, "\"Piet Bos\"");
+                device.Tap(AppSession.Number(screen, "\"Piet Bos\"", before: true) - 1);
+                screen = AppSession.WaitFor(device, "userImageCache/2_120.jpg");
+                foreach (var text in new[] { "\"Baars\"", "\"34 cm\"", "\"Shad\"", "captureImagesCache/23.jpg", "\"Beoordelen\"" })
+                {
+                    Assert.Contains(text, screen);
+                }
+
+                screen = device.Tap(AppSession.Number(screen, "captureImagesCache/23.jpg", before: true));
+                Assert.Contains("== ImageActivity ==", screen);
+                screen = device.Back();
+                screen = device.Tap(AppSession.Number(screen, "\"Loosdrechtse Plassen\"", before: true));
+                Assert.Single(screen.Split('\n'), l => l.Contains("marker "));
+                Assert.Contains("camera=52.1936,5.0672", screen);
+                screen = device.Back();
+
+                screen = device.Tap(AppSession.Number(screen, "\"Beoordelen\"", before: true));
+                device.Tap(4);
+                device.Tap(AppSession.Number(screen, "\"Beoordeel\"", before: true));
+                screen = AppSession.WaitFor(device, "RatingFull");
+                Assert.Equal(4, screen.Split("RatingFull").Length - 1);
+
+                device.Tap(AppSession.Number(screen, "IconSend"));
+                device.Type(AppSession.Number(screen, "hint=\"Schrijf een reactie\""), "Mooie baars!");
+                device.Tap(AppSession.Number(screen, "IconSend"));
+                AppSession.WaitFor(device, "\"Mooie baars!\"");
+            }
+            finally
+            {
+                device.Quit();
+            }
+
+            using var http = new HttpClient { BaseAddress = new Uri(AppSession.Url + "/") };
+            var basic = Convert.ToBase64String(Encoding.UTF8.GetBytes("jan@example.com:Snoek2024!"));
+            var login = new HttpRequestMessage(HttpMethod.Post, "token/basic") { Headers = { Authorization = new AuthenticationHeaderValue("Basic", basic) } };
+            var token = (string)JsonNode.Parse(http.Send(login).Content.ReadAsStringAsync().Result)["TokenKey"];
+            http.DefaultRequestHeaders.TryAddWithoutValidation("Authorization", "token=" + token);
+            var capture = JsonNode.Parse(http.GetStringAsync("capture/22").Result);
+            Assert.Equal(4, (double)capture["Rating"]);
+            Assert.Equal(new[] { "Mooie baars!" }, capture["Reactions"].AsArray().Select(r => (string)r["Contents"]));
+        }
+    }
+}

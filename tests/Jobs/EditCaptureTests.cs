@@ -1,0 +1,92 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Text;
+using System.Text.Json.Nodes;
+using Xunit;
+
+namespace Tests.Jobs
+{
+    [Collection("Android host")]
+    public class EditCaptureTests
+    {
+        [Fact]
+        public void EditsSavesAndDeletesACatch()
+        {
+            var seed = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
+            var photo = Convert.FromBase64String((string)seed["Images"]["photo3"]);
+            var file = Path.Combine(Path.GetTempPath(), "editcatch-" + Guid.NewGuid() + ".jpg");
+            File.WriteAllBytes(file, photo);
+
+            var device = AppSession.SignIn();
+            using var http = new HttpClient { BaseAddress = new Uri(AppSession.Url + "/") };
+            var basic = Convert.ToBase64String(Encoding.UTF8.GetBytes("jan@example.com:Snoek2024!"));
+            var login = new HttpRequestMessage(HttpMethod.Post, "token/basic") { Headers = { Authorization = new AuthenticationHeaderValue("Basic", basic) } };
+            var token = (string)JsonNode.Parse(http.Send(login).Content.ReadAsStringAsync().Result)["TokenKey"];
+            http.DefaultRequestHeaders.TryAddWithoutValidation("Authorization", "token=" + token);
+            try
+            {
+                // Jan's newest catch (29) is his first feed row, numbered just above its name line.
+                var screen = AppSession.WaitFor(device, "\"Jan de Vries\"");
+                device.Tap(AppSession.Number(screen, "\"Jan de Vries\"", before: true) - 1);
+                screen = AppSession.WaitFor(device, "\"Bewerken\"");
+                device.Tap(AppSession.Number(screen, "\"Bewerken\"", before: true));
+                screen = AppSession.WaitFor(device, "\"Opslaan\"");
+
+                device.Tap(AppSession.Number(screen, "AppImageView"));
+                device.Pick(file);
+                var date = AppSession.Number(screen, "] Button \"");
+                screen = device.Tap(date);
+                device.Tap(AppSession.Number(screen, "TextView \"20\""));
+                device.Tap(AppSession.Number(screen, "\"Kiezen\"", before: true));
+                screen = device.Tap(date + 1);
+                device.Tap(AppSession.Number(screen, "\"+\""));
+                screen = device.Tap(AppSession.Number(screen, "\"Kiezen\"", before: true));
+                screen = device.Tap(AppSession.Number(screen, "\"Vissoort\"", before: true));
+                screen = device.Tap(AppSession.Number(screen, "\"Karper\"", before: true));
+                device.Type(AppSession.Number(screen, "hint=\"Lengte\""), "12,5");
+                device.Type(AppSession.Number(screen, "hint=\"Aas\""), "Spinner");
+                device.Type(AppSession.Number(screen, "hint=\"Notitie\""), "Bij de brug");
+                device.Tap(AppSession.Number(screen, "\"Beste vangst\"", before: true));
+                screen = device.Tap(AppSession.Number(screen, "\"Delen met\"", before: true));
+                screen = device.Tap(AppSession.Number(screen, "\"Iedereen\"", before: true));
+                Assert.Contains("\"12.5\"", screen);
+
+                screen = device.Back();
+                Assert.Contains("Terug?", screen);
+                screen = device.Tap(AppSession.Number(screen, "\"Nee\"", before: true));
+                device.Tap(AppSession.Number(screen, "\"Opslaan\"", before: true));
+                screen = AppSession.WaitFor(device, "\"Karper\"");
+                foreach (var text in new[] { "== DetailActivity ==", "\"12.5 cm\"", "\"Spinner\"", "\"Bij de brug\"", "\"20/12/25 " })
+                {
+                    Assert.Contains(text, screen);
+                }
+
+                var capture = JsonNode.Parse(http.GetStringAsync("capture/29").Result);
+                Assert.Equal("Karper", (string)capture["CaughtSpecies"]["Name"]);
+                Assert.Equal(12.5, (double)capture["Length"]);
+                Assert.Equal("Bij de brug", (string)capture["Notition"]);
+                Assert.Equal(1, (int)capture["Share"]);
+                Assert.Equal("29", (string)JsonNode.Parse(http.GetStringAsync("profile/1").Result)["BestFishCatch"]["Id"]);
+                var picture = new HttpRequestMessage(HttpMethod.Get, "picture/" + capture["Pictures"][0]["Id"]) { Headers = { Accept = { new MediaTypeWithQualityHeaderValue("image/jpeg") } } };
+                Assert.Equal(photo, Convert.FromBase64String(http.Send(picture).Content.ReadAsStringAsync().Result));
+
+                screen = device.Tap(AppSession.Number(screen, "\"Bewerken\"", before: true));
+                screen = device.Tap(AppSession.Number(screen, "IconDelete", before: true));
+                screen = device.Tap(AppSession.Number(screen, "\"Annuleren\"", before: true));
+                Assert.Contains("== EditActivity ==", screen);
+                screen = device.Tap(AppSession.Number(screen, "IconDelete", before: true));
+                screen = device.Tap(AppSession.Number(screen, "\"Verwijderen\"", before: true));
+                Assert.Contains("== MainActivity ==", screen);
+                Assert.Equal(HttpStatusCode.NotFound, http.GetAsync("capture/29").Result.StatusCode);
+            }
+            finally
+            {
+                device.Quit();
+                File.Delete(file);
+            }
+        }
+    }
+}

@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Text;
+using System.Text.Json.Nodes;
+using Xunit;
+
+namespace Tests.Jobs
+{
+    [Collection("Android host")]
+    public class NewCatchTests
+    {
+        [Fact]
+        public void LogsACatchWithPhotoAndSpot()
+        {
+            var seed = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
+            var photo = Convert.FromBase64String((string)seed["Images"]["photo1"]);
+            var file = Path.Combine(Path.GetTempPath(), "newcatch-" + Guid.NewGuid() + ".jpg");
+            File.WriteAllBytes(file, photo);
+
+            var device = AppSession.SignIn();
+            try
+            {
+                var screen = AppSession.WaitFor(device, "\"Vangst toevoegen\"");
+                screen = device.Tap(AppSession.Number(screen, "\"Vangst toevoegen\"", before: true));
+                device.Tap(AppSession.Number(screen, "\"Foto kiezen\"", before: true));
+                device.Pick(file);
+                screen = AppSession.WaitFor(device, "camera=");
+                screen = device.Map(AppSession.Number(screen, "camera="), 52.37, 4.89);
+                device.Tap(AppSession.Number(screen, "\"Kies deze locatie\"", before: true));
+                screen = AppSession.WaitFor(device, "\"Snoek\"");
+                device.Tap(AppSession.Number(screen, "\"Snoek\"", before: true));
+                screen = AppSession.WaitFor(device, "Beoordeel de app");
+                Assert.Contains("== DetailActivity ==", screen);
+                Assert.Contains("captureImagesCache/", screen);
+            }
+            finally
+            {
+                device.Quit();
+                File.Delete(file);
+            }
+
+            using var http = new HttpClient { BaseAddress = new Uri(AppSession.Url + "/") };
+            var basic = Convert.ToBase64String(Encoding.UTF8.GetBytes("jan@example.com:Snoek2024!"));
+            var login = new HttpRequestMessage(HttpMethod.Post, "token/basic") { Headers = { Authorization = new AuthenticationHeaderValue("Basic", basic) } };
+            var token = (string)JsonNode.Parse(http.Send(login).Content.ReadAsStringAsync().Result)["TokenKey"];
+            http.DefaultRequestHeaders.TryAddWithoutValidation("Authorization", "token=" + token);
+            var captures = JsonNode.Parse(http.GetStringAsync("profile/1/fishcatches").Result)["List"].AsArray();
+            var capture = captures.Single(c => (string)c["CaughtSpecies"]?["Name"] == "Snoek" && (double?)c["Location"]?["Latitude"] == 52.37);
+            Assert.Equal(4.89, (double)capture["Location"]["Longitude"]);
+
+            var picture = new HttpRequestMessage(HttpMethod.Get, "picture/" + capture["Pictures"][0]["Id"]) { Headers = { Accept = { new MediaTypeWithQualityHeaderValue("image/jpeg") } } };
+            Assert.Equal(photo, Convert.FromBase64String(http.Send(picture).Content.ReadAsStringAsync().Result));
+        }
+    }
+}
