@@ -526,10 +526,11 @@ namespace Server
                     return Results.NotFound();
                 if (location.Owner != Me(ctx).Id)
                     return Results.StatusCode(403);
+                if (location.Latitude != body.Latitude || location.Longitude != body.Longitude)
+                    location.FishSpotName = SpotName(body.Latitude, body.Longitude);
                 location.Latitude = body.Latitude;
                 location.Longitude = body.Longitude;
                 location.Share = body.Share;
-                location.FishSpotName = SpotName(body.Latitude, body.Longitude);
                 return Results.Ok(Db.LocationView(location));
             });
 

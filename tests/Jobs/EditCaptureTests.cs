@@ -81,6 +81,7 @@ namespace Tests.Jobs
                 screen = device.Tap(AppSession.Number(screen, "\"Verwijderen\"", before: true));
                 Assert.Contains("== MainActivity ==", screen);
                 Assert.Equal(HttpStatusCode.NotFound, http.GetAsync("capture/29").Result.StatusCode);
+                Assert.DoesNotContain("captureImagesCache/29_", device.Screen());
             }
             finally
             {

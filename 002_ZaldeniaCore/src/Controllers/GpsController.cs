@@ -32,7 +32,9 @@ namespace Zaldenia.Core.Controllers
             _cancel = new CancellationTokenSource();
             CurrentViewModel = viewModel;
             Started = true;
-            Follow((ILocationViewModel)viewModel, _cancel.Token);
+            var context = SynchronizationContext.Current;
+            var token = _cancel.Token;
+            Task.Run(() => Follow((ILocationViewModel)viewModel, context, token));
         }
 
         /// <summary>
@@ -50,7 +52,10 @@ namespace Zaldenia.Core.Controllers
             Started = false;
         }
 
-        private static async void Follow(ILocationViewModel viewModel, CancellationToken token)
+        /// <summary>
+        /// Asks off the caller's thread; only a new fix is handed to the caller's context.
+        /// </summary>
+        private static async Task Follow(ILocationViewModel viewModel, SynchronizationContext context, CancellationToken token)
         {
             Xamarin.Essentials.Location last = null;
 
@@ -61,7 +66,15 @@ namespace Zaldenia.Core.Controllers
                 if (fix != null && !token.IsCancellationRequested && (last == null || fix.Latitude != last.Latitude || fix.Longitude != last.Longitude))
                 {
                     last = fix;
-                    await viewModel.UpdateLocation(new Location(fix.Latitude, fix.Longitude, 0, 0, 0));
+                    var location = new Location(fix.Latitude, fix.Longitude, 0, 0, 0);
+                    if (context == null)
+                    {
+                        await viewModel.UpdateLocation(location);
+                    }
+                    else
+                    {
+                        context.Post(_ => viewModel.UpdateLocation(location), null);
+                    }
                 }
 
                 try
