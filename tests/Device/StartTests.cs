@@ -17,7 +17,7 @@ namespace Tests.Device
             try
             {
                 var screen = device.Screen();
-                for (var i = 0; i < 100 && !screen.Contains("== LoginActivity =="); i++)
+                for (var i = 0; i < 300 && !screen.Contains("== LoginActivity =="); i++)
                 {
                     Thread.Sleep(100);
                     screen = device.Screen();

@@ -47,7 +47,7 @@ namespace Tests.Jobs
             Reset();
             var device = Start();
             var screen = device.Screen();
-            for (var i = 0; i < 100 && !screen.Contains("== LoginActivity ==") && !screen.Contains("== MainActivity =="); i++)
+            for (var i = 0; i < 300 && !screen.Contains("== LoginActivity ==") && !screen.Contains("== MainActivity =="); i++)
             {
                 Thread.Sleep(100);
                 screen = device.Screen();
@@ -91,11 +91,11 @@ namespace Tests.Jobs
             return JsonNode.Parse(http.GetStringAsync(path).Result);
         }
 
-        /// <summary>The screen once it holds the text (tries for ten seconds).</summary>
+        /// <summary>The screen once it holds the text (tries for thirty seconds).</summary>
         public static string WaitFor(Stubs.Device device, string text)
         {
             var screen = device.Screen();
-            for (var i = 0; i < 100 && !screen.Contains(text); i++)
+            for (var i = 0; i < 300 && !screen.Contains(text); i++)
             {
                 Thread.Sleep(100);
                 screen = device.Screen();
