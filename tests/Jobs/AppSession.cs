@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -80,15 +81,32 @@ namespace Tests.Jobs
             WaitFor(device, "== LoginActivity ==");
         }
 
-        /// <summary>What the server answers the user for GET path, as JSON.</summary>
-        public static JsonNode Get(string path, string email = "jan@example.com", string password = "Snoek2024!")
+        /// <summary>An HTTP client of the server signed in as the user (token/basic, then the token header).</summary>
+        public static HttpClient Client(string email = "jan@example.com", string password = "Snoek2024!")
         {
-            using var http = new HttpClient { BaseAddress = new Uri(Url + "/") };
+            var http = new HttpClient { BaseAddress = new Uri(Url + "/") };
             var basic = Convert.ToBase64String(Encoding.UTF8.GetBytes(email + ":" + password));
             var login = new HttpRequestMessage(HttpMethod.Post, "token/basic") { Headers = { Authorization = new AuthenticationHeaderValue("Basic", basic) } };
             var token = (string)JsonNode.Parse(http.Send(login).Content.ReadAsStringAsync().Result)["TokenKey"];
             http.DefaultRequestHeaders.TryAddWithoutValidation("Authorization", "token=" + token);
+            return http;
+        }
+
+        /// <summary>What the server answers the user for GET path, as JSON.</summary>
+        public static JsonNode Get(string path, string email = "jan@example.com", string password = "Snoek2024!")
+        {
+            using var http = Client(email, password);
             return JsonNode.Parse(http.GetStringAsync(path).Result);
+        }
+
+        /// <summary>The seed's image of that name, written to a new temporary JPEG file for `pick`.</summary>
+        public static string SeedPhoto(string name, out byte[] photo)
+        {
+            var seed = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
+            photo = Convert.FromBase64String((string)seed["Images"][name]);
+            var file = Path.Combine(Path.GetTempPath(), name + "-" + Guid.NewGuid() + ".jpg");
+            File.WriteAllBytes(file, photo);
+            return file;
         }
 
         /// <summary>The screen once it holds the text (tries for thirty seconds).</summary>

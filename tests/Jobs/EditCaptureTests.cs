@@ -3,7 +3,6 @@ using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using System.Text;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -15,17 +14,10 @@ namespace Tests.Jobs
         [Fact]
         public void EditsSavesAndDeletesACatch()
         {
-            var seed = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
-            var photo = Convert.FromBase64String((string)seed["Images"]["photo3"]);
-            var file = Path.Combine(Path.GetTempPath(), "editcatch-" + Guid.NewGuid() + ".jpg");
-            File.WriteAllBytes(file, photo);
+            var file = AppSession.SeedPhoto("photo3", out var photo);
 
             var device = AppSession.SignIn();
-            using var http = new HttpClient { BaseAddress = new Uri(AppSession.Url + "/") };
-            var basic = Convert.ToBase64String(Encoding.UTF8.GetBytes("jan@example.com:Snoek2024!"));
-            var login = new HttpRequestMessage(HttpMethod.Post, "token/basic") { Headers = { Authorization = new AuthenticationHeaderValue("Basic", basic) } };
-            var token = (string)JsonNode.Parse(http.Send(login).Content.ReadAsStringAsync().Result)["TokenKey"];
-            http.DefaultRequestHeaders.TryAddWithoutValidation("Authorization", "token=" + token);
+            using var http = AppSession.Client();
             try
             {
                 // Jan's newest catch (29) is his first feed row, numbered just above its name line.

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using System.Text;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -15,10 +14,7 @@ namespace Tests.Jobs
         [Fact]
         public void LogsACatchWithPhotoAndSpot()
         {
-            var seed = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
-            var photo = Convert.FromBase64String((string)seed["Images"]["photo1"]);
-            var file = Path.Combine(Path.GetTempPath(), "newcatch-" + Guid.NewGuid() + ".jpg");
-            File.WriteAllBytes(file, photo);
+            var file = AppSession.SeedPhoto("photo1", out var photo);
 
             var device = AppSession.SignIn();
             try
@@ -42,11 +38,7 @@ namespace Tests.Jobs
                 File.Delete(file);
             }
 
-            using var http = new HttpClient { BaseAddress = new Uri(AppSession.Url + "/") };
-            var basic = Convert.ToBase64String(Encoding.UTF8.GetBytes("jan@example.com:Snoek2024!"));
-            var login = new HttpRequestMessage(HttpMethod.Post, "token/basic") { Headers = { Authorization = new AuthenticationHeaderValue("Basic", basic) } };
-            var token = (string)JsonNode.Parse(http.Send(login).Content.ReadAsStringAsync().Result)["TokenKey"];
-            http.DefaultRequestHeaders.TryAddWithoutValidation("Authorization", "token=" + token);
+            using var http = AppSession.Client();
             var captures = JsonNode.Parse(http.GetStringAsync("profile/1/fishcatches").Result)["List"].AsArray();
             var capture = captures.Single(c => (string)c["CaughtSpecies"]?["Name"] == "Snoek" && (double?)c["Location"]?["Latitude"] == 52.37);
             Assert.Equal(4.89, (double)capture["Location"]["Longitude"]);
