@@ -180,6 +180,14 @@ namespace Stubs
             return Do(list.ScrollToEnd);
         }
 
+        /// <summary>List N pulled down: the pull-to-refresh layout around it refreshes.</summary>
+        public string Pull(int n)
+        {
+            var list = Numbered<RecyclerView>(n);
+            var layout = list.Parent as Android.Support.V4.Widget.SwipeRefreshLayout ?? throw new InvalidOperationException("list " + n + " has no pull to refresh");
+            return Do(layout.PullToRefresh);
+        }
+
         /// <summary>Refuses the permissions asked for by the next command.</summary>
         public string Deny()
         {

@@ -10,7 +10,7 @@ namespace Stubs
     {
         static readonly object Out = new object();
 
-        const string Help = "commands: tap N | type N TEXT | back | pick FILE | map N LAT LON | gps LAT LON | network on|off | scroll N | deny | screen | quit";
+        const string Help = "commands: tap N | type N TEXT | back | pick FILE | map N LAT LON | gps LAT LON | network on|off | scroll N | pull N | deny | screen | quit";
 
         static int Main(string[] args)
         {
@@ -71,6 +71,8 @@ namespace Stubs
                     return device.Network(words[1] == "on" ? true : words[1] == "off" ? false : throw new FormatException("network on or off"));
                 case "scroll":
                     return device.Scroll(int.Parse(words[1]));
+                case "pull":
+                    return device.Pull(int.Parse(words[1]));
                 case "deny":
                     return device.Deny();
                 case "screen":

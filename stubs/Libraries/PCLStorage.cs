@@ -93,7 +93,7 @@ namespace PCLStorage
         public Task<IFile> CreateFileAsync(string desiredName, CreationCollisionOption option, CancellationToken cancellationToken = default)
         {
             var path = System.IO.Path.Combine(Path, desiredName);
-            File.Open(path, option == CreationCollisionOption.ReplaceExisting ? FileMode.Create : FileMode.OpenOrCreate).Dispose();
+            new FileStream(path, option == CreationCollisionOption.ReplaceExisting ? FileMode.Create : FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite, PhoneFile.Share).Dispose();
             return Task.FromResult<IFile>(new PhoneFile(path));
         }
 
@@ -117,13 +117,18 @@ namespace PCLStorage
             Path = path;
         }
 
+        /// <summary>
+        /// Android's file system locks nothing: every reader and writer may open a file at once.
+        /// </summary>
+        internal const FileShare Share = FileShare.ReadWrite | FileShare.Delete;
+
         public string Path { get; }
 
         public Task<Stream> OpenAsync(FileAccess fileAccess, CancellationToken cancellationToken = default)
         {
             return Task.FromResult<Stream>(fileAccess == FileAccess.Read
-                ? File.OpenRead(Path)
-                : File.Open(Path, FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite));
+                ? new FileStream(Path, FileMode.Open, System.IO.FileAccess.Read, Share)
+                : new FileStream(Path, FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite, Share));
         }
 
         public Task DeleteAsync(CancellationToken cancellationToken = default)

@@ -20,9 +20,11 @@ namespace Tests.Jobs
             using var http = AppSession.Client();
             try
             {
-                // Jan's newest catch (29) is his first feed row, numbered just above its name line.
-                var screen = AppSession.WaitFor(device, "\"Jan de Vries\"");
-                device.Tap(AppSession.Number(screen, "\"Jan de Vries\"", before: true) - 1);
+                // Jan's newest catch (29) is the first of Mijn vangsten.
+                var screen = device.Tap(AppSession.Number(AppSession.WaitFor(device, "IconMenu"), "IconMenu", before: true));
+                device.Tap(AppSession.Number(screen, "\"Mijn vangsten\"", before: true));
+                screen = AppSession.WaitFor(device, "captureImagesCache/29_");
+                device.Tap(AppSession.Number(screen, "captureImagesCache/29_", before: true));
                 screen = AppSession.WaitFor(device, "\"Bewerken\"");
                 device.Tap(AppSession.Number(screen, "\"Bewerken\"", before: true));
                 screen = AppSession.WaitFor(device, "\"Opslaan\"");
@@ -71,9 +73,9 @@ namespace Tests.Jobs
                 Assert.Contains("== EditActivity ==", screen);
                 screen = device.Tap(AppSession.Number(screen, "IconDelete", before: true));
                 screen = device.Tap(AppSession.Number(screen, "\"Verwijderen\"", before: true));
-                Assert.Contains("== MainActivity ==", screen);
                 Assert.Equal(HttpStatusCode.NotFound, http.GetAsync("capture/29").Result.StatusCode);
-                Assert.DoesNotContain("captureImagesCache/29_", device.Screen());
+                screen = AppSession.WaitFor(device, "\"9 vangsten\"");
+                Assert.DoesNotContain("captureImagesCache/29_", screen);
             }
             finally
             {

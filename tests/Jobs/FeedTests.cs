@@ -32,7 +32,33 @@ namespace Tests.Jobs
             }
         }
 
-        /// <summary>The first page holds 30 of the 32 captures with a photo Jan may see; the end of the list loads the rest.</summary>
+        /// <summary>With "Alleen met foto" off, Anna's catch without a photo (2 September 2025) shows no picture in the row that showed one before.</summary>
+        [Fact]
+        public void ACatchWithoutPhotoShowsNone()
+        {
+            var device = AppSession.SignIn();
+            try
+            {
+                var screen = AppSession.WaitFor(device, "RecyclerView rows=30");
+                screen = device.Tap(AppSession.Number(screen, "IconFilter", before: true));
+                device.Tap(AppSession.Number(screen, "\"Alleen met foto\"", before: true));
+                device.Tap(AppSession.Number(screen, "\"Filter toepassen\"", before: true));
+                screen = AppSession.WaitFor(device, "\"02/09/25 14:56\"");
+                var row = screen.Substring(screen.IndexOf("\"02/09/25 14:56\""));
+                Assert.DoesNotContain("captureImagesCache", row.Substring(0, row.IndexOf("LinearLayout")));
+                AppSession.SignOut(device);
+            }
+            finally
+            {
+                device.Quit();
+            }
+        }
+
+        /// <summary>
+        /// The first page holds 30 of the 32 captures with a photo Jan may see; the end of the list loads the rest.
+        /// At the last page a loading row stays, and a tap on it does nothing; a pull to refresh starts a new list
+        /// that pages again.
+        /// </summary>
         [Fact]
         public void ScrollToTheEndAddsTheNextPage()
         {
@@ -40,7 +66,16 @@ namespace Tests.Jobs
             try
             {
                 var screen = AppSession.WaitFor(device, "RecyclerView rows=30");
-                device.Scroll(AppSession.Number(screen, "RecyclerView rows="));
+                var list = AppSession.Number(screen, "RecyclerView rows=");
+                device.Scroll(list);
+                AppSession.WaitFor(device, "RecyclerView rows=32");
+                device.Scroll(list);
+                screen = AppSession.WaitFor(device, "RecyclerView rows=33");
+                screen = device.Tap(AppSession.Number(screen, "CircleProgressView", before: true));
+                Assert.DoesNotContain("crash", screen);
+                device.Pull(list);
+                AppSession.WaitFor(device, "RecyclerView rows=30");
+                device.Scroll(list);
                 AppSession.WaitFor(device, "RecyclerView rows=32");
                 AppSession.SignOut(device);
             }

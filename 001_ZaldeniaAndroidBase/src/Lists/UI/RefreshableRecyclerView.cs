@@ -17,7 +17,8 @@ namespace Zaldenia.Android.Lists.UI
         public ListState State { get; private set; } = ListState.Idle;
 
         /// <summary>
-        /// Set when DoLoadMore is raised; the owner sets it back once the new items arrived.
+        /// Set when DoLoadMore is raised; cleared when the owner sets it back or the adapter's whole
+        /// data set changes (a page arrived, even an empty one, or the list was replaced).
         /// </summary>
         public bool IsLoading
         {
@@ -40,7 +41,24 @@ namespace Zaldenia.Android.Lists.UI
 
         public void SetAdapter(RecyclerView.Adapter adapter)
         {
+            IsLoading = false;
             List.SetAdapter(adapter);
+            adapter.RegisterAdapterDataObserver(new LoadEndObserver(this));
+        }
+
+        private class LoadEndObserver : RecyclerView.AdapterDataObserver
+        {
+            private readonly RefreshableRecyclerView _owner;
+
+            public LoadEndObserver(RefreshableRecyclerView owner)
+            {
+                _owner = owner;
+            }
+
+            public override void OnChanged()
+            {
+                _owner.IsLoading = false;
+            }
         }
 
         private void OnScrolledToEnd()

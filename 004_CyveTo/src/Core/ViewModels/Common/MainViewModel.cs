@@ -29,7 +29,7 @@ namespace CyveTo.Core.ViewModels.Common
     /// Home screen view model: a timed banner carousel on top of a paged capture feed, plus a
     /// filter form whose values are copied into FilterOptions only when it is applied.
     /// </summary>
-    public partial class MainViewModel : InfiniteScrollViewModel<Capture>
+    public class MainViewModel : InfiniteScrollViewModel<Capture>
     {
         #region events
         public event EventHandler<Capture> CaptureThumbnailFetched;

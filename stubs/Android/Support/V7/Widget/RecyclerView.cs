@@ -203,6 +203,7 @@ namespace Android.Support.V7.Widget
         public abstract class Adapter : Java.Lang.Object
         {
             internal readonly List<RecyclerView> Recyclers = new List<RecyclerView>();
+            readonly List<AdapterDataObserver> observers = new List<AdapterDataObserver>();
 
             public abstract int ItemCount { get; }
 
@@ -218,9 +219,15 @@ namespace Android.Support.V7.Widget
                 OnBindViewHolder(holder, position);
             }
 
+            public void RegisterAdapterDataObserver(AdapterDataObserver observer)
+            {
+                observers.Add(observer);
+            }
+
             public void NotifyDataSetChanged()
             {
                 Recyclers.ForEach(r => r.Rebind());
+                observers.ForEach(o => o.OnChanged());
             }
 
             public void NotifyItemChanged(int position)
@@ -255,6 +262,13 @@ namespace Android.Support.V7.Widget
             public virtual bool CanScrollVertically() => false;
 
             public virtual bool CanScrollHorizontally() => false;
+        }
+
+        public abstract class AdapterDataObserver : Java.Lang.Object
+        {
+            public virtual void OnChanged()
+            {
+            }
         }
 
         public abstract class OnScrollListener : Java.Lang.Object

@@ -173,13 +173,17 @@ namespace CyveTo.Droid.UI.ViewHolder.ListItems
             _avatar.Title = _item.ListDisplayTitle;
             _avatar.Subtitle = _item.DisplayCaughtOnHome;
 
-            // Without a loaded thumbnail the previous row's picture stays in _image, because
-            // nothing clears it here.
+            // Without a loaded thumbnail _image is cleared, so a reused holder shows no picture of
+            // the row it showed before.
             if (_item.ThumbnailLoaded)
             {
                 Glide.With(context)
                     .Load(_item.ThumbnailPath.ToFullPath())
                     .Into(_image);
+            }
+            else
+            {
+                _image.SetImageDrawable(null);
             }
         }
 
@@ -189,11 +193,11 @@ namespace CyveTo.Droid.UI.ViewHolder.ListItems
 
         /// <summary>
         /// A null-conditional call, so a missing command makes the tap do nothing. While the loader
-        /// row is bound, _item is null.
+        /// row is bound, _item is null and the tap does nothing either.
         /// </summary>
         private void OnItemClick(object sender, System.EventArgs e)
         {
-            _viewModel.C_ItemTapped?.Execute(_item);
+            if (_item != null) _viewModel.C_ItemTapped?.Execute(_item);
         }
 
         #endregion
