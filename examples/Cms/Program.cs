@@ -1,10 +1,10 @@
-// Example: a caller of Zaldenia.Core's Cms module; syncs twice from the Cms at the given URL and prints what it stored.
+// Example: a caller of Zaldenia.Core's Cms module; syncs from the Cms at the given URL into a data folder and prints what changed.
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Zaldenia.Core;
 using Zaldenia.Core.Attributes;
-using Zaldenia.Core.BL;
 using Zaldenia.Core.BL.Contracts;
 using Zaldenia.Core.DL;
 using Zaldenia.Core.SAL;
@@ -36,13 +36,29 @@ namespace CmsExample
         public double Longitude { get; set; }
     }
 
+    /// <summary>
+    /// A Cms table taken incrementally when its change date moves: the rows sent are saved over the stored ones.
+    /// </summary>
+    [Syncable("spotreport", true)]
+    public class SpotReport : IEntity
+    {
+        public string Id { get; set; }
+        public string Text { get; set; }
+    }
+
     public static class Program
     {
         internal static string CmsUrl;
 
         public static async Task<int> Main(string[] args)
         {
-            CmsUrl = (args.Length > 0 ? args[0] : "http://127.0.0.1:5080/cms").TrimEnd('/') + "/";
+            var at = Array.IndexOf(args, "--data");
+            if (at >= 0 && at + 1 < args.Length)
+            {
+                Stubs.Phone.DataFolder = Path.GetFullPath(args[at + 1]);
+            }
+
+            CmsUrl = (args.FirstOrDefault(i => i.StartsWith("http")) ?? "http://127.0.0.1:5080/cms").TrimEnd('/') + "/";
             await Modules.Load(typeof(Program).Assembly, new[] { typeof(ZaldeniaCore), typeof(Cms) });
             if (!Cms.IsAuthenticated)
             {
@@ -50,23 +66,26 @@ namespace CmsExample
                 return 1;
             }
 
+            // The client id is the stored one when the data folder holds an earlier sign-in.
+            Console.WriteLine("Signed in as client " + Cms.AuthenticationId);
+            var before = Rows();
             await Cms.SyncCms();
-            Console.WriteLine("First sync stored:");
-            foreach (var spot in Cache.GetItems<FishSpot>().OrderBy(i => i.Id))
+            var changed = Rows().Except(before).ToList();
+            Console.WriteLine(changed.Count == 0 ? "Sync: no change" : "Sync stored:");
+            foreach (var row in changed)
             {
-                Console.WriteLine($"  {spot.Id}: {spot.Name} ({spot.Latitude}, {spot.Longitude})");
+                Console.WriteLine("  " + row);
             }
 
-            // A sync that finds a change stores the table's new change date.
-            var dates = ChangeDates();
-            await Cms.SyncCms();
-            Console.WriteLine(ChangeDates() == dates ? "Second sync: no change" : "Second sync: changed");
             return 0;
         }
 
-        private static string ChangeDates()
+        private static string[] Rows()
         {
-            return string.Join(",", Cache.GetItems<UpdateDeviceEntity>().OrderBy(i => i.Table).Select(i => i.Table + "=" + i.EditDate.Ticks));
+            return Cache.GetItems<FishSpot>().Select(i => $"fishspot {i.Id}: {i.Name} ({i.Latitude}, {i.Longitude})")
+                .Concat(Cache.GetItems<SpotReport>().Select(i => $"spotreport {i.Id}: {i.Text}"))
+                .OrderBy(i => i)
+                .ToArray();
         }
     }
 }

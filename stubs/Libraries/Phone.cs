@@ -1,4 +1,4 @@
-// Stand-in for the phone itself: its app data folder, network state and position, which the device sets.
+// Stand-in for the phone itself: its app data folder, network state, position, other installed apps and fingerprint sensor, which the device or a caller sets.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -30,6 +30,29 @@ namespace Stubs
         /// The phone's position; null until the device sets one.
         /// </summary>
         public static Xamarin.Essentials.Location Location { get; set; }
+
+        /// <summary>
+        /// The package names of the other apps installed; none unless a caller adds them.
+        /// </summary>
+        public static HashSet<string> InstalledPackages { get; } = new HashSet<string>();
+
+        /// <summary>
+        /// The fingers enrolled on the fingerprint sensor; null while the phone has no sensor.
+        /// </summary>
+        public static HashSet<int> EnrolledFingers { get; set; }
+
+        /// <summary>
+        /// Who listens on the fingerprint sensor now, given each finger that touches it; null when nobody does.
+        /// </summary>
+        public static Action<int> SensorListener { get; set; }
+
+        /// <summary>
+        /// A finger touches the fingerprint sensor.
+        /// </summary>
+        public static void TouchSensor(int finger)
+        {
+            SensorListener?.Invoke(finger);
+        }
     }
 
     /// <summary>

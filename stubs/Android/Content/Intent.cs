@@ -52,6 +52,9 @@ namespace Android.Content
 
         public string Action { get; set; }
 
+        /// <summary>The app an implicit intent is limited to.</summary>
+        public string Package { get; set; }
+
         public Android.Net.Uri Data { get; set; }
 
         /// <summary>The MIME type.</summary>
@@ -163,7 +166,7 @@ namespace Android.Content
         }
 
         public override string ToString() =>
-            "Intent { " + (Component != null ? "cmp=" + Component.Name : "act=" + Action) + (Data != null ? " dat=" + Data : "") +
+            "Intent { " + (Component != null ? "cmp=" + Component.Name : "act=" + Action) + (Package != null ? " pkg=" + Package : "") + (Data != null ? " dat=" + Data : "") +
             (Type != null ? " typ=" + Type : "") + (extras != null ? " " + extras : "") + " }";
     }
 

@@ -24,11 +24,13 @@ namespace Android.Content.PM
         Granted = 0
     }
 
-    /// <summary>The stand-in phone has no other apps installed.</summary>
+    /// <summary>Knows the other apps installed on the stand-in phone (Stubs.Phone).</summary>
     public class PackageManager : Java.Lang.Object
     {
         internal static readonly PackageManager Instance = new PackageManager();
 
-        public Intent GetLaunchIntentForPackage(string packageName) => null;
+        /// <summary>The intent that starts the app's main screen; null when the app is not installed.</summary>
+        public Intent GetLaunchIntentForPackage(string packageName) =>
+            Stubs.Phone.InstalledPackages.Contains(packageName) ? new Intent(Intent.ActionMain) { Package = packageName } : null;
     }
 }
