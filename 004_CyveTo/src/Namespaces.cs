@@ -1,4 +1,5 @@
-// Namespaces the files import that hold no type (older homes of types now elsewhere).
+// Namespaces that usings in the first commit's files name and that hold no type: declared here, in the project whose
+// files import them, so that those usings resolve.
 namespace CyveTo.Core.BL.Extensions { }
 namespace CyveTo.Core.BL.Listeners { }
 namespace CyveTo.Core.Models { }
@@ -14,3 +15,8 @@ namespace Zaldenia.Core.Interfaces.Content { }
 namespace Zaldenia.Core.Resources { }
 namespace Zaldenia.Core.Responses { }
 namespace Zaldenia.Core.Services { }
+namespace Zaldenia.Android.CoreElements.Fragments.Interfaces { }
+namespace Zaldenia.Android.GoogleMaps.Overlays { }
+namespace Zaldenia.Android.Lists.FullRecyclerView.Layout { }
+namespace Java.IO { }
+namespace Android.Text.Style { }

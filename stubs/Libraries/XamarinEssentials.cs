@@ -47,8 +47,6 @@ namespace Xamarin.Essentials
     /// </summary>
     public static class Geolocation
     {
-        public static Task<Location> GetLastKnownLocationAsync() => Task.FromResult(Phone.Location);
-
         public static Task<Location> GetLocationAsync() => Task.FromResult(Phone.Location);
     }
 }

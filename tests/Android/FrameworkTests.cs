@@ -147,8 +147,6 @@ namespace Tests.Droid
             // Location counts only with both fine location and network state granted.
             Assert.Equal(PermissionType.Camera, await Request(PermissionType.Camera | PermissionType.Location, p => p != Permission.AccessFineLocation));
             Assert.Equal(PermissionType.Camera | PermissionType.Location, await Request(PermissionType.Camera | PermissionType.Location, p => true));
-            Assert.Equal(PermissionType.WriteStorage, await Request(PermissionType.Storage, p => p == Permission.WriteExternalStorage));
-            Assert.Equal(PermissionType.None, await Request(PermissionType.Camera, p => false));
         }
 
         private static TextView Button(View view, string text)

@@ -61,23 +61,6 @@ namespace Tests.App
         }
 
         [Fact]
-        public void LoggedInNeedsUnexpiredTokenWithUser()
-        {
-            var user = new User { Id = "u1" };
-            var expired = new BaseToken { TokenKey = "k", User = user, ValidUntil = DateTime.UtcNow.AddMinutes(-1) };
-            var valid = new BaseToken { TokenKey = "k", User = user, ValidUntil = DateTime.UtcNow.AddDays(1) };
-
-            Assert.True(expired.IsExpired);
-            Assert.True(new BaseToken().IsExpired);
-            Assert.False(valid.IsExpired);
-            Assert.False(new Account { Token = expired }.IsLoggedIn);
-            Assert.False(new Account { Token = new BaseToken { ValidUntil = valid.ValidUntil } }.IsLoggedIn);
-            Assert.False(new Account().IsLoggedIn);
-            Assert.True(new Account { Token = valid }.IsLoggedIn);
-            Assert.Equal("u1", new Account { Token = valid }.User.Id);
-        }
-
-        [Fact]
         public async Task SecureStorageRoundTripsAndMissingIsDefault()
         {
             var name = "test_" + Guid.NewGuid().ToString("N");

@@ -59,7 +59,7 @@ namespace Tests.Core
                 using var http = new HttpClient();
                 Task SetRow(string table, string json) => http.PostAsync(url + "SetRow/" + table, new StringContent(json, Encoding.UTF8, "application/json"));
 
-                // The configuration names no Cms at first: sign-in fails, and so does the sync.
+                // At first the configuration's Cms URL is a local port where nothing listens: sign-in fails, and so does the sync.
                 Stubs.Phone.DataFolder = Path.Combine(Path.GetTempPath(), "cmstests-" + Guid.NewGuid().ToString("N"));
                 Assert.True(await Modules.Load(typeof(CmsSyncTests).Assembly, new[] { typeof(ZaldeniaCore), typeof(Database), typeof(Cms) }));
                 Assert.False(await Cms.Authenticate());

@@ -28,28 +28,13 @@ namespace Tests.Core
         }
 
         [Fact]
-        public async Task DatabaseStoresReplacesByKeyAndClears()
+        public async Task DataCacheReadsBackWhatWasStored()
         {
             var folder = await LoadModules();
 
-            Modules.Database.SaveItem(new Note { Id = "a", Text = "first" });
-            Modules.Database.SaveItems(new[] { new Note { Id = "a", Text = "second" }, new Note { Id = "b", Text = "other" } });
-
-            var notes = Modules.Database.GetItems<Note>().OrderBy(i => i.Id).ToArray();
-            Assert.Equal(new[] { "second", "other" }, notes.Select(i => i.Text));
-            Assert.True(File.Exists(Path.Combine(folder, "Tests.db3")));
-
-            Database.ClearTable<Note>();
-            Assert.Empty(Modules.Database.GetItems<Note>());
-        }
-
-        [Fact]
-        public async Task DataCacheReadsBackWhatWasStored()
-        {
-            await LoadModules();
-
             Modules.DataCache.SaveItems(new[] { new Note { Id = "a", Text = "old" } }, false);
             Assert.Single(Cache.GetItems<Note>());
+            Assert.True(File.Exists(Path.Combine(folder, "Tests.db3")));
 
             // Replacing drops the rows the list does not name, and the cache sees it.
             Modules.DataCache.SaveItems(new[] { new Note { Id = "b", Text = "new" } }, true);

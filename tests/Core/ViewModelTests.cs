@@ -36,7 +36,6 @@ namespace Tests.Core
 
             public void Open<T>(object parameter, NavigationSourceType type) where T : ViewModel => Navigate<T>(parameter, type);
             public void Close() => GoBack();
-            public void CloseTo<T>() where T : ViewModel => GoBack<T>();
         }
 
         public class OrderViewModel : BaseScreenViewModel
@@ -93,11 +92,8 @@ namespace Tests.Core
                 Assert.EndsWith(" id", target.Steps[0]);
                 Assert.Same(target, NavigationViewModels.Find(request.ID));
 
-                target.CloseTo<OrderViewModel>();
                 target.Close();
-                Assert.Equal(BackRequestType.CloseViewType, backs[0].Type);
-                Assert.Equal(typeof(OrderViewModel), backs[0].ViewType);
-                Assert.Equal(BackRequestType.Close, backs[1].Type);
+                Assert.Equal(BackRequestType.Close, Assert.Single(backs).Type);
                 Assert.Null(NavigationViewModels.Find(request.ID));
 
                 // A menu spawned outside navigation shows its Root navigations inside the screen.

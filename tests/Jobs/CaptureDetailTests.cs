@@ -1,9 +1,4 @@
-using System;
 using System.Linq;
-using System.Net.Http;
-using System.Net.Http.Headers;
-using System.Text;
-using System.Text.Json.Nodes;
 using Xunit;
 
 namespace Tests.Jobs
@@ -50,12 +45,7 @@ namespace Tests.Jobs
                 device.Quit();
             }
 
-            using var http = new HttpClient { BaseAddress = new Uri(AppSession.Url + "/") };
-            var basic = Convert.ToBase64String(Encoding.UTF8.GetBytes("jan@example.com:Snoek2024!"));
-            var login = new HttpRequestMessage(HttpMethod.Post, "token/basic") { Headers = { Authorization = new AuthenticationHeaderValue("Basic", basic) } };
-            var token = (string)JsonNode.Parse(http.Send(login).Content.ReadAsStringAsync().Result)["TokenKey"];
-            http.DefaultRequestHeaders.TryAddWithoutValidation("Authorization", "token=" + token);
-            var capture = JsonNode.Parse(http.GetStringAsync("capture/22").Result);
+            var capture = AppSession.Get("capture/22");
             Assert.Equal(4, (double)capture["Rating"]);
             Assert.Equal(new[] { "Mooie baars!" }, capture["Reactions"].AsArray().Select(r => (string)r["Contents"]));
         }

@@ -15,14 +15,6 @@ namespace Android.App
         Window window;
         bool stopped;
 
-        public Activity()
-        {
-        }
-
-        protected Activity(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
-        {
-        }
-
         internal int State { get; private set; }
 
         /// <summary>The activity that asked for this one's result, and its request code.</summary>
@@ -37,8 +29,6 @@ namespace Android.App
         public Intent Intent { get; set; }
 
         public bool IsFinishing { get; internal set; }
-
-        public bool IsDestroyed => State == Destroyed;
 
         public Application Application => Host.Application;
 
@@ -113,11 +103,6 @@ namespace Android.App
             Host.StartActivity(intent, requestCode, this);
         }
 
-        public void SetResult(Result resultCode)
-        {
-            SetResult(resultCode, null);
-        }
-
         public void SetResult(Result resultCode, Intent data)
         {
             ResultCode = resultCode;
@@ -157,8 +142,6 @@ namespace Android.App
         {
             Host.RequestPermissions(this, permissions, requestCode);
         }
-
-        public bool ShouldShowRequestPermissionRationale(string permission) => false;
 
         #region Driven by Host
 

@@ -1,5 +1,4 @@
 // Stand-in for Android.App.Dialog and AlertDialog (Mono.Android): a window over the activity, listed by Android.Runtime.Host while showing.
-using System;
 using Android.Content;
 using Android.OS;
 using Android.Runtime;
@@ -7,7 +6,7 @@ using Android.Views;
 
 namespace Android.App
 {
-    public class Dialog : Java.Lang.Object, IDialogInterface
+    public class Dialog : Java.Lang.Object
     {
         bool created;
 
@@ -17,26 +16,14 @@ namespace Android.App
             Window = new Window(context);
         }
 
-        public Dialog(Context context, int themeResId) : this(context)
-        {
-        }
-
         public Context Context { get; }
 
         public Window Window { get; }
 
         public bool IsShowing { get; private set; }
 
-        /// <summary>Whether back (and a touch outside) cancels the dialog.</summary>
+        /// <summary>Whether back cancels the dialog.</summary>
         public bool Cancelable { get; private set; } = true;
-
-        public bool CanceledOnTouchOutside { get; private set; } = true;
-
-        public event EventHandler ShowEvent;
-
-        public event EventHandler DismissEvent;
-
-        public event EventHandler CancelEvent;
 
         protected virtual void OnCreate(Bundle savedInstanceState)
         {
@@ -63,18 +50,9 @@ namespace Android.App
             Window.SetContentView(view);
         }
 
-        public T FindViewById<T>(int id) where T : View => Host.FindView(Window.DecorView, id) as T;
-
-        public bool RequestWindowFeature(int featureId) => true;
-
         public void SetCancelable(bool flag)
         {
             Cancelable = flag;
-        }
-
-        public void SetCanceledOnTouchOutside(bool cancel)
-        {
-            CanceledOnTouchOutside = cancel;
         }
 
         public virtual void Show()
@@ -93,7 +71,6 @@ namespace Android.App
             IsShowing = true;
             Host.OpenDialogs.Add(this);
             OnStart();
-            ShowEvent?.Invoke(this, EventArgs.Empty);
         }
 
         public virtual void Hide()
@@ -111,12 +88,10 @@ namespace Android.App
 
             Hide();
             OnStop();
-            DismissEvent?.Invoke(this, EventArgs.Empty);
         }
 
         public virtual void Cancel()
         {
-            CancelEvent?.Invoke(this, EventArgs.Empty);
             Dismiss();
         }
     }

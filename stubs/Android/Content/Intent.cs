@@ -11,11 +11,8 @@ namespace Android.Content
         public const string ActionSend = "android.intent.action.SEND";
         public const string ActionSendto = "android.intent.action.SENDTO";
         public const string ActionDial = "android.intent.action.DIAL";
-        public const string ActionCall = "android.intent.action.CALL";
         public const string ActionGetContent = "android.intent.action.GET_CONTENT";
-        public const string ActionPick = "android.intent.action.PICK";
         public const string ActionChooser = "android.intent.action.CHOOSER";
-        public const string CategoryOpenable = "android.intent.category.OPENABLE";
         public const string ExtraText = "android.intent.extra.TEXT";
         public const string ExtraSubject = "android.intent.extra.SUBJECT";
         public const string ExtraEmail = "android.intent.extra.EMAIL";
@@ -59,8 +56,6 @@ namespace Android.Content
 
         public ActivityFlags Flags { get; set; }
 
-        public System.Collections.Generic.List<string> Categories { get; } = new System.Collections.Generic.List<string>();
-
         /// <summary>A copy of the extras, or null when there are none.</summary>
         public Bundle Extras => extras == null ? null : new Bundle(extras);
 
@@ -91,27 +86,9 @@ namespace Android.Content
             return this;
         }
 
-        public Intent SetClass(Context packageContext, Type type)
-        {
-            Component = type;
-            return this;
-        }
-
-        public Intent AddCategory(string category)
-        {
-            Categories.Add(category);
-            return this;
-        }
-
         public Intent AddFlags(ActivityFlags flags)
         {
             Flags |= flags;
-            return this;
-        }
-
-        public Intent SetFlags(ActivityFlags flags)
-        {
-            Flags = flags;
             return this;
         }
 
@@ -123,17 +100,9 @@ namespace Android.Content
 
         public Intent PutExtra(string name, int value) => Put(name, value);
 
-        public Intent PutExtra(string name, Bundle value) => Put(name, value);
-
         public Intent PutExtra(string name, IParcelable value) => Put(name, value);
 
         public Intent PutExtra(string name, IParcelable[] value) => Put(name, value);
-
-        public Intent PutExtras(Bundle bundle)
-        {
-            Bag.PutAll(bundle);
-            return this;
-        }
 
         Intent Put(string name, object value)
         {
@@ -141,15 +110,9 @@ namespace Android.Content
             return this;
         }
 
-        public bool HasExtra(string name) => extras?.ContainsKey(name) ?? false;
-
         public string GetStringExtra(string name) => extras?.GetString(name);
 
         public string[] GetStringArrayExtra(string name) => extras?.GetStringArray(name);
-
-        public bool GetBooleanExtra(string name, bool defaultValue) => extras?.GetBoolean(name, defaultValue) ?? defaultValue;
-
-        public int GetIntExtra(string name, int defaultValue) => extras?.GetInt(name, defaultValue) ?? defaultValue;
 
         public IParcelable GetParcelableExtra(string name) => extras?.Get(name) as IParcelable;
 
@@ -170,19 +133,9 @@ namespace Android.Content
     [Flags]
     public enum ActivityFlags
     {
-        GrantReadUriPermission = 0x1,
-        GrantWriteUriPermission = 0x2,
         ClearTask = 0x8000,
-        SingleTop = 0x20000000,
         NoHistory = 0x40000000,
         NewTask = 0x10000000,
         ClearTop = 0x04000000
-    }
-
-    public interface IDialogInterface
-    {
-        void Cancel();
-
-        void Dismiss();
     }
 }

@@ -84,7 +84,6 @@ namespace Com.Bumptech.Glide
         static readonly ConditionalWeakTable<ImageView, RequestBuilder> current = new ConditionalWeakTable<ImageView, RequestBuilder>();
         readonly RequestManager manager;
         readonly object model;
-        IRequestListener listener;
         ImageView view;
         ITarget target;
 
@@ -99,12 +98,6 @@ namespace Com.Bumptech.Glide
         public RequestBuilder Apply(RequestOptions options)
         {
             Options = options;
-            return this;
-        }
-
-        public RequestBuilder Listener(IRequestListener requestListener)
-        {
-            listener = requestListener;
             return this;
         }
 
@@ -151,19 +144,11 @@ namespace Com.Bumptech.Glide
             {
                 return;
             }
-            var remote = model is string url && url.StartsWith("http", StringComparison.OrdinalIgnoreCase);
             if (fetch.IsFaulted)
             {
-                var error = new GlideException("Failed to load resource: " + fetch.Exception.GetBaseException().Message);
-                listener?.OnLoadFailed(error, model as Java.Lang.Object, target, true);
                 return;
             }
-            var drawable = new BitmapDrawable(manager.Context?.Resources, fetch.Result);
-            if (listener?.OnResourceReady(drawable, model as Java.Lang.Object, target, remote ? DataSource.Remote : DataSource.Local, true) == true)
-            {
-                return;
-            }
-            view.SetImageDrawable(drawable);
+            view.SetImageDrawable(new BitmapDrawable(manager.Context?.Resources, fetch.Result));
             view.ImageSource = model;
         }
     }
@@ -173,22 +158,15 @@ namespace Com.Bumptech.Glide.Request
 {
     public class RequestOptions : Java.Lang.Object
     {
-        readonly List<string> transforms = new List<string>();
-
-        /// <summary>The transformations asked for, in order (e.g. "CircleCrop").</summary>
-        public IReadOnlyList<string> Transforms => transforms;
-
         public DiskCacheStrategy DiskCacheStrategy { get; private set; } = DiskCacheStrategy.Automatic;
 
         public RequestOptions CircleCrop()
         {
-            transforms.Add(nameof(CircleCrop));
             return this;
         }
 
         public RequestOptions FitCenter()
         {
-            transforms.Add(nameof(FitCenter));
             return this;
         }
 
@@ -228,18 +206,6 @@ namespace Com.Bumptech.Glide.Load
 {
     public sealed class DataSource : Java.Lang.Object
     {
-        DataSource(string name)
-        {
-            Name = name;
-        }
-
-        public string Name { get; }
-
-        public static DataSource Local { get; } = new DataSource("LOCAL");
-
-        public static DataSource Remote { get; } = new DataSource("REMOTE");
-
-        public override string ToString() => Name;
     }
 }
 

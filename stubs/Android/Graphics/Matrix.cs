@@ -4,9 +4,7 @@ namespace Android.Graphics
     public class Matrix : Java.Lang.Object
     {
         public const int MscaleX = 0;
-        public const int MskewX = 1;
         public const int MtransX = 2;
-        public const int MskewY = 3;
         public const int MscaleY = 4;
         public const int MtransY = 5;
 

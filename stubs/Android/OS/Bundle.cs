@@ -14,28 +14,15 @@ namespace Android.OS
 
         public Bundle(Bundle b)
         {
-            PutAll(b);
-        }
-
-        public int Size() => values.Count;
-
-        public ICollection<string> KeySet() => values.Keys;
-
-        public bool ContainsKey(string key) => values.ContainsKey(key);
-
-        public object Get(string key) => values.TryGetValue(key, out var v) ? v : null;
-
-        internal void Put(string key, object value) => values[key] = value;
-
-        public void PutAll(Bundle bundle)
-        {
-            foreach (var pair in bundle.values)
+            foreach (var pair in b.values)
             {
                 values[pair.Key] = pair.Value;
             }
         }
 
-        public void Remove(string key) => values.Remove(key);
+        public object Get(string key) => values.TryGetValue(key, out var v) ? v : null;
+
+        internal void Put(string key, object value) => values[key] = value;
 
         public void PutString(string key, string value) => Put(key, value);
 
@@ -43,29 +30,13 @@ namespace Android.OS
 
         public string GetString(string key, string defaultValue) => Get(key) as string ?? defaultValue;
 
-        public void PutStringArray(string key, string[] value) => Put(key, value);
-
         public string[] GetStringArray(string key) => Get(key) as string[];
 
-        public void PutBoolean(string key, bool value) => Put(key, value);
-
-        public bool GetBoolean(string key) => GetBoolean(key, false);
-
         public bool GetBoolean(string key, bool defaultValue) => Get(key) is bool b ? b : defaultValue;
-
-        public void PutInt(string key, int value) => Put(key, value);
-
-        public int GetInt(string key) => GetInt(key, 0);
-
-        public int GetInt(string key, int defaultValue) => Get(key) is int i ? i : defaultValue;
 
         public void PutBundle(string key, Bundle value) => Put(key, value);
 
         public Bundle GetBundle(string key) => Get(key) as Bundle;
-
-        public void PutParcelable(string key, IParcelable value) => Put(key, value);
-
-        public IParcelable GetParcelable(string key) => Get(key) as IParcelable;
 
         public override string ToString() => "Bundle[" + string.Join(", ", values.Select(v => "[" + v.Key + ", " + (v.Value is object[] a ? "[" + string.Join(", ", a) + "]" : v.Value) + "]")) + "]";
     }

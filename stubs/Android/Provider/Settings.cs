@@ -7,7 +7,6 @@ namespace Android.Provider
     public sealed class Settings : Java.Lang.Object
     {
         public const string ActionApplicationDetailsSettings = "android.settings.APPLICATION_DETAILS_SETTINGS";
-        public const string ActionLocationSourceSettings = "android.settings.LOCATION_SOURCE_SETTINGS";
 
         public sealed class Secure : Java.Lang.Object
         {

@@ -7,7 +7,6 @@ namespace Android.Text
     [Flags]
     public enum InputTypes
     {
-        Null = 0,
         ClassText = 0x1,
         ClassNumber = 0x2,
         ClassPhone = 0x3,

@@ -7,12 +7,7 @@ namespace Android.Util
 
     public enum ComplexUnitType
     {
-        Px = 0,
-        Dip = 1,
-        Sp = 2,
-        Pt = 3,
-        In = 4,
-        Mm = 5
+        Sp = 2
     }
 
     public class DisplayMetrics : Java.Lang.Object
@@ -30,9 +25,6 @@ namespace Android.Util
 
     public enum DisplayMetricsDensity
     {
-        Medium = 160,
-        High = 240,
-        Xhigh = 320,
-        Xxhigh = 480
+        Medium = 160
     }
 }

@@ -13,16 +13,13 @@ namespace Android.Views
     [Flags]
     public enum GravityFlags
     {
-        NoGravity = 0,
         CenterHorizontal = 1,
-        Left = 3,
         Right = 5,
         CenterVertical = 16,
         Center = 17,
         Top = 48,
         Bottom = 80,
-        Start = 8388611,
-        End = 8388613
+        Start = 8388611
     }
 
     [Flags]
@@ -35,7 +32,6 @@ namespace Android.Views
     [Flags]
     public enum SystemUiFlags
     {
-        Visible = 0,
         LayoutStable = 0x100,
         LayoutFullscreen = 0x400,
         LightStatusBar = 0x2000
@@ -44,20 +40,16 @@ namespace Android.Views
     [Flags]
     public enum StatusBarVisibility
     {
-        Visible = 0
     }
 
     [Flags]
     public enum SoftInput
     {
-        AdjustResize = 0x10,
         AdjustPan = 0x20
     }
 
     public enum OverScrollMode
     {
-        Always = 0,
-        IfContentScrolls = 1,
         Never = 2
     }
 
@@ -66,7 +58,6 @@ namespace Android.Views
         Down = 0,
         Up = 1,
         Move = 2,
-        Cancel = 3,
         PointerDown = 5,
         PointerUp = 6,
         Pointer2Down = 261,

@@ -6,7 +6,6 @@ using Android.Content.Res;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.OS;
-using Android.Runtime;
 
 namespace Android.Views
 {
@@ -60,9 +59,6 @@ namespace Android.Views
 
         public int MinimumHeight { get; private set; }
 
-        /// <summary>The top edge on screen: nothing is laid out, so every view's own top is 0 and Y is its translation.</summary>
-        public float Y => TranslationY;
-
         public StatusBarVisibility SystemUiVisibility { get; set; }
 
         public OverScrollMode OverScrollMode { get; set; }
@@ -97,9 +93,6 @@ namespace Android.Views
         }
 
         public event EventHandler<TouchEventArgs> Touch;
-
-        /// <summary>True when the code set a click listener.</summary>
-        public bool HasOnClickListeners => click != null;
 
         public virtual void SetBackgroundColor(Color color)
         {
@@ -173,29 +166,10 @@ namespace Android.Views
             return true;
         }
 
-        /// <summary>What the device does for a tap: a Down and an Up touch at the view's origin.</summary>
-        public void Tap()
-        {
-            DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, (0, 0)));
-            DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, (0, 0)));
-        }
-
         public virtual bool CanScrollVertically(int direction) => false;
-
-        public virtual bool CanScrollHorizontally(int direction) => false;
 
         public virtual void Invalidate()
         {
-        }
-
-        public virtual void RequestLayout()
-        {
-        }
-
-        public bool Post(Action action)
-        {
-            Host.Post(action);
-            return true;
         }
 
         public interface IOnTouchListener

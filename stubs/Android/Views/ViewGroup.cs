@@ -16,8 +16,6 @@ namespace Android.Views
 
         public View GetChildAt(int index) => index >= 0 && index < children.Count ? children[index] : null;
 
-        public int IndexOfChild(View child) => children.IndexOf(child);
-
         public virtual void AddView(View child)
         {
             AddView(child, -1);
@@ -31,11 +29,6 @@ namespace Android.Views
         public virtual void AddView(View child, LayoutParams @params)
         {
             AddView(child, -1, @params);
-        }
-
-        public virtual void AddView(View child, int width, int height)
-        {
-            AddView(child, -1, new LayoutParams(width, height));
         }
 
         public virtual void AddView(View child, int index, LayoutParams @params)
@@ -68,11 +61,6 @@ namespace Android.Views
             }
         }
 
-        public virtual void RemoveViewAt(int index)
-        {
-            RemoveView(GetChildAt(index));
-        }
-
         public virtual void RemoveAllViews()
         {
             foreach (var child in children)
@@ -93,7 +81,6 @@ namespace Android.Views
         public class LayoutParams : Java.Lang.Object
         {
             public const int MatchParent = -1;
-            public const int FillParent = -1;
             public const int WrapContent = -2;
 
             public LayoutParams(int width, int height)

@@ -14,7 +14,6 @@ namespace Zaldenia.Android.Base.UI.SlideMenu
         private ViewGroup _content;
         private ViewGroup _leftMenu;
         private ViewGroup _rightMenu;
-        private bool _leftEnabled = true;
 
         public bool LeftMenuOut { get; private set; }
         public bool RightMenuOut { get; private set; }
@@ -49,23 +48,9 @@ namespace Zaldenia.Android.Base.UI.SlideMenu
 
         public void SetLeftEnabled(bool enabled)
         {
-            _leftEnabled = enabled;
-
             if (!enabled && LeftMenuOut)
             {
                 CloseAll();
-            }
-        }
-
-        public void ToggleLeftMenu()
-        {
-            if (LeftMenuOut)
-            {
-                CloseAll();
-            }
-            else if (_leftEnabled)
-            {
-                Show(true, false);
             }
         }
 

@@ -8,7 +8,6 @@ namespace CyveTo.Core.BL
     public class Token
     {
         public string TokenKey { get; set; }
-        public string Description { get; set; }
         public DateTime ValidUntil { get; set; }
         public User User { get; set; }
 

@@ -148,15 +148,6 @@ namespace Android.Gms.Maps
             AnimateCamera(CameraUpdateFactory.NewLatLng(marker.Position));
         }
 
-        /// <summary>A tap on the open info window of a marker.</summary>
-        public void PerformInfoWindowClick(Marker marker)
-        {
-            if (marker.IsInfoWindowShown)
-            {
-                infoWindowClickListener?.OnInfoWindowClick(marker);
-            }
-        }
-
         /// <summary>A drag of the map that leaves the camera on a new target: move listener, then idle listener.</summary>
         public void DragTo(LatLng target)
         {

@@ -83,8 +83,6 @@ namespace Android.Graphics.Drawables
 
     public enum GradientType
     {
-        LinearGradient = 0,
-        RadialGradient = 1,
-        SweepGradient = 2
+        LinearGradient = 0
     }
 }

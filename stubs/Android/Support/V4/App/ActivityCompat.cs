@@ -10,8 +10,5 @@ namespace Android.Support.V4.App
         {
             activity.RequestPermissions(permissions, requestCode);
         }
-
-        public static bool ShouldShowRequestPermissionRationale(Activity activity, string permission) =>
-            activity.ShouldShowRequestPermissionRationale(permission);
     }
 }

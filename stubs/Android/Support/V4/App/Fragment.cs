@@ -13,17 +13,9 @@ namespace Android.Support.V4.App
 
         public Context Context => Activity;
 
-        public FragmentManager FragmentManager => Activity?.SupportFragmentManager;
-
         public global::Android.Views.View View { get; internal set; }
 
-        public Bundle Arguments { get; set; }
-
         public int Id { get; internal set; }
-
-        public string Tag { get; internal set; }
-
-        public bool IsAdded => Activity != null;
 
         public virtual void OnAttach(Context context)
         {

@@ -20,14 +20,7 @@ namespace Android.Support.V4.App
             this.activity = activity;
         }
 
-        /// <summary>The added fragments, in the order added.</summary>
-        public IList<Fragment> Fragments => fragments.ToList();
-
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
-
-        public Fragment FindFragmentById(int id) => fragments.LastOrDefault(f => f.Id == id);
-
-        public Fragment FindFragmentByTag(string tag) => fragments.LastOrDefault(f => f.Tag == tag);
 
         public bool ExecutePendingTransactions()
         {
@@ -43,14 +36,10 @@ namespace Android.Support.V4.App
         }
 
         /// <summary>A commit runs once the activity is created, on the UI thread.</summary>
-        internal void Enqueue(FragmentTransaction transaction, bool now)
+        internal void Enqueue(FragmentTransaction transaction)
         {
             pending.Add(transaction);
-            if (now)
-            {
-                ExecutePendingTransactions();
-            }
-            else if (state >= Activity.Created)
+            if (state >= Activity.Created)
             {
                 Host.Post(() => ExecutePendingTransactions());
             }
@@ -79,13 +68,12 @@ namespace Android.Support.V4.App
             }
         }
 
-        internal void Add(int containerViewId, Fragment fragment, string tag)
+        internal void Add(int containerViewId, Fragment fragment)
         {
             var container = containerViewId == 0 ? null : activity.FindViewById<ViewGroup>(containerViewId)
                 ?? throw new InvalidOperationException("No view found for id " + containerViewId + " for fragment " + fragment.GetType().Name);
             fragment.Activity = activity;
             fragment.Id = containerViewId;
-            fragment.Tag = tag;
             fragments.Add(fragment);
             fragment.OnAttach(activity);
             fragment.OnCreate(null);
@@ -118,14 +106,14 @@ namespace Android.Support.V4.App
             fragment.Activity = null;
         }
 
-        internal void Replace(int containerViewId, Fragment fragment, string tag)
+        internal void Replace(int containerViewId, Fragment fragment)
         {
             foreach (var old in fragments.Where(f => f.Id == containerViewId).ToList())
             {
                 Remove(old);
             }
 
-            Add(containerViewId, fragment, tag);
+            Add(containerViewId, fragment);
         }
 
         static void Move(Fragment fragment, int target)
@@ -170,29 +158,12 @@ namespace Android.Support.V4.App
             this.manager = manager;
         }
 
-        public FragmentTransaction Add(int containerViewId, Fragment fragment) => Add(containerViewId, fragment, null);
-
-        public FragmentTransaction Add(int containerViewId, Fragment fragment, string tag) => Step(() => manager.Add(containerViewId, fragment, tag));
-
-        public FragmentTransaction Replace(int containerViewId, Fragment fragment) => Replace(containerViewId, fragment, null);
-
-        public FragmentTransaction Replace(int containerViewId, Fragment fragment, string tag) => Step(() => manager.Replace(containerViewId, fragment, tag));
-
-        public FragmentTransaction Remove(Fragment fragment) => Step(() => manager.Remove(fragment));
-
-        public FragmentTransaction SetCustomAnimations(int enter, int exit) => this;
+        public FragmentTransaction Replace(int containerViewId, Fragment fragment) => Step(() => manager.Replace(containerViewId, fragment));
 
         public int Commit()
         {
-            manager.Enqueue(this, false);
+            manager.Enqueue(this);
             return 0;
-        }
-
-        public int CommitAllowingStateLoss() => Commit();
-
-        public void CommitNow()
-        {
-            manager.Enqueue(this, true);
         }
 
         FragmentTransaction Step(Action step)

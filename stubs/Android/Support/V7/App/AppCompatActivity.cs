@@ -1,18 +1,9 @@
 // Stand-in for Android.Support.V7.App.AppCompatActivity (Xamarin.Android.Support.v7.AppCompat).
-using System;
-using Android.Runtime;
 using Android.Support.V4.App;
 
 namespace Android.Support.V7.App
 {
     public class AppCompatActivity : FragmentActivity
     {
-        public AppCompatActivity()
-        {
-        }
-
-        protected AppCompatActivity(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
-        {
-        }
     }
 }

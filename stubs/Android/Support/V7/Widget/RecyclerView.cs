@@ -10,7 +10,6 @@ namespace Android.Support.V7.Widget
     {
         public const int ScrollStateIdle = 0;
         public const int ScrollStateDragging = 1;
-        public const int ScrollStateSettling = 2;
 
         readonly List<ViewHolder> holders = new List<ViewHolder>();
         readonly List<OnScrollListener> scrollListeners = new List<OnScrollListener>();
@@ -36,8 +35,6 @@ namespace Android.Support.V7.Widget
             Rebind();
         }
 
-        public LayoutManager GetLayoutManager() => layoutManager;
-
         public virtual void SetLayoutManager(LayoutManager layout)
         {
             layoutManager = layout;
@@ -48,23 +45,13 @@ namespace Android.Support.V7.Widget
             scrollListeners.Add(listener);
         }
 
-        public void RemoveOnScrollListener(OnScrollListener listener)
-        {
-            scrollListeners.Remove(listener);
-        }
-
         public void AddItemDecoration(ItemDecoration decor)
         {
             decorations.Add(decor);
             Rebind();
         }
 
-        /// <summary>The holder bound at a position, or null.</summary>
-        public ViewHolder FindViewHolderForAdapterPosition(int position) => position >= 0 && position < holders.Count ? holders[position] : null;
-
         public override bool CanScrollVertically(int direction) => layoutManager != null && layoutManager.CanScrollVertically() && CanScroll(direction);
-
-        public override bool CanScrollHorizontally(int direction) => layoutManager != null && layoutManager.CanScrollHorizontally() && CanScroll(direction);
 
         bool CanScroll(int direction) => holders.Count > 0 && (direction > 0 ? !atEnd : atEnd);
 
@@ -244,8 +231,6 @@ namespace Android.Support.V7.Widget
             public View ItemView { get; set; }
 
             public int AdapterPosition { get; internal set; } = -1;
-
-            public int LayoutPosition => AdapterPosition;
 
             public int ItemViewType { get; internal set; }
         }
