@@ -366,8 +366,8 @@ namespace Stubs
 
         void Write(StringBuilder text, View view, int depth, bool front)
         {
-            // A view moved out of its parent (a panel parked below the screen) is not seen.
-            if (view.Visibility != ViewStates.Visible || (view.Parent is View parent && parent.Height > 0 && Math.Abs(view.TranslationY) >= parent.Height))
+            // A view moved out of its parent (a panel parked below the screen) or fully transparent is not seen.
+            if (view.Visibility != ViewStates.Visible || view.Alpha == 0 || (view.Parent is View parent && parent.Height > 0 && Math.Abs(view.TranslationY) >= parent.Height))
             {
                 return;
             }
@@ -489,7 +489,7 @@ namespace Stubs
 
         /// <summary>
         /// The app's main thread: one thread working through a queue, the SynchronizationContext that
-        /// RunOnUiThread, Handler.Post and awaits come back to.
+        /// RunOnUiThread, Host.Post and awaits come back to.
         /// </summary>
         sealed class UiThread : SynchronizationContext
         {

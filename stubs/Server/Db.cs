@@ -337,7 +337,7 @@ namespace Server
             c.Id,
             Owner = UserView(User(c.Owner), me),
             Pictures = c.Pictures.Select(Ref).ToArray(),
-            Reactions = Reactions.Where(r => r.Capture == c.Id).OrderBy(r => r.PublicationDateTime).Select(r => ReactionView(r, me)).ToArray(),
+            Reactions = Reactions.Where(r => r.Capture == c.Id).OrderByDescending(r => r.PublicationDateTime).Select(r => ReactionView(r, me)).ToArray(),
             Location = c.ShareLocation || c.Owner == me?.Id ? LocationView(Location(c.Location)) : null,
             c.ShareLocation,
             c.Share,

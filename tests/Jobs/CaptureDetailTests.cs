@@ -38,7 +38,11 @@ namespace Tests.Jobs
                 device.Tap(AppSession.Number(screen, "IconSend"));
                 device.Type(AppSession.Number(screen, "hint=\"Schrijf een reactie\""), "Mooie baars!");
                 device.Tap(AppSession.Number(screen, "IconSend"));
-                AppSession.WaitFor(device, "\"Mooie baars!\"");
+                screen = AppSession.WaitFor(device, "\"Mooie baars!\"");
+                device.Type(AppSession.Number(screen, "hint=\"Schrijf een reactie\""), "Dikke vis");
+                device.Tap(AppSession.Number(screen, "IconSend"));
+                screen = AppSession.WaitFor(device, "\"Dikke vis\"");
+                Assert.True(screen.IndexOf("\"Dikke vis\"") < screen.IndexOf("\"Mooie baars!\""), "the newest comment is on top");
             }
             finally
             {
@@ -47,7 +51,7 @@ namespace Tests.Jobs
 
             var capture = AppSession.Get("capture/22");
             Assert.Equal(4, (double)capture["Rating"]);
-            Assert.Equal(new[] { "Mooie baars!" }, capture["Reactions"].AsArray().Select(r => (string)r["Contents"]));
+            Assert.Equal(new[] { "Dikke vis", "Mooie baars!" }, capture["Reactions"].AsArray().Select(r => (string)r["Contents"]));
         }
     }
 }

@@ -11,10 +11,13 @@ namespace Tests.Jobs
     [Collection("Android host")]
     public class EditCaptureTests
     {
+        /// <summary>On a phone in Amsterdam (UTC+1 in December): a save keeps the time the user picked.</summary>
         [Fact]
         public void EditsSavesAndDeletesACatch()
         {
             var file = AppSession.SeedPhoto("photo3", out var photo);
+            Environment.SetEnvironmentVariable("TZ", "Europe/Amsterdam");
+            TimeZoneInfo.ClearCachedData();
 
             var device = AppSession.SignIn();
             using var http = AppSession.Client();
@@ -61,6 +64,7 @@ namespace Tests.Jobs
                 var capture = JsonNode.Parse(http.GetStringAsync("capture/29").Result);
                 Assert.Equal("Karper", (string)capture["CaughtSpecies"]["Name"]);
                 Assert.Equal(12.5, (double)capture["Length"]);
+                Assert.Equal(new DateTime(2025, 12, 20, 12, 17, 0, DateTimeKind.Utc), ((DateTime)capture["CaughtOn"]).ToUniversalTime());
                 Assert.Equal("Bij de brug", (string)capture["Notition"]);
                 Assert.Equal(1, (int)capture["Share"]);
                 Assert.Equal("29", (string)JsonNode.Parse(http.GetStringAsync("profile/1").Result)["BestFishCatch"]["Id"]);
@@ -81,6 +85,8 @@ namespace Tests.Jobs
             {
                 device.Quit();
                 File.Delete(file);
+                Environment.SetEnvironmentVariable("TZ", null);
+                TimeZoneInfo.ClearCachedData();
             }
         }
     }

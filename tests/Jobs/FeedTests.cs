@@ -32,7 +32,10 @@ namespace Tests.Jobs
             }
         }
 
-        /// <summary>With "Alleen met foto" off, Anna's catch without a photo (2 September 2025) shows no picture in the row that showed one before.</summary>
+        /// <summary>
+        /// With "Alleen met foto" off, Anna's catch without a photo (2 September 2025) shows no picture in the row
+        /// that showed one before, and a tap on its details' photo area opens nothing.
+        /// </summary>
         [Fact]
         public void ACatchWithoutPhotoShowsNone()
         {
@@ -46,6 +49,14 @@ namespace Tests.Jobs
                 screen = AppSession.WaitFor(device, "\"02/09/25 14:56\"");
                 var row = screen.Substring(screen.IndexOf("\"02/09/25 14:56\""));
                 Assert.DoesNotContain("captureImagesCache", row.Substring(0, row.IndexOf("LinearLayout")));
+
+                // Its details open; a tap on the empty photo area opens nothing.
+                device.Tap(AppSession.Number(screen, "\"02/09/25 14:56\"", before: true) - 1);
+                screen = AppSession.WaitFor(device, "== DetailActivity ==");
+                screen = device.Tap(AppSession.Number(screen, "AppImageView"));
+                Assert.Contains("== DetailActivity ==", screen);
+                Assert.DoesNotContain("crash", screen);
+                device.Back();
                 AppSession.SignOut(device);
             }
             finally

@@ -19,11 +19,13 @@ namespace Tests.Jobs
             var device = AppSession.SignIn();
             try
             {
+                // The phone knows its position before the map opens: the map starts there.
+                device.Gps(52.09, 5.12);
                 var screen = AppSession.WaitFor(device, "\"Vangst toevoegen\"");
                 screen = device.Tap(AppSession.Number(screen, "\"Vangst toevoegen\"", before: true));
                 device.Tap(AppSession.Number(screen, "\"Foto kiezen\"", before: true));
                 device.Pick(file);
-                screen = AppSession.WaitFor(device, "camera=");
+                screen = AppSession.WaitFor(device, "camera=52.09,5.12 zoom=16");
                 screen = device.Map(AppSession.Number(screen, "camera="), 52.37, 4.89);
                 device.Tap(AppSession.Number(screen, "\"Kies deze locatie\"", before: true));
                 screen = AppSession.WaitFor(device, "\"Snoek\"");

@@ -261,9 +261,9 @@ namespace CyveTo.Core.Controllers
                 return DateTime.UtcNow;
             }
 
-            // The parsed value has Unspecified kind, so ToUniversalTime treats it as local and
-            // shifts it once more by the device offset.
-            return d.ToUniversalTime();
+            // The parsed value is already UTC but has Unspecified kind; it is marked UTC, so it is
+            // not shifted once more by the device offset.
+            return DateTime.SpecifyKind(d, DateTimeKind.Utc);
         }
     }
 }

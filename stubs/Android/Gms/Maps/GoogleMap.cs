@@ -33,7 +33,22 @@ namespace Android.Gms.Maps
 
         public CameraPosition CameraPosition { get; private set; } = new CameraPosition(new LatLng(0, 0), 0, 0, 0);
 
-        public bool MyLocationEnabled { get; set; }
+        bool myLocationEnabled;
+
+        /// <summary>Switched on, the layer reports the position the phone already knows as its first fix, as a phone's map does.</summary>
+        public bool MyLocationEnabled
+        {
+            get => myLocationEnabled;
+            set
+            {
+                myLocationEnabled = value;
+                var known = Stubs.Phone.Location;
+                if (value && known != null)
+                {
+                    Host.Post(() => ChangeMyLocation(new Location("gps") { Latitude = known.Latitude, Longitude = known.Longitude }));
+                }
+            }
+        }
 
         /// <summary>The last fix the device gave, or null.</summary>
         public Location MyLocation { get; private set; }

@@ -276,7 +276,7 @@ namespace CyveTo.Core.ViewModels.Captures
 
         private void DoImageTapped(object obj)
         {
-            Navigate<ImageViewModel>(CurrentItem.ImagePath);
+            if (CurrentItem.ImagePath != null) Navigate<ImageViewModel>(CurrentItem.ImagePath);
         }
 
         private void DoCommenterTapped(object obj)
