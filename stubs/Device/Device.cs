@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Http;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Text;
@@ -70,6 +71,11 @@ namespace Stubs
             Phone.DataFolder = folder;
             Environment.SetEnvironmentVariable("HOME", folder);
 
+            if (!(HttpClient.DefaultProxy is PhoneNetwork))
+            {
+                HttpClient.DefaultProxy = new PhoneNetwork(HttpClient.DefaultProxy);
+            }
+
             var device = new Device();
             Host.UiContext = device.ui;
             Host.ImplicitIntentHandler = device.OnIntent;
@@ -96,6 +102,23 @@ namespace Stubs
                 }
             });
             return device;
+        }
+
+        /// <summary>The phone's network for web requests: while it is off, none reaches a host.</summary>
+        sealed class PhoneNetwork : IWebProxy
+        {
+            readonly IWebProxy online;
+
+            public PhoneNetwork(IWebProxy online)
+            {
+                this.online = online;
+            }
+
+            public ICredentials Credentials { get; set; }
+
+            public System.Uri GetProxy(System.Uri destination) => Phone.IsConnected ? online.GetProxy(destination) : new System.Uri("http://no-network.invalid");
+
+            public bool IsBypassed(System.Uri host) => Phone.IsConnected && online.IsBypassed(host);
         }
 
         #region Commands

@@ -14,6 +14,12 @@ namespace Tests.Jobs
             {
                 var screen = AppSession.WaitFor(device, "== LoginActivity ==");
                 device.Tap(AppSession.Number(screen, "Registreer hier"));
+                AppSession.WaitFor(device, "== RegisterActivity ==");
+
+                // One tap opens one register screen: Back is on the sign-in screen again.
+                screen = device.Back();
+                Assert.DoesNotContain("RegisterActivity", screen);
+                device.Tap(AppSession.Number(screen, "Registreer hier"));
                 screen = AppSession.WaitFor(device, "== RegisterActivity ==");
                 int Field(string hint) => AppSession.Number(screen, "hint=\"" + hint + "\"");
                 device.Type(Field("Voornaam"), "Klaas");

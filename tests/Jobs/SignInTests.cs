@@ -34,7 +34,15 @@ namespace Tests.Jobs
                 Assert.DoesNotContain("LoginActivity", screen);
                 device.Network(true);
                 device.Tap(AppSession.Number(screen, "\"Opnieuw\"", before: true));
-                AppSession.WaitFor(device, "Piet Bos");
+                screen = AppSession.WaitFor(device, "Piet Bos");
+
+                // Without network the news can't be had: the message shows, and no item.
+                device.Network(false);
+                screen = device.Tap(AppSession.Number(screen, "IconMenu", before: true));
+                screen = device.Tap(AppSession.Number(screen, "\"Nieuws\"", before: true));
+                Assert.Contains("TextView \"Geen internetverbinding\"", screen);
+                Assert.Contains("AppRecyclerView rows=0", screen);
+                device.Network(true);
                 AppSession.SignOut(device);
             }
             finally

@@ -118,12 +118,13 @@ namespace CyveTo.Droid.UI.ViewHolder.Sections
         }
 
         /// <summary>
-        /// This fires on every touch event (down, move and up), so the command can run more than
-        /// once for a single tap.
+        /// This fires on every touch event (down, move and up); the command runs once a tap, on
+        /// the up event.
         /// </summary>
         private void OnHtmlTouch (object sender, View.TouchEventArgs e)
         {
-            _item.OnTapped?.Execute ();
+            if (e.Event.Action == MotionEventActions.Up)
+                _item.OnTapped?.Execute ();
         }
     }
 }
