@@ -556,7 +556,6 @@ namespace Zaldenia.Android.Base.Base
             if (permissions.HasFlag(PermissionType.Location))
             {
                 AddPermission(global::Android.Manifest.Permission.AccessFineLocation);
-                AddPermission(global::Android.Manifest.Permission.AccessCoarseLocation);
                 AddPermission(global::Android.Manifest.Permission.AccessNetworkState);
             }
 

@@ -9,13 +9,13 @@ namespace CyveTo.Core
         public const string AppCenterKeyiOS = @"YOUR_APPCENTER_IOS_KEY";
 
         public const string DatabaseName = "CyveTo.db3";
-        public static readonly string ApiBaseUrl = WithHost(@"https://api.fishingapp.example/");
+        public const string ApiBaseUrl =  @"https://api.fishingapp.example/";
 
-        public static readonly string NewsRssFeed = WithHost(@"https://www.anglersfederation.example/pages/rss.aspx?type=news");
-        public static readonly string ForgotPasswordUrl = WithHost(@"https://www.fishingapp.example/wachtwoord-vergeten");
-        public static readonly string RegisterUrl = WithHost("https://www.fishingapp.example/");
-        public static readonly string TermsUrl = WithHost("https://www.fishingapp.example/disclaimer");
-        public static readonly string CarouselItemsUrl = WithHost("https://www.fishingapp.example/appconfig/TestCarouselItems.json");
+        public const string NewsRssFeed = @"https://www.anglersfederation.example/pages/rss.aspx?type=news";
+        public const string ForgotPasswordUrl = @"https://www.fishingapp.example/wachtwoord-vergeten";
+        public const string RegisterUrl = "https://www.fishingapp.example/";
+        public const string TermsUrl = "https://www.fishingapp.example/disclaimer";
+        public const string CarouselItemsUrl = "https://www.fishingapp.example/appconfig/TestCarouselItems.json";
 
         /// <summary>
         /// Storage key names; EncryptionKeySuffix is appended to a key name to form a companion
@@ -59,15 +59,5 @@ namespace CyveTo.Core
         /// A plain integer that is compared elsewhere, so raise it whenever translations change.
         /// </summary>
         public const int TranslationVersion = 175;
-
-        /// <summary>
-        /// With CYVETO_HOST set (e.g. "http://127.0.0.1:5080") its scheme and host replace those of
-        /// the url and the path stays; unset, the url is kept.
-        /// </summary>
-        private static string WithHost(string url)
-        {
-            var host = System.Environment.GetEnvironmentVariable("CYVETO_HOST");
-            return string.IsNullOrWhiteSpace(host) ? url : host.TrimEnd('/') + new System.Uri(url).PathAndQuery;
-        }
 	}
 }

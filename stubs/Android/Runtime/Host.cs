@@ -326,6 +326,9 @@ namespace Android.Runtime
 
         #region Permissions and services
 
+        /// <summary>Permissions a phone grants as one group: fine location brings coarse location.</summary>
+        static readonly string[][] PermissionGroups = { new[] { Manifest.Permission.AccessFineLocation, Manifest.Permission.AccessCoarseLocation } };
+
         /// <summary>Asks the device for each permission not yet granted, then answers through OnRequestPermissionsResult.</summary>
         internal static void RequestPermissions(Activity activity, string[] permissions, int requestCode)
         {
@@ -335,6 +338,7 @@ namespace Android.Runtime
                 if (!GrantedPermissions.Contains(permissions[i]) && (PermissionHandler?.Invoke(permissions[i]) ?? true))
                 {
                     GrantedPermissions.Add(permissions[i]);
+                    GrantedPermissions.UnionWith(PermissionGroups.Where(g => g.Contains(permissions[i])).SelectMany(g => g));
                 }
 
                 results[i] = CheckPermission(permissions[i]);

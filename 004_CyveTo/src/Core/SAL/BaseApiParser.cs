@@ -95,7 +95,7 @@ namespace CyveTo.Core.SAL
             try
             {
                 // Parameters are appended raw, for example "capture" plus "?page=1&pagesize=5".
-                var url = $"{Constants.ApiBaseUrl}{request.Endpoint}{request.GetParameterString()}";
+                var url = HostSetting.Apply($"https://api.fishlog.example/{request.Endpoint}{request.GetParameterString()}");
                 using (var client = new HttpClient())
                 {
                     await SetHeaders(client, request);
@@ -123,7 +123,7 @@ namespace CyveTo.Core.SAL
                 // two reports.
                 Crashes.TrackError(ex, new Dictionary<string, string> {
                     { "call", $"[BaseApiParser][Get]" },
-                    { "url", $"{Constants.ApiBaseUrl}{request.Endpoint}{request.GetParameterString()}" }
+                    { "url", $"https://api.fishlog.example/{request.Endpoint}{request.GetParameterString()}" }
                 });
 
                 // An exception gets exactly one more try after 100 ms. The second failure returns
@@ -145,7 +145,7 @@ namespace CyveTo.Core.SAL
         {
             try
             {
-                var url = $"{Constants.ApiBaseUrl}{request.Endpoint}{request.GetParameterString()}";
+                var url = HostSetting.Apply($"https://api.fishlog.example/{request.Endpoint}{request.GetParameterString()}");
                 // GetBody returns an empty dictionary when Body is null, so an empty form is
                 // posted rather than an exception thrown.
                 var content = new FormUrlEncodedContent(request.GetBody());
@@ -168,7 +168,7 @@ namespace CyveTo.Core.SAL
 
                 Crashes.TrackError(ex, new Dictionary<string, string> {
                     { "call", $"[BaseApiParser][Post]" },
-                    { "url", $"{Constants.ApiBaseUrl}{request.Endpoint}{request.GetParameterString()}" },
+                    { "url", $"https://api.fishlog.example/{request.Endpoint}{request.GetParameterString()}" },
                     { "body", string.Join(";", request.GetBody()) }
                 });
                 return default(T);
@@ -179,7 +179,7 @@ namespace CyveTo.Core.SAL
         {
             try
             {
-                var url = $"{Constants.ApiBaseUrl}{request.Endpoint}{request.GetParameterString()}";
+                var url = HostSetting.Apply($"https://api.fishlog.example/{request.Endpoint}{request.GetParameterString()}");
                 // GetBodyRaw on JsonRequest copies Json into BodyRaw first; on a plain BaseRequest
                 // it returns BodyRaw as set.
                 var content = new StringContent(request.GetBodyRaw(), Encoding.UTF8, "application/json");
@@ -202,7 +202,7 @@ namespace CyveTo.Core.SAL
 
                 Crashes.TrackError(ex, new Dictionary<string, string> {
                     { "call", $"[BaseApiParser][PostJson]" },
-                    { "url", $"{Constants.ApiBaseUrl}{request.Endpoint}{request.GetParameterString()}" },
+                    { "url", $"https://api.fishlog.example/{request.Endpoint}{request.GetParameterString()}" },
                     { "body", request.GetBodyRaw() }
                 });
                 return default(T);
@@ -213,7 +213,7 @@ namespace CyveTo.Core.SAL
         {
             try
             {
-                var url = $"{Constants.ApiBaseUrl}{request.Endpoint}{request.GetParameterString()}";
+                var url = HostSetting.Apply($"https://api.fishlog.example/{request.Endpoint}{request.GetParameterString()}");
                 // The content is the Base64 string from ByteRequest, labelled image/jpeg. A null
                 // Bytes throws inside Convert and ends in the catch.
                 var content = new StringContent(request.GetBodyRaw(), Encoding.UTF8, "image/jpeg");
@@ -238,7 +238,7 @@ namespace CyveTo.Core.SAL
                 // Center.
                 Crashes.TrackError(ex, new Dictionary<string, string> {
                     { "call", $"[BaseApiParser][PostBytes]" },
-                    { "url", $"{Constants.ApiBaseUrl}{request.Endpoint}{request.GetParameterString()}" },
+                    { "url", $"https://api.fishlog.example/{request.Endpoint}{request.GetParameterString()}" },
                 });
                 return default(T);
             }
@@ -248,7 +248,7 @@ namespace CyveTo.Core.SAL
         {
             try
             {
-                var url = $"{Constants.ApiBaseUrl}{request.Endpoint}{request.GetParameterString()}";
+                var url = HostSetting.Apply($"https://api.fishlog.example/{request.Endpoint}{request.GetParameterString()}");
                 var content = new StringContent(request.GetBodyRaw(), Encoding.UTF8, "application/json");
 
                 using (var client = new HttpClient())
@@ -269,7 +269,7 @@ namespace CyveTo.Core.SAL
 
                 Crashes.TrackError(ex, new Dictionary<string, string> {
                     { "call", $"[BaseApiParser][PutJson]" },
-                    { "url", $"{Constants.ApiBaseUrl}{request.Endpoint}{request.GetParameterString()}" },
+                    { "url", $"https://api.fishlog.example/{request.Endpoint}{request.GetParameterString()}" },
                     { "body", request.GetBodyRaw() }
                 });
                 return default(T);
@@ -283,7 +283,7 @@ namespace CyveTo.Core.SAL
         {
             try
             {
-                var url = $"{Constants.ApiBaseUrl}{request.Endpoint}{request.GetParameterString()}";
+                var url = HostSetting.Apply($"https://api.fishlog.example/{request.Endpoint}{request.GetParameterString()}");
                 using (var client = new HttpClient())
                 {
                     await SetHeaders(client, request);
@@ -297,7 +297,7 @@ namespace CyveTo.Core.SAL
 
                 Crashes.TrackError(ex, new Dictionary<string, string> {
                     { "call", $"[BaseApiParser][Delete]" },
-                    { "url", $"{Constants.ApiBaseUrl}{request.Endpoint}{request.GetParameterString()}" },
+                    { "url", $"https://api.fishlog.example/{request.Endpoint}{request.GetParameterString()}" },
                 });
                 return false;
             }

@@ -29,7 +29,7 @@ namespace CyveTo.Core.SAL
 
 				using (HttpClient client = new HttpClient())
 				{
-					var response = await client.GetAsync(Constants.CarouselItemsUrl);
+					var response = await client.GetAsync(HostSetting.Apply("https://www.angler-app.example/appconfig/TestCarouselItems.json"));
 					if (!response.IsSuccessStatusCode)
 					{
 						return null;
@@ -47,7 +47,7 @@ namespace CyveTo.Core.SAL
 				Microsoft.AppCenter.Crashes.Crashes.TrackError(ex, new Dictionary<string, string>
 				{
 					{ "call", "[CarouselApiParser][Get]" },
-					{ "url", Constants.CarouselItemsUrl }
+					{ "url", "https://www.angler-app.example/appconfig/TestCarouselItems.json" }
 				});
 				return null;
 			}

@@ -84,7 +84,7 @@ namespace CyveTo.Core.ViewModels.Auth
             base.CreateCommands();
 
             C_Login = new Command(DoLogin) { Text = T_Login };
-            C_ForgotPassword = new Command(p => InteractionController.OpenUrl(this, Constants.ForgotPasswordUrl, true)) { Text = T_ForgotPassword };
+            C_ForgotPassword = new Command(p => InteractionController.OpenUrl(this, HostSetting.Apply(Constants.ForgotPasswordUrl), true)) { Text = T_ForgotPassword };
             C_Register = new Command(p => Navigate<RegisterViewModel>());
         }
 

@@ -400,7 +400,7 @@ namespace CyveTo.Core.ViewModels.Auth
 
 		void DoOpenTerms(object obj)
 		{
-			InteractionController.OpenUrl(this, Constants.TermsUrl, true);
+			InteractionController.OpenUrl(this, HostSetting.Apply("https://www.angler-app.example/disclaimer"), true);
 		}
 
 		#endregion
