@@ -13,6 +13,12 @@ using Xunit;
 
 namespace Tests.Jobs
 {
+    /// <summary>The app, the device and the phone (its data folder, network and time zone) are one a process: their tests run alone.</summary>
+    [CollectionDefinition("Android host", DisableParallelization = true)]
+    public class AndroidHostCollection
+    {
+    }
+
     /// <summary>
     /// Starts the server stand-in with fresh seed data on one loopback port (the app's host setting points
     /// there) and the app on the device, in this process.
