@@ -1,7 +1,9 @@
-// Stand-in for Android.Support.V7.Widget.RecyclerView (support library): binds every item of its adapter into a child view; nothing is recycled or scrolled on screen.
+// Stand-in for Android.Support.V7.Widget.RecyclerView (support library): binds every item of its adapter into a child view on a layout pass; nothing is recycled or scrolled on screen.
+using System;
 using System.Collections.Generic;
 using Android.Content;
 using Android.Graphics;
+using Android.Runtime;
 using Android.Views;
 
 namespace Android.Support.V7.Widget
@@ -14,9 +16,12 @@ namespace Android.Support.V7.Widget
         readonly List<ViewHolder> holders = new List<ViewHolder>();
         readonly List<OnScrollListener> scrollListeners = new List<OnScrollListener>();
         readonly List<ItemDecoration> decorations = new List<ItemDecoration>();
+        readonly List<Action> pendingUpdates = new List<Action>();
         Adapter adapter;
         LayoutManager layoutManager;
         bool atEnd;
+        bool passPosted;
+        bool rebindPending;
 
         public RecyclerView(Context context) : base(context)
         {
@@ -32,7 +37,8 @@ namespace Android.Support.V7.Widget
             this.adapter = adapter;
             adapter?.Recyclers.Add(this);
             holders.Clear();
-            Rebind();
+            RemoveAllViews();
+            RequestPass(null);
         }
 
         public virtual void SetLayoutManager(LayoutManager layout)
@@ -48,7 +54,7 @@ namespace Android.Support.V7.Widget
         public void AddItemDecoration(ItemDecoration decor)
         {
             decorations.Add(decor);
-            Rebind();
+            RequestPass(Relayout);
         }
 
         public override bool CanScrollVertically(int direction) => layoutManager != null && layoutManager.CanScrollVertically() && CanScroll(direction);
@@ -74,6 +80,46 @@ namespace Android.Support.V7.Widget
             foreach (var listener in scrollListeners.ToArray())
             {
                 listener.OnScrollStateChanged(this, state);
+            }
+        }
+
+        /// <summary>
+        /// As Android's requestLayout: the change (null: the whole data set) is bound on one layout pass, posted to the UI thread
+        /// after the current work; the changes asked for before it run in that one pass.
+        /// </summary>
+        void RequestPass(Action update)
+        {
+            if (update == null)
+            {
+                rebindPending = true;
+                pendingUpdates.Clear();
+            }
+            else if (!rebindPending)
+            {
+                pendingUpdates.Add(update);
+            }
+
+            if (!passPosted)
+            {
+                passPosted = true;
+                Host.Post(LayoutPass);
+            }
+        }
+
+        void LayoutPass()
+        {
+            passPosted = false;
+            if (rebindPending)
+            {
+                rebindPending = false;
+                Rebind();
+            }
+
+            var updates = pendingUpdates.ToArray();
+            pendingUpdates.Clear();
+            foreach (var update in updates)
+            {
+                update();
             }
         }
 
@@ -213,18 +259,18 @@ namespace Android.Support.V7.Widget
 
             public void NotifyDataSetChanged()
             {
-                Recyclers.ForEach(r => r.Rebind());
+                Recyclers.ForEach(r => r.RequestPass(null));
                 observers.ForEach(o => o.OnChanged());
             }
 
             public void NotifyItemChanged(int position)
             {
-                Recyclers.ForEach(r => r.OnItemChanged(position));
+                Recyclers.ForEach(r => r.RequestPass(() => r.OnItemChanged(position)));
             }
 
             public void NotifyItemInserted(int position)
             {
-                Recyclers.ForEach(r => r.OnItemInserted(position));
+                Recyclers.ForEach(r => r.RequestPass(() => r.OnItemInserted(position)));
             }
         }
 
