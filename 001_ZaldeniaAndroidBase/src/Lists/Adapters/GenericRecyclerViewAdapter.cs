@@ -17,22 +17,7 @@ namespace Zaldenia.Android.Lists.Adapters
         private IList<T> _items;
         private readonly Func<View, TViewHolder> _createHolder;
 
-        private readonly List<RecyclerView.ViewHolder> _untapped = new List<RecyclerView.ViewHolder>();
-        private EventHandler<int> _itemClick;
-
-        /// <summary>
-        /// Rows made before the first listener become tappable when it is added.
-        /// </summary>
-        public event EventHandler<int> ItemClick
-        {
-            add
-            {
-                _itemClick += value;
-                _untapped.ForEach(SetClick);
-                _untapped.Clear();
-            }
-            remove => _itemClick -= value;
-        }
+        public event EventHandler<int> ItemClick;
 
         public GenericRecyclerViewAdapter(IList<T> items, Func<View, TViewHolder> createHolder)
         {
@@ -54,22 +39,13 @@ namespace Zaldenia.Android.Lists.Adapters
         {
             var holder = _createHolder(new LinearLayout(parent.Context));
 
-            // Rows are made tappable only for an adapter that has listeners.
-            if (_itemClick != null)
+            // Rows are made tappable only for an adapter that has listeners when they are made.
+            if (ItemClick != null)
             {
-                SetClick(holder);
-            }
-            else
-            {
-                _untapped.Add(holder);
+                holder.ItemView.Click += (sender, e) => ItemClick?.Invoke(this, holder.AdapterPosition);
             }
 
             return holder;
-        }
-
-        private void SetClick(RecyclerView.ViewHolder holder)
-        {
-            holder.ItemView.Click += (sender, e) => _itemClick?.Invoke(this, holder.AdapterPosition);
         }
 
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
