@@ -10,7 +10,8 @@ namespace Zaldenia.Core.Controllers
 {
     /// <summary>
     /// Follows the device's position for one view model at a time, which must be an
-    /// ILocationViewModel: it asks Geolocation every second and passes each new fix on.
+    /// ILocationViewModel: it asks Geolocation every second, the first time a second after it
+    /// starts, as a phone's first fix takes a while, and passes each new fix on.
     /// </summary>
     public class GpsController
     {
@@ -61,6 +62,14 @@ namespace Zaldenia.Core.Controllers
 
             while (!token.IsCancellationRequested)
             {
+                try
+                {
+                    await Task.Delay(Interval, token);
+                }
+                catch (TaskCanceledException)
+                {
+                }
+
                 var fix = await Geolocation.GetLocationAsync();
 
                 if (fix != null && !token.IsCancellationRequested && (last == null || fix.Latitude != last.Latitude || fix.Longitude != last.Longitude))
@@ -75,14 +84,6 @@ namespace Zaldenia.Core.Controllers
                     {
                         context.Post(_ => viewModel.UpdateLocation(location), null);
                     }
-                }
-
-                try
-                {
-                    await Task.Delay(Interval, token);
-                }
-                catch (TaskCanceledException)
-                {
                 }
             }
         }
