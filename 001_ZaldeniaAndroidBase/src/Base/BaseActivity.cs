@@ -94,7 +94,7 @@ namespace Zaldenia.Android.Base.Base
 
             InitializePermissionManager();
             SetCurrentCulture();
-            CreateUI();
+            CreateUI(savedInstanceState);
             LoadData();
         }
 
@@ -530,6 +530,7 @@ namespace Zaldenia.Android.Base.Base
         public void RequestPermissions(RequestPermissionEventArgs args)
         {
             _requestArgs = args;
+            _permissions.Clear();
 
             args.OnReRequestPermission = () =>
             {
@@ -569,8 +570,6 @@ namespace Zaldenia.Android.Base.Base
                 AddPermission(global::Android.Manifest.Permission.WriteSettings);
             }
 
-            // _permissions is never cleared, so permissions from earlier requests are checked
-            // again along with the new ones.
             if(_permissions.Count > 0)
             {
                 PermissionManager.CheckPermissions(_permissions);
@@ -587,8 +586,8 @@ namespace Zaldenia.Android.Base.Base
 
         protected void Log(string message)
         {
-            // Frame 0 is this Log method itself, not its caller.
-            StackFrame stackFrame = new StackTrace().GetFrame(0);
+            // Frame 1 is the caller; frame 0 is this Log method itself.
+            StackFrame stackFrame = new StackTrace().GetFrame(1);
             Debug.WriteLine($"[{GetType().FullName}][{stackFrame.GetMethod()}] - {message}");
         }
 

@@ -289,7 +289,7 @@ namespace Zaldenia.Android.Base.Base
         private void Log(string message)
         {
             var st = new StackTrace();
-            var sf = st.GetFrame(0);
+            var sf = st.GetFrame(1);
 
             Zaldenia.Core.Common.Debug.WriteLine($"[{GetType().FullName}][{sf.GetMethod()}] - {message}");
         }
@@ -468,11 +468,11 @@ namespace Zaldenia.Android.Base.Base
             if (CurrentActivity is Activity)
             {
                 var assembly = CurrentActivity.GetType().Assembly;
-                // Lookup order: a DialogTypeAttribute on the current activity, then a subclass
-                // marked Default, then any subclass, then the base dialog. Every chosen type needs
-                // a constructor that takes the activity.
+                // Lookup order: a DialogTypeAttribute on the current activity that names an alert
+                // type, then a subclass marked Default, then any subclass, then the base dialog.
+                // Every chosen type needs a constructor that takes the activity.
                 var type = CurrentActivity.GetType().GetCustomAttribute(typeof(DialogTypeAttribute));
-                if (type != null)
+                if (type != null && typeof(CoreAlertDialog).IsAssignableFrom(((DialogTypeAttribute) type).DialogType))
                 {
                     return (CoreAlertDialog) Activator.CreateInstance(((DialogTypeAttribute) type).DialogType,
                         CurrentActivity);
@@ -513,7 +513,7 @@ namespace Zaldenia.Android.Base.Base
                 var assembly = CurrentActivity.GetType().Assembly;
                 // Same lookup order as GetAlert, but resolving loader dialogs.
                 var type = CurrentActivity.GetType().GetCustomAttribute(typeof(DialogTypeAttribute));
-                if (type != null)
+                if (type != null && typeof(CoreLoaderDialog).IsAssignableFrom(((DialogTypeAttribute) type).DialogType))
                 {
                     return (CoreLoaderDialog) Activator.CreateInstance(((DialogTypeAttribute) type).DialogType,
                         CurrentActivity);

@@ -148,7 +148,7 @@ namespace Zaldenia.Android.Base.Base
 
         protected void Log(string message)
         {
-            StackFrame stackFrame = new StackTrace().GetFrame(0);
+            StackFrame stackFrame = new StackTrace().GetFrame(1);
             Debug.WriteLine($"[{GetType().FullName}][{stackFrame.GetMethod()}] - {message}");
         }
     }

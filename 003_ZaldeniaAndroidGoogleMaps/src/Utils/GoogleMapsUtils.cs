@@ -56,8 +56,8 @@ namespace Zaldenia.Android.GoogleMaps.Utils
             {
                 string url = (Environment.GetEnvironmentVariable("GOOGLE_MAPS_HOST")?.TrimEnd('/') ?? "https://roads.googleapis.com") + "/v1/nearestRoads?points=" + joinedWaypoints + "&key=" + key;
 
-                var httpClient = new HttpClient();
-                var response = await httpClient.GetAsync(url);
+                using var httpClient = new HttpClient();
+                using var response = await httpClient.GetAsync(url);
                 Console.WriteLine(response.StatusCode);
                 if (response.IsSuccessStatusCode)
                 {
@@ -117,8 +117,8 @@ namespace Zaldenia.Android.GoogleMaps.Utils
                 // The whole list, including the first and last points, is also passed as
                 // waypoints; optimize:true lets the service reorder them.
                 string url = (Environment.GetEnvironmentVariable("GOOGLE_MAPS_HOST")?.TrimEnd('/') ?? "https://maps.googleapis.com") + "/maps/api/directions/json?origin=" + origin + "," + origin1 + "&destination=" + destination + "," + destination1 + "&waypoints=optimize:true," + joinedWaypoints + "&sensor=false&units=metric&mode=" + strMode + "&key=" + key;
-                var httpClient = new HttpClient();
-                var response = await httpClient.GetAsync(url);
+                using var httpClient = new HttpClient();
+                using var response = await httpClient.GetAsync(url);
                 if (response.IsSuccessStatusCode)
                 {
                     var content = await response.Content.ReadAsStringAsync();

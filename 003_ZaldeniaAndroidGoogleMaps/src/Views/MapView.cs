@@ -200,14 +200,14 @@ namespace Zaldenia.Android.GoogleMaps.Views
 
         private LatLng _myLocation;
         /// <summary>
-        /// Reports only the first location fix; _myLocation is never reset, so later movements
-        /// never raise OnLocationChanged.
+        /// Reports every new location fix; a fix at the position reported last is not raised
+        /// again.
         /// </summary>
         private void GoogleMap_MyLocationChange(object sender, GoogleMap.MyLocationChangeEventArgs e)
         {
             var location = new LatLng(e.Location.Latitude, e.Location.Longitude);
 
-            if (_myLocation != null)
+            if (location.Equals(_myLocation))
                 return;
 
             _myLocation = location;

@@ -65,6 +65,13 @@ namespace Com.Bumptech.Glide
             }
         }
 
+        /// <summary>Cancels the view's request, so a load still under way never reaches it, and clears its image.</summary>
+        public void Clear(ImageView view)
+        {
+            RequestBuilder.Forget(view);
+            view.SetImageDrawable(null);
+        }
+
         internal void Track(RequestBuilder request)
         {
             if (IsPaused)
@@ -113,6 +120,8 @@ namespace Com.Bumptech.Glide
             manager.Track(this);
             return target;
         }
+
+        internal static void Forget(ImageView view) => current.Remove(view);
 
         internal void Begin()
         {

@@ -76,8 +76,8 @@ namespace CyveTo.Core.Controllers
             if (!success)
                 return false;
 
-            //Remove any corresponding images from our cache
-            Cache.DeleteItems(Cache.GetItems<TEntityImage>().Where(p => p.EntityId == entity.Id).ToArray());
+            //Remove any corresponding images of this size from our cache
+            Cache.DeleteItems(Cache.GetItems<TEntityImage>().Where(p => p.EntityId == entity.Id && p.Size == size).ToArray());
 
             //Save the image as a new record in our cache
             var image = new TEntityImage()

@@ -123,10 +123,6 @@ namespace CyveTo.Core.Controllers
 
             if (captureHelper.Image != null)
             {
-                // Only the first picture is replaced; a capture keeps at most one picture here.
-                if (updatedCapture.HasPictures)
-                    await PictureApiParser.Instance.DeletePicture(updatedCapture.Pictures.First());
-
                 var picture = await CaptureApiParser.Instance.StoreImage(updatedCapture, captureHelper.Image);
                 if (picture == null)
                     return new CreateCaptureResponse()
@@ -135,6 +131,11 @@ namespace CyveTo.Core.Controllers
                         Success = true,
                         Message = "UpdateCapture_CouldNotUpdatePicture".BaseTranslate()
                     };
+
+                // Only the first picture is replaced, once the new one is stored; a capture keeps
+                // at most one picture here.
+                if (updatedCapture.HasPictures)
+                    await PictureApiParser.Instance.DeletePicture(updatedCapture.Pictures.First());
             }
 
             if (captureHelper.IsBestCapture)

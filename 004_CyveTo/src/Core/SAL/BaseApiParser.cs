@@ -101,13 +101,11 @@ namespace CyveTo.Core.SAL
                     await SetHeaders(client, request);
 
                     var response = await client.GetAsync(url);
-                    // A 406 waits one second and calls Get again with retry reset to false. No
-                    // attempt count is kept, so this repeats for as long as the server answers
-                    // 406.
-                    if ((int)response.StatusCode == 406)
+                    // A 406 waits one second and calls Get once more; a second 406 returns null.
+                    if ((int)response.StatusCode == 406 && !retry)
                     {
                         await Task.Delay(1000);
-                        return await Get(request);
+                        return await Get(request, true);
                     }
 
                     // The response is returned from inside the using block. Only the client is

@@ -13,7 +13,7 @@ namespace CyveTo.Core.SAL
 		{
 			try
 			{
-				var reader = new System.Xml.XmlTextReader(HostSetting.Apply("https://www.angling-federation.example/pages/rss.aspx?type=news"));
+				using var reader = new System.Xml.XmlTextReader(HostSetting.Apply("https://www.angling-federation.example/pages/rss.aspx?type=news"));
 				// Turns off resolving of external entities while the feed is parsed.
 				reader.XmlResolver = null;
 				var serializer = new XmlSerializer(typeof(NewsRss));

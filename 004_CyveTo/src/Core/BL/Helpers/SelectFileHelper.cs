@@ -79,8 +79,8 @@ namespace CyveTo.Core.BL.Helpers
         }
 
         /// <summary>
-        /// Each granted permission enables its pick source; if neither camera nor storage is
-        /// granted, an error dialog shows instead.
+        /// Each granted permission enables its pick source (storage or photos the gallery); if
+        /// none of them is granted, an error dialog shows instead.
         /// </summary>
         void OnPermissionGranted(Zaldenia.Core.PermissionType typesGranted, object sender, RequestPermissionEventArgs args)
         {
@@ -91,7 +91,7 @@ namespace CyveTo.Core.BL.Helpers
                 types |= Zaldenia.Core.MediaPickType.Camera;
                 pickFile = true;
             }
-            if (typesGranted.HasFlag(Zaldenia.Core.PermissionType.Storage))
+            if (typesGranted.HasFlag(Zaldenia.Core.PermissionType.Storage) || typesGranted.HasFlag(Zaldenia.Core.PermissionType.Photos))
             {
                 pickFile = true;
                 types |= Zaldenia.Core.MediaPickType.Gallery;

@@ -16,10 +16,9 @@ namespace CyveTo.Core.BL.Sections
         public IconType Icon { get; set; }
         public Action<object> OnSave { get; set; }
         /// <summary>
-        /// Reference comparison for boxed values, so equal values in different boxes still count as
-        /// changed.
+        /// Compares the values, so equal values in different boxes count as unchanged.
         /// </summary>
-        public bool HasChanges => DefaultValue != Value;
+        public bool HasChanges => !Equals(DefaultValue, Value);
         public string DisplayValue { get; set; }
 
         public bool IsEdit { get; set; }

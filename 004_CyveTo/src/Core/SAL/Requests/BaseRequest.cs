@@ -89,7 +89,7 @@ namespace CyveTo.Core.SAL.Requests
 			foreach (var obj in parameters)
 			{
 				string prefix = parameters.First().Key == obj.Key ? "?" : "&";
-				parameterString += prefix + obj.Key + "=" + ValueToString(obj.Value);
+				parameterString += prefix + obj.Key + "=" + Uri.EscapeDataString(ValueToString(obj.Value));
 			}
 			return parameterString;
 		}

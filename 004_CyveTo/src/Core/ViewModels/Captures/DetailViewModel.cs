@@ -169,7 +169,7 @@ namespace CyveTo.Core.ViewModels.Captures
                 CaptureController.Instance.FetchImage(CurrentItem)
                     .ContinueWith((t) =>
                     {
-                        if (t.IsCompleted)
+                        if (t.IsCompletedSuccessfully)
                         {
                             CurrentItem.ThumbnailLoaded = t.Result;
 
@@ -191,7 +191,7 @@ namespace CyveTo.Core.ViewModels.Captures
                UserController.Instance.FetchThumbnail(CurrentItem.Owner)
                     .ContinueWith((t) =>
                     {
-                        if (t.IsCompleted)
+                        if (t.IsCompletedSuccessfully)
                         {
                             CurrentItem.Owner.ThumbnailLoaded = t.Result;
 
@@ -216,7 +216,7 @@ namespace CyveTo.Core.ViewModels.Captures
                 UserController.Instance.FetchThumbnail(i.Commenter)
                     .ContinueWith((t) =>
                     {
-                        if (t.IsCompleted)
+                        if (t.IsCompletedSuccessfully)
                         {
                             i.Commenter.ThumbnailLoaded = t.Result;
 
@@ -392,6 +392,7 @@ namespace CyveTo.Core.ViewModels.Captures
                     if (reaction == null)
                         return;
 
+                    Reactions ??= new List<Reaction>();
                     Reactions.Insert(0, reaction);
                     // Insert changes the list in place without calling the setter, so the change
                     // has to be announced by hand.

@@ -121,8 +121,9 @@ namespace CyveTo.Core.ViewModels.Common
                     CarouselActiveIndex = CarouselItems.IndexOf(CarouselItems.First());
                 }
 
-                // The timer is started even when there are no carousel items.
-                _carrouselTimer.Start();
+                // The timer runs only when there are carousel items to move through.
+                if (HasCarouselItems)
+                    _carrouselTimer.Start();
 
                 await LoadCaptures();
             }
@@ -159,7 +160,7 @@ namespace CyveTo.Core.ViewModels.Common
                // not assume they run on the UI thread.
                Controllers.CaptureController.Instance.FetchThumbnail(i).ContinueWith(t =>
                {
-                   if (t.IsCompleted)
+                   if (t.IsCompletedSuccessfully)
                    {
                        i.ThumbnailLoaded = t.Result;
                        CaptureThumbnailFetched?.Invoke(this, i);
@@ -175,7 +176,7 @@ namespace CyveTo.Core.ViewModels.Common
             {
                 Controllers.UserController.Instance.FetchThumbnail(i.Owner).ContinueWith(t =>
                 {
-                    if (t.IsCompleted)
+                    if (t.IsCompletedSuccessfully)
                     {
                         // The owner's thumbnail is stored on the owner object, but the event
                         // carries the capture so handlers can find the row to update.

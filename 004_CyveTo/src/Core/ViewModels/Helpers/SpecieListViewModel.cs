@@ -104,7 +104,7 @@ namespace CyveTo.Core.ViewModels.Helpers
             {
                 SpecieController.Instance.FetchImage(i).ContinueWith(t =>
                 {
-                    if (t.IsCompleted)
+                    if (t.IsCompletedSuccessfully)
                     {
                         i.ThumbnailLoaded = t.Result;
 

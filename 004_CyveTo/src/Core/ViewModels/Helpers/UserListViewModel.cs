@@ -50,7 +50,7 @@ namespace CyveTo.Core.ViewModels.Helpers
                 // redrawing.
                 UserController.Instance.FetchThumbnail(i).ContinueWith(t =>
                 {
-                    if (t.IsCompleted)
+                    if (t.IsCompletedSuccessfully)
                     {
                         i.ThumbnailLoaded = t.Result;
 

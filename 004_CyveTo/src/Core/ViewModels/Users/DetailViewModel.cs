@@ -169,7 +169,7 @@ namespace CyveTo.Core.ViewModels.Users
             {
                 UserController.Instance.FetchImage( CurrentItem ).ContinueWith( t =>
                 {
-                    if( t.IsCompleted )
+                    if( t.IsCompletedSuccessfully )
                     {
                         CurrentItem.ThumbnailLoaded = t.Result;
                         UserImageFetched?.Invoke( this, CurrentItem );
@@ -197,7 +197,7 @@ namespace CyveTo.Core.ViewModels.Users
             {
                 CaptureController.Instance.FetchProfileThumbnail( i ).ContinueWith( t =>
                     {
-                        if( t.IsCompleted )
+                        if( t.IsCompletedSuccessfully )
                         {
                             i.ThumbnailLoaded = t.Result;
                             CaptureThumbnailFetched?.Invoke( this, i );

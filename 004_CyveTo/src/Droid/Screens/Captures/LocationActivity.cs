@@ -200,12 +200,15 @@ namespace CyveTo.Droid.Screens.Captures
 					_map.Animate ().Alpha (1).SetDuration (200).Start ();
 				}
 
-				// With location off no fix will arrive, so show the fixed fallback view at zoom 7
-				// to avoid leaving the map hidden.
-				if (!locationEnabled) {
+				// With location off no fix will arrive, so a new catch shows the fixed fallback view
+				// at zoom 7 to avoid leaving the map hidden.
+				if (!locationEnabled && ViewModel.CurrentItem.IsCreate) {
 					_map.MoveCamera (new LatLng (52.100819, 5.6461), 7.0f);
 					_map.Animate ().Alpha (1).SetDuration (200).Start ();
 				}
+			} else if (!ViewModel.CurrentItem.IsCreate) {
+				_map.MoveCamera (ViewModel.Location.ToLatLng (), 16.0f);
+				_map.Animate ().Alpha (1).SetDuration (200).Start ();
 			} else {
 				_map.MoveCamera (new LatLng (52.100819, 5.6461), 7.0f);
 				_map.Animate ().Alpha (1).SetDuration (200).Start ();

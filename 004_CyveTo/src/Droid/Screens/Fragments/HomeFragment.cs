@@ -128,7 +128,7 @@ namespace CyveTo.Droid.Screens.Fragments
 
         private void OnUserThumbnailFetched(object sender, Capture e)
         {
-            Activity.RunOnUiThread(() =>
+            Activity?.RunOnUiThread(() =>
             {
                 _adapter?.NotifyItemChanged(ViewModel.Items.IndexOf(e));
             });
@@ -136,7 +136,7 @@ namespace CyveTo.Droid.Screens.Fragments
 
         private void OnCaptureThumbnailFetched(object sender, Capture e)
         {
-            Activity.RunOnUiThread(() =>
+            Activity?.RunOnUiThread(() =>
             {
                 _adapter?.NotifyItemChanged(ViewModel.Items.IndexOf(e));
             });
@@ -146,7 +146,7 @@ namespace CyveTo.Droid.Screens.Fragments
         {
             // Appends a null as a loading row so the user sees progress; it is removed when new
             // items arrive.
-            Activity.RunOnUiThread(() =>
+            Activity?.RunOnUiThread(() =>
             {
                 _items.Add(null);
                 _adapter?.SetListItems(_items);
@@ -157,7 +157,7 @@ namespace CyveTo.Droid.Screens.Fragments
 
         private void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            Activity.RunOnUiThread(() =>
+            Activity?.RunOnUiThread(() =>
             {
                 if (e.NewItems != null)
                 {

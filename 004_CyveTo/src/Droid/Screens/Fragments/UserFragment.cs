@@ -38,7 +38,7 @@ namespace CyveTo.Droid.Screens.Fragments
 		private AppNoData _noData;
 		private AppButton _add;
 
-		private List<Capture> _items;
+		private List<Capture> _items = new List<Capture>();
 		
 		public override void CustomizeView()
 		{
@@ -108,7 +108,7 @@ namespace CyveTo.Droid.Screens.Fragments
         {
             // Collection events can come from a background thread, so all view and list changes
             // run on the UI thread.
-            Activity.RunOnUiThread(() =>
+            Activity?.RunOnUiThread(() =>
             {
                 if (e.NewItems != null)
                 {
@@ -217,7 +217,7 @@ namespace CyveTo.Droid.Screens.Fragments
 
 		private void OnPropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
-			Activity.RunOnUiThread(() =>
+			Activity?.RunOnUiThread(() =>
 			{
 				switch (e.PropertyName)
 				{
@@ -241,13 +241,13 @@ namespace CyveTo.Droid.Screens.Fragments
 
 		private void OnUserImageFetched(object sender, User e)
 		{
-			Activity.RunOnUiThread(() => { _avatar.SetImage(e.ImagePath.ToFullPath()); });
+			Activity?.RunOnUiThread(() => { _avatar.SetImage(e.ImagePath.ToFullPath()); });
 		}
 
 		private void OnCaptureThumbnailFetched(object sender, Capture e)
 		{
 			// Position comes from ViewModel.Items; if the capture is not found IndexOf gives -1.
-			Activity.RunOnUiThread(() => { _adapter?.NotifyItemChanged(ViewModel.Items.IndexOf(e)); });
+			Activity?.RunOnUiThread(() => { _adapter?.NotifyItemChanged(ViewModel.Items.IndexOf(e)); });
 		}
 
 		private void OnItemClick(object sender, int e)

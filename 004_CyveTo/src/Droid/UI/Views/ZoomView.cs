@@ -87,9 +87,9 @@ namespace CyveTo.Droid.UI.Views
 
         public bool OnTouch(View v, MotionEvent e)
         {
-            // Touches before the first SetImage are consumed but ignored, since there is no matrix
-            // to move yet.
-            if (_matrix == null || _savedMatrix == null)
+            // Touches before the first SetImage, or while no picture is shown, are consumed but
+            // ignored, since there is no matrix or picture to move yet.
+            if (_matrix == null || _savedMatrix == null || _image.Drawable == null)
             {
                 return true;
             }
@@ -247,7 +247,7 @@ namespace CyveTo.Droid.UI.Views
                 }
                 else if (drawableWidth > imageWidth)
                 {
-                    scaleX = (float) _image.Drawable.IntrinsicWidth / (float) _image.Width;
+                    scaleX = (float) _image.Width / (float) _image.Drawable.IntrinsicWidth;
                 }
 
                 var newWidth = drawableWidth * scaleX;

@@ -55,7 +55,9 @@ namespace CyveTo.Droid.UI.ViewHolder.ListItems
 			else
 			{
 				// The placeholder is shown until the thumbnail file is marked as loaded, so Glide
-				// never gets a path that is not ready.
+				// never gets a path that is not ready; a pending load of the earlier capture is
+				// cancelled first.
+				Com.Bumptech.Glide.Glide.With (_context).Clear (_image);
 				_image.SetImageDrawable (Drawables.ImagePlaceholder);
 			}
 		}

@@ -146,8 +146,7 @@ namespace CyveTo.Droid.UI.ViewHolder.ListItems
                 ? ViewStates.Visible
                 : ViewStates.Gone;
 
-            // The carousel is only shown or hidden on the row at position 0. A recycled holder
-            // moved to a later position keeps whatever carousel visibility it had before.
+            // The carousel is only shown on the row at position 0; every later row hides it.
             if (position == 0)
             {
                 if (_viewModel.HasCarouselItems)
@@ -161,6 +160,10 @@ namespace CyveTo.Droid.UI.ViewHolder.ListItems
                     _carousel.Visibility = ViewStates.Gone;
                 }
             }
+            else
+            {
+                _carousel.Visibility = ViewStates.Gone;
+            }
 
             // A null item is the loading row, so everything after this needs a real capture with
             // an Owner.
@@ -173,8 +176,8 @@ namespace CyveTo.Droid.UI.ViewHolder.ListItems
             _avatar.Title = _item.ListDisplayTitle;
             _avatar.Subtitle = _item.DisplayCaughtOnHome;
 
-            // Without a loaded thumbnail _image is cleared, so a reused holder shows no picture of
-            // the row it showed before.
+            // Without a loaded thumbnail _image and its pending load are cleared, so a reused
+            // holder shows no picture of the row it showed before.
             if (_item.ThumbnailLoaded)
             {
                 Glide.With(context)
@@ -183,7 +186,7 @@ namespace CyveTo.Droid.UI.ViewHolder.ListItems
             }
             else
             {
-                _image.SetImageDrawable(null);
+                Glide.With(context).Clear(_image);
             }
         }
 

@@ -97,13 +97,19 @@ namespace CyveTo.Droid.UI.ViewHolder.ListItems
         {
             _title.Text = data.Title;
 
-            // Featured only turns the icon on and the green colour on. Nothing turns them off
-            // again, so a recycled holder keeps the featured look on a plain item.
+            // Featured turns the icon and the green colour on and hides the arrow; a plain item
+            // gets the plain look back.
             if (data.Featured)
             {
                 _icon.Visibility = ViewStates.Visible;
                 _title.SetTextColor(Colors.Green);
                 _arrow.Visibility = ViewStates.Gone;
+            }
+            else
+            {
+                _icon.Visibility = ViewStates.Gone;
+                _title.SetTextColor(Color.White);
+                _arrow.Visibility = ViewStates.Visible;
             }
         }
 

@@ -103,13 +103,17 @@ namespace CyveTo.Droid.UI.ViewHolder.ListItems
 
         public override void ConfigureItem(Specie data, int position, int count, int selected, Context context, RecyclerView.Adapter adapter)
         {
-            // Without a loaded thumbnail the image from a recycled row stays, except for custom
-            // species, which clear it below.
+            // Without a loaded thumbnail the image and pending load from a recycled row are
+            // cleared; custom species clear it below.
             if (data.ThumbnailLoaded)
             {
                 Glide.With(_context)
                     .Load(data.ImagePath.ToFullPath())
                     .Into(_fish);
+            }
+            else
+            {
+                Glide.With(_context).Clear(_fish);
             }
 
             // This comes after the Glide request, so a custom species ends up with no photo, even

@@ -127,6 +127,7 @@ namespace CyveTo.Droid.UI.ViewHolder.ListItems
 
             else
             {
+                Glide.With(_context).Clear(_avatar);
                 _avatar.SetImageDrawable(Drawables.IconAvatar);
             }
             
@@ -149,10 +150,14 @@ namespace CyveTo.Droid.UI.ViewHolder.ListItems
             }
 
             // Adds 90dp of space under the last row when it shows unfollow, to make room below the
-            // list. The margin is never reset, so a recycled holder keeps it at other positions.
+            // list; every other row has none.
             if (_item.FriendIcon == FriendIcon.UnFollow && position == count - 1)
             {
                 _view.SetMarginBottom(90.DpToPx());
+            }
+            else
+            {
+                _view.SetMarginBottom(0);
             }
         }
 

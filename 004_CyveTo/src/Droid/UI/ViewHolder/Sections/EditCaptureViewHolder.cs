@@ -86,16 +86,19 @@ namespace CyveTo.Droid.UI.ViewHolder.Sections
 		public override void ConfigureItem (SectionItem data, int position, int count, int selected, Context context, Android.Support.V7.Widget.RecyclerView.Adapter adapter)
 		{
 			// Unsubscribe before switching so a recycled row does not keep running the select
-			// handler for a row that is no longer a select row.
+			// handler for a row that is no longer a select row, nor the change handler of the
+			// item it showed before.
+			if (_item != null) _item.PropertyChanged -= OnPropertyChanged;
 			_item = data;
 			
 			_select.Click -= OnSelectClick;
 			// Removing before adding keeps one subscription per item when the same item is bound
-			// twice; handlers on items that were bound earlier stay attached.
+			// twice.
 			_item.PropertyChanged -= OnPropertyChanged;
 			_item.PropertyChanged += OnPropertyChanged;
-			// Only the branches below make a child visible; nothing here hides them again, so a
-			// recycled holder may still show views from an earlier binding.
+			// The custom children of an earlier binding are hidden; the branches below show the
+			// one this item needs.
+			_imageItem.Visibility = _split.Visibility = _select.Visibility = _share.Visibility = ViewStates.Gone;
 			switch (_item.Type)
 			{
 				case SectionItemType.Metric:
@@ -143,8 +146,7 @@ namespace CyveTo.Droid.UI.ViewHolder.Sections
 
 			if (_item.Type == SectionItemType.Toggle)
 			{
-				// A null value counts as unchecked here, unlike the change handler, which casts
-				// without a null check.
+				// A null value counts as unchecked, here and in the change handler.
 				_checkbox.SetChecked (_item.Value != null && (bool) _item.Value);
 			}
 		}
@@ -186,7 +188,7 @@ namespace CyveTo.Droid.UI.ViewHolder.Sections
 						break;
 					
 					case SectionItemType.Toggle:
-						_checkbox.SetChecked ((bool) _item.Value);
+						_checkbox.SetChecked (_item.Value != null && (bool) _item.Value);
 						break;
 				}
 			});

@@ -72,10 +72,15 @@ namespace CyveTo.Droid.UI.ViewHolder.Sections
 
         public override void ConfigureItem(SectionItem data, int position, int count, int selected, Context context, RecyclerView.Adapter adapter)
         {
+            // A reused holder stops listening to the item it showed before.
+            if (_item != null) _item.PropertyChanged -= OnPropertyChanged;
             _item = data;
             // Removing first keeps a reused holder from subscribing twice to the same item.
             _item.PropertyChanged -= OnPropertyChanged;
             _item.PropertyChanged += OnPropertyChanged;
+            // The custom children of an earlier binding are hidden; the branches below show the
+            // one this item needs.
+            _imageItem.Visibility = _split.Visibility = _share.Visibility = ViewStates.Gone;
 
             switch (_item.Type)
             {
@@ -131,9 +136,8 @@ namespace CyveTo.Droid.UI.ViewHolder.Sections
                 switch (_item.Type)
                 {
                     case SectionItemType.Switch:
-                        // Unlike ConfigureItem, this cast has no null check, so a null Value
-                        // throws here.
-                        _checkbox.SetChecked((bool)_item.Value);
+                        // As in ConfigureItem, a null switch value shows as unchecked.
+                        _checkbox.SetChecked(_item.Value != null && (bool)_item.Value);
                         break;
                     case SectionItemType.CustomType:
                         switch (_item.CustomType)

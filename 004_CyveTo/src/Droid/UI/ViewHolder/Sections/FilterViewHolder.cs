@@ -69,6 +69,7 @@ namespace CyveTo.Droid.UI.ViewHolder.Sections
 
 		public override void ConfigureItem (SectionItem data, int position, int count, int selected, Context context, Android.Support.V7.Widget.RecyclerView.Adapter adapter)
 		{
+			if (_item != null) _item.PropertyChanged -= OnPropertyChanged;
 			_item = data;
 			_item.PropertyChanged -= OnPropertyChanged;
 			_item.PropertyChanged += OnPropertyChanged;
@@ -118,11 +119,14 @@ namespace CyveTo.Droid.UI.ViewHolder.Sections
 			}
 
 			// The divider sits between rows; the first and last rows and position 3 get none. For
-			// example, with 6 rows, dividers appear on rows 1, 2 and 4. Nothing here sets it back
-			// to Gone on a recycled holder.
+			// example, with 6 rows, dividers appear on rows 1, 2 and 4.
 			if (position != count - 1 && position != 0 && position != 3)
 			{
 				_divider.Visibility = ViewStates.Visible;
+			}
+			else
+			{
+				_divider.Visibility = ViewStates.Gone;
 			}
 		}
 
@@ -140,7 +144,7 @@ namespace CyveTo.Droid.UI.ViewHolder.Sections
 			switch (_item.Type)
 			{
 				case SectionItemType.Toggle:
-					_checkBox.SetChecked ((bool) _item.Value);
+					_checkBox.SetChecked (_item.Value != null && (bool) _item.Value);
 					break;
 				
 				case SectionItemType.List:

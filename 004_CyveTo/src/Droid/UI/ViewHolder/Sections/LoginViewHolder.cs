@@ -67,11 +67,14 @@ namespace CyveTo.Droid.UI.ViewHolder.Sections
         public override void ConfigureItem (SectionItem data, int position, int count, int selected, Context context, Android.Support.V7.Widget.RecyclerView.Adapter adapter)
         {
             _item = data;
-            // The logo appears above the first row only. It is never set back to Gone, so a
-            // recycled holder can keep showing it.
+            // The logo appears above the first row only.
             if (position == 0)
             {
                 _logo.Visibility = ViewStates.Visible;
+            }
+            else
+            {
+                _logo.Visibility = ViewStates.Gone;
             }
             switch (_item.Type)
             {

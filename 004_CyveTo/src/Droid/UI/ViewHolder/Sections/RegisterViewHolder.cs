@@ -64,6 +64,8 @@ namespace CyveTo.Droid.UI.ViewHolder.Sections
 
         public override void ConfigureItem (SectionItem data, int position, int count, int selected, Context context, Android.Support.V7.Widget.RecyclerView.Adapter adapter)
         {
+            // A reused holder stops listening to the item it showed before.
+            if (_item != null) _item.PropertyChanged -= OnPropertyChanged;
             _item = data;
             // The handler is removed and then added, so an item bound again keeps exactly one
             // subscription.
@@ -98,14 +100,13 @@ namespace CyveTo.Droid.UI.ViewHolder.Sections
         }
 
         /// <summary>
-        /// Only toggle rows react to changes, and Value is cast directly, so a null value here
-        /// throws.
+        /// Only toggle rows react to changes; a null value shows as unchecked.
         /// </summary>
         private void OnPropertyChanged (object sender, PropertyChangedEventArgs e)
         {
             if (_item.Type == SectionItemType.Toggle)
             {
-                _checkbox.SetChecked ((bool) _item.Value);
+                _checkbox.SetChecked (_item.Value != null && (bool) _item.Value);
             }
         }
     }
