@@ -6,6 +6,7 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Xunit;
+using Zaldenia.Android.Base.Attributes;
 using Zaldenia.Android.Base.Base;
 using Zaldenia.Android.Base.Contracts;
 using Zaldenia.Android.Base.UI.Dialog;
@@ -42,6 +43,17 @@ namespace Tests.Droid
 
     [ViewType(typeof(DetailVm))]
     public class DetailActivity : Screen<DetailVm> { }
+
+    public class OwnAlert : CoreAlertDialog
+    {
+        public OwnAlert(Android.Content.Context context) : base(context) { }
+    }
+
+    [DialogType(typeof(OwnAlert))]
+    public class OwnAlertActivity : Screen<PageVm>
+    {
+        protected override PageVm GetViewModel() => ViewModelFactory.Instance.Spawn<PageVm>(null, NavigationSourceType.Root);
+    }
 
     [ViewType(typeof(HomeVm))]
     public class HomeActivity : MenuActivity<HomeVm>
@@ -123,11 +135,19 @@ namespace Tests.Droid
             Assert.False(home.IsFinishing);
         }
 
-        private static async Task<PermissionType> Request(PermissionType types, Func<string, bool> answer)
+        [Fact]
+        public void ScreenWithItsOwnAlertTypeStillGetsALoader()
+        {
+            Host.StartLauncher(typeof(OwnAlertActivity));
+            Assert.IsType<OwnAlert>(BaseApplication.GetAlert());
+            Assert.IsType<CoreLoaderDialog>(BaseApplication.GetLoader());
+        }
+
+        private static async Task<PermissionType> Request(PermissionType types, Func<string, bool> answer, IBaseActivity activity = null)
         {
             Host.GrantedPermissions.Clear();
             Host.PermissionHandler = answer;
-            var activity = (IBaseActivity)Host.StartLauncher(typeof(StartActivity));
+            activity ??= (IBaseActivity)Host.StartLauncher(typeof(StartActivity));
             var result = new TaskCompletionSource<PermissionType>();
             activity.RequestPermissions(new RequestPermissionEventArgs { PermissionTypes = types, Callback = result.SetResult });
 
@@ -147,6 +167,11 @@ namespace Tests.Droid
             // Location counts only with both fine location and network state granted.
             Assert.Equal(PermissionType.Camera, await Request(PermissionType.Camera | PermissionType.Location, p => p != Permission.AccessFineLocation));
             Assert.Equal(PermissionType.Camera | PermissionType.Location, await Request(PermissionType.Camera | PermissionType.Location, p => true));
+
+            // A later request of the same screen asks and answers only its own permissions.
+            var screen = (IBaseActivity)Host.StartLauncher(typeof(StartActivity));
+            Assert.Equal(PermissionType.Camera, await Request(PermissionType.Camera, p => true, screen));
+            Assert.Equal(PermissionType.Location, await Request(PermissionType.Location, p => true, screen));
         }
 
         private static TextView Button(View view, string text)

@@ -1,4 +1,8 @@
+using System;
 using System.Linq;
+using CyveTo.Core.SAL;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Http;
 using Xunit;
 
 namespace Tests.Jobs
@@ -43,6 +47,21 @@ namespace Tests.Jobs
                 device.Tap(AppSession.Number(screen, "IconSend"));
                 screen = AppSession.WaitFor(device, "\"Dikke vis\"");
                 Assert.True(screen.IndexOf("\"Dikke vis\"") < screen.IndexOf("\"Mooie baars!\""), "the newest comment is on top");
+
+                // A server that keeps refusing the fetch with 406 ends it after one more try.
+                var refusing = WebApplication.Create(new[] { "--urls", "http://127.0.0.1:0" });
+                refusing.MapGet("{**path}", () => Results.StatusCode(406));
+                refusing.StartAsync().Wait();
+                Environment.SetEnvironmentVariable("CYVETO_HOST", refusing.Urls.First());
+                try
+                {
+                    Assert.Null(CaptureApiParser.Instance.Get("22").WaitAsync(TimeSpan.FromSeconds(10)).Result);
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("CYVETO_HOST", AppSession.Url);
+                    refusing.StopAsync().Wait();
+                }
             }
             finally
             {

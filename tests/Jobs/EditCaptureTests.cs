@@ -3,8 +3,11 @@ using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
+using System.Linq;
 using System.Text.Json.Nodes;
+using CyveTo.Core.BL.Images;
 using Xunit;
+using Zaldenia.Core.DL;
 
 namespace Tests.Jobs
 {
@@ -28,8 +31,19 @@ namespace Tests.Jobs
                 device.Tap(AppSession.Number(screen, "\"Mijn vangsten\"", before: true));
                 screen = AppSession.WaitFor(device, "captureImagesCache/29_");
                 device.Tap(AppSession.Number(screen, "captureImagesCache/29_", before: true));
-                screen = AppSession.WaitFor(device, "\"Bewerken\"");
+                screen = AppSession.WaitFor(device, "captureImagesCache/29.jpg");
+                // The full picture is cached beside the grid's thumbnail, not in its place.
+                var sizes = Cache.GetItems<CaptureImage>().Where(i => i.EntityId == "29").Select(i => i.Size).ToList();
+                Assert.Contains(null, sizes);
+                Assert.Contains(320, sizes);
                 device.Tap(AppSession.Number(screen, "\"Bewerken\"", before: true));
+                screen = AppSession.WaitFor(device, "\"Opslaan\"");
+
+                // Without location permission the map opens on the catch's own spot, which is kept.
+                device.Deny();
+                screen = device.Tap(AppSession.Number(screen, "\"Locatie\"", before: true));
+                Assert.Contains("camera=52.2117,4.9442 zoom=16", screen);
+                device.Tap(AppSession.Number(screen, "\"Kies deze locatie\"", before: true));
                 screen = AppSession.WaitFor(device, "\"Opslaan\"");
 
                 device.Tap(AppSession.Number(screen, "AppImageView"));
@@ -67,6 +81,7 @@ namespace Tests.Jobs
                 Assert.Equal(new DateTime(2025, 12, 20, 12, 17, 0, DateTimeKind.Utc), ((DateTime)capture["CaughtOn"]).ToUniversalTime());
                 Assert.Equal("Bij de brug", (string)capture["Notition"]);
                 Assert.Equal(1, (int)capture["Share"]);
+                Assert.Equal(52.2117, (double)capture["Location"]["Latitude"]);
                 Assert.Equal("29", (string)JsonNode.Parse(http.GetStringAsync("profile/1").Result)["BestFishCatch"]["Id"]);
                 var picture = new HttpRequestMessage(HttpMethod.Get, "picture/" + capture["Pictures"][0]["Id"]) { Headers = { Accept = { new MediaTypeWithQualityHeaderValue("image/jpeg") } } };
                 Assert.Equal(photo, Convert.FromBase64String(http.Send(picture).Content.ReadAsStringAsync().Result));

@@ -3,8 +3,11 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
+using System.Reflection;
 using System.Text.Json.Nodes;
+using CyveTo.Droid.Screens.Captures;
 using Xunit;
+using Zaldenia.Android.GoogleMaps.Views;
 
 namespace Tests.Jobs
 {
@@ -26,6 +29,13 @@ namespace Tests.Jobs
                 device.Tap(AppSession.Number(screen, "\"Foto kiezen\"", before: true));
                 device.Pick(file);
                 screen = AppSession.WaitFor(device, "camera=52.09,5.12 zoom=16");
+                // Every later fix of the phone reaches the map's listeners too.
+                var map = (MapView)typeof(LocationActivity).GetField("_map", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Android.Runtime.Host.Top);
+                var fixes = 0;
+                map.OnLocationChanged += (sender, fix) => fixes++;
+                device.Gps(52.1, 5.13);
+                device.Gps(52.11, 5.14);
+                Assert.Equal(2, fixes);
                 screen = device.Map(AppSession.Number(screen, "camera="), 52.37, 4.89);
                 device.Tap(AppSession.Number(screen, "\"Kies deze locatie\"", before: true));
                 screen = AppSession.WaitFor(device, "\"Snoek\"");
