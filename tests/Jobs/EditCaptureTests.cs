@@ -5,6 +5,7 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Linq;
 using System.Text.Json.Nodes;
+using Android.Provider;
 using CyveTo.Core.BL.Images;
 using Xunit;
 using Zaldenia.Core.DL;
@@ -39,12 +40,16 @@ namespace Tests.Jobs
                 device.Tap(AppSession.Number(screen, "\"Bewerken\"", before: true));
                 screen = AppSession.WaitFor(device, "\"Opslaan\"");
 
-                // Without location permission the map opens on the catch's own spot, which is kept.
+                // Without location permission, or with location services off, the map opens on the catch's own spot, which is kept.
                 device.Deny();
-                screen = device.Tap(AppSession.Number(screen, "\"Locatie\"", before: true));
-                Assert.Contains("camera=52.2117,4.9442 zoom=16", screen);
-                device.Tap(AppSession.Number(screen, "\"Kies deze locatie\"", before: true));
-                screen = AppSession.WaitFor(device, "\"Opslaan\"");
+                foreach (var locationMode in new[] { 3, 0 })
+                {
+                    Settings.Secure.Values[Settings.Secure.LocationMode] = locationMode;
+                    screen = device.Tap(AppSession.Number(screen, "\"Locatie\"", before: true));
+                    Assert.Contains("camera=52.2117,4.9442 zoom=16", screen);
+                    device.Tap(AppSession.Number(screen, "\"Kies deze locatie\"", before: true));
+                    screen = AppSession.WaitFor(device, "\"Opslaan\"");
+                }
 
                 device.Tap(AppSession.Number(screen, "AppImageView"));
                 device.Pick(file);
@@ -100,6 +105,7 @@ namespace Tests.Jobs
             {
                 device.Quit();
                 File.Delete(file);
+                Settings.Secure.Values[Settings.Secure.LocationMode] = 3;
                 Environment.SetEnvironmentVariable("TZ", null);
                 TimeZoneInfo.ClearCachedData();
             }
