@@ -361,8 +361,7 @@ namespace Zaldenia.Android.Base.Base
 
                     Log($"Close: {BaseApplication.CurrentActivity.Class.ToString().Split('.')[1]} request {requestCode} result {resultCode} data {data}");
 
-                    // -1 is Result.Ok.
-                    if ((int) resultCode == -1)
+                    if (resultCode == Result.Ok)
                     {
                         var customAttributeData = GetType().CustomAttributes.FirstOrDefault(t => t.AttributeType == typeof(ViewTypeAttribute));
 
@@ -437,7 +436,7 @@ namespace Zaldenia.Android.Base.Base
             {
                 // Image picks go to this activity's listeners first, then to the current fragment
                 // of a menu activity, which raises its own ImageSelected.
-                if ((int)resultCode == -1)
+                if (resultCode == Result.Ok)
                 {
                     MediaInteractionPickedEventArgs args = await CoreUtils.ImagePathToMediaInteractionPickedEventArgs(ImageUtils.GetImagePathFromResult(this, data));
                     ImageSelected?.Invoke(this, args);

@@ -138,7 +138,7 @@ namespace Zaldenia.Android.Base.Base
 
             if (requestCode == Constants.IMAGEPICKER)
             {
-                if ((int)resultCode == -1)
+                if (resultCode == Result.Ok)
                 {
                     MediaInteractionPickedEventArgs args = await CoreUtils.ImagePathToMediaInteractionPickedEventArgs(ImageUtils.GetImagePathFromResult(Activity, data));
                     ImageSelected?.Invoke(this, args);
