@@ -46,7 +46,7 @@ namespace Zaldenia.Android.Base.Base
         protected abstract string AppCenterKey { get; }
 
         /// <summary>
-        /// Set from outside this class. The handlers above act on whichever activity is stored here
+        /// Set from outside this class. The handlers below act on whichever activity is stored here
         /// and do nothing when it is null.
         /// </summary>
         public static Activity CurrentActivity { get; set; }
@@ -349,11 +349,11 @@ namespace Zaldenia.Android.Base.Base
                 // in the same assembly as their view type. A class qualifies when it implements T,
                 // carries a ViewTypeAttribute (inherited ones count), and is then checked for a
                 // matching value. The first match in assembly order wins.
-                foreach (var mi in assembly.DefinedTypes.Where(i =>
+                foreach (var candidate in assembly.DefinedTypes.Where(i =>
                     i.IsClass && i.GetInterfaces().Count(c => c == typeof(T)) == 1 &&
                     i.GetCustomAttributes(typeof(ViewTypeAttribute), true).Any()))
                 {
-                    if (mi.GetCustomAttribute(typeof(ViewTypeAttribute)) is ViewTypeAttribute attr)
+                    if (candidate.GetCustomAttribute(typeof(ViewTypeAttribute)) is ViewTypeAttribute attr)
                     {
                         // Enum view types are matched by their numeric value, not by their enum
                         // type. Two different enums with the same number therefore select the same
@@ -364,8 +364,8 @@ namespace Zaldenia.Android.Base.Base
                             if ((int) attr.ViewType != (int) param)
                                 continue;
 
-                            Log($"Trying to create {interfaceType} with type: {mi.AsType()}");
-                            return mi.AsType();
+                            Log($"Trying to create {interfaceType} with type: {candidate.AsType()}");
+                            return candidate.AsType();
                         }
 
                         // For non-enum values this is object reference equality. It matches only
@@ -373,8 +373,8 @@ namespace Zaldenia.Android.Base.Base
                         // two values are merely equal.
                         if (attr.ViewType == param)
                         {
-                            Log($"Trying to create {interfaceType} with type: {mi.AsType()}");
-                            return mi.AsType();
+                            Log($"Trying to create {interfaceType} with type: {candidate.AsType()}");
+                            return candidate.AsType();
                         }
                     }
                 }
@@ -471,29 +471,29 @@ namespace Zaldenia.Android.Base.Base
                 // Lookup order: a DialogTypeAttribute on the current activity that names an alert
                 // type, then a subclass marked Default, then any subclass, then the base dialog.
                 // Every chosen type needs a constructor that takes the activity.
-                var type = CurrentActivity.GetType().GetCustomAttribute(typeof(DialogTypeAttribute));
-                if (type != null && typeof(CoreAlertDialog).IsAssignableFrom(((DialogTypeAttribute) type).DialogType))
+                var dialogTypeAttribute = CurrentActivity.GetType().GetCustomAttribute(typeof(DialogTypeAttribute));
+                if (dialogTypeAttribute != null && typeof(CoreAlertDialog).IsAssignableFrom(((DialogTypeAttribute) dialogTypeAttribute).DialogType))
                 {
-                    return (CoreAlertDialog) Activator.CreateInstance(((DialogTypeAttribute) type).DialogType,
+                    return (CoreAlertDialog) Activator.CreateInstance(((DialogTypeAttribute) dialogTypeAttribute).DialogType,
                         CurrentActivity);
                 }
 
-                var classes = assembly.DefinedTypes.FirstOrDefault(i => i.IsSubclassOf(typeof(BaseAlertDialog)) &&
+                var dialogClass = assembly.DefinedTypes.FirstOrDefault(i => i.IsSubclassOf(typeof(BaseAlertDialog)) &&
                                                                         i.CustomAttributes.Any(j =>
                                                                             j.AttributeType ==
                                                                             typeof(DefaultAttribute)));
-                if (classes == null)
+                if (dialogClass == null)
                 {
-                    classes = assembly.DefinedTypes.FirstOrDefault(i => i.IsSubclassOf(typeof(BaseAlertDialog)));
-                    if (classes == null)
+                    dialogClass = assembly.DefinedTypes.FirstOrDefault(i => i.IsSubclassOf(typeof(BaseAlertDialog)));
+                    if (dialogClass == null)
                     {
                         return new CoreAlertDialog(CurrentActivity);
                     }
 
-                    return (CoreAlertDialog) Activator.CreateInstance(classes, CurrentActivity);
+                    return (CoreAlertDialog) Activator.CreateInstance(dialogClass, CurrentActivity);
                 }
 
-                return (CoreAlertDialog) Activator.CreateInstance(classes, CurrentActivity);
+                return (CoreAlertDialog) Activator.CreateInstance(dialogClass, CurrentActivity);
             }
 
 
@@ -512,29 +512,29 @@ namespace Zaldenia.Android.Base.Base
             {
                 var assembly = CurrentActivity.GetType().Assembly;
                 // Same lookup order as GetAlert, but resolving loader dialogs.
-                var type = CurrentActivity.GetType().GetCustomAttribute(typeof(DialogTypeAttribute));
-                if (type != null && typeof(CoreLoaderDialog).IsAssignableFrom(((DialogTypeAttribute) type).DialogType))
+                var dialogTypeAttribute = CurrentActivity.GetType().GetCustomAttribute(typeof(DialogTypeAttribute));
+                if (dialogTypeAttribute != null && typeof(CoreLoaderDialog).IsAssignableFrom(((DialogTypeAttribute) dialogTypeAttribute).DialogType))
                 {
-                    return (CoreLoaderDialog) Activator.CreateInstance(((DialogTypeAttribute) type).DialogType,
+                    return (CoreLoaderDialog) Activator.CreateInstance(((DialogTypeAttribute) dialogTypeAttribute).DialogType,
                         CurrentActivity);
                 }
 
-                var classes = assembly.DefinedTypes.FirstOrDefault(i => i.IsSubclassOf(typeof(CoreLoaderDialog)) &&
+                var dialogClass = assembly.DefinedTypes.FirstOrDefault(i => i.IsSubclassOf(typeof(CoreLoaderDialog)) &&
                                                                         i.CustomAttributes.Any(j =>
                                                                             j.AttributeType ==
                                                                             typeof(DefaultAttribute)));
-                if (classes == null)
+                if (dialogClass == null)
                 {
-                    classes = assembly.DefinedTypes.FirstOrDefault(i => i.IsSubclassOf(typeof(CoreLoaderDialog)));
-                    if (classes == null)
+                    dialogClass = assembly.DefinedTypes.FirstOrDefault(i => i.IsSubclassOf(typeof(CoreLoaderDialog)));
+                    if (dialogClass == null)
                     {
                         return new CoreLoaderDialog(CurrentActivity);
                     }
 
-                    return (CoreLoaderDialog) Activator.CreateInstance(classes, CurrentActivity);
+                    return (CoreLoaderDialog) Activator.CreateInstance(dialogClass, CurrentActivity);
                 }
 
-                return (CoreLoaderDialog) Activator.CreateInstance(classes, CurrentActivity);
+                return (CoreLoaderDialog) Activator.CreateInstance(dialogClass, CurrentActivity);
             }
 
 
