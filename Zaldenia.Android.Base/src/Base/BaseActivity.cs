@@ -375,11 +375,11 @@ namespace Zaldenia.Android.Base.Base
 
                                 // Numeric targets are compared with the screen's view type cast to
                                 // int; string targets are compared with a Type's full name.
-                                if(int.TryParse(closeViewType, out int i))
+                                if(int.TryParse(closeViewType, out int numericViewType))
                                 {
-                                    if (i != -1)
+                                    if (numericViewType != -1)
                                     {
-                                        if ((int)viewTypeAttribute.ViewType != i)
+                                        if ((int)viewTypeAttribute.ViewType != numericViewType)
                                         {
                                             Close(closeViewType);
                                         }
@@ -639,11 +639,11 @@ namespace Zaldenia.Android.Base.Base
 
                 Window.AddFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);
 
-                byte transparency = color.A;
+                byte opacity = color.A;
 
                 if (alpha != 100)
                 {
-                    transparency = (byte)((alpha / 100f) * 255);
+                    opacity = (byte)((alpha / 100f) * 255);
                 }
 
                 Color statusBarColor = new Color()
@@ -651,7 +651,7 @@ namespace Zaldenia.Android.Base.Base
                     R = color.R,
                     G = color.G,
                     B = color.B,
-                    A = transparency
+                    A = opacity
                 };
 
                 Window.SetStatusBarColor(statusBarColor);
