@@ -11,9 +11,9 @@ namespace Zaldenia.Android.Base.Attributes
         private Type _dialogType;
         public Type DialogType => _dialogType;
 
-        public DialogTypeAttribute(Type DialogType)
+        public DialogTypeAttribute(Type dialogType)
         {
-            _dialogType = DialogType;
+            _dialogType = dialogType;
         }
     }
 }
