@@ -39,12 +39,12 @@ namespace Zaldenia.Android.GoogleMaps.Utils
                 {
                     string latitude = position.Latitude.ToString(CultureInfo.InvariantCulture);
                     string longitude = position.Longitude.ToString(CultureInfo.InvariantCulture);
-                    string delmiter = "";
+                    string delimiter = "";
                     if (count < waypoints.Count - 1)
                     {
-                        delmiter = "|";
+                        delimiter = "|";
                     }
-                    string point = latitude + "," + longitude + delmiter;
+                    string point = latitude + "," + longitude + delimiter;
                     joinedWaypoints += point;
                     count++;
                 }
@@ -93,10 +93,10 @@ namespace Zaldenia.Android.GoogleMaps.Utils
             //add waypoints
             if (waypoints.Count > 0)
             {
-                string origin = waypoints[0].Latitude.ToString(CultureInfo.InvariantCulture);
-                string origin1 = waypoints[0].Longitude.ToString(CultureInfo.InvariantCulture);
-                string destination = waypoints[waypoints.Count - 1].Latitude.ToString(CultureInfo.InvariantCulture);
-                string destination1 = waypoints[waypoints.Count - 1].Longitude.ToString(CultureInfo.InvariantCulture);
+                string originLatitude = waypoints[0].Latitude.ToString(CultureInfo.InvariantCulture);
+                string originLongitude = waypoints[0].Longitude.ToString(CultureInfo.InvariantCulture);
+                string destinationLatitude = waypoints[waypoints.Count - 1].Latitude.ToString(CultureInfo.InvariantCulture);
+                string destinationLongitude = waypoints[waypoints.Count - 1].Longitude.ToString(CultureInfo.InvariantCulture);
 
                 string joinedWaypoints = "";
                 int count = 0;
@@ -104,19 +104,19 @@ namespace Zaldenia.Android.GoogleMaps.Utils
                 {
                     string latitude = position.Latitude.ToString(CultureInfo.InvariantCulture);
                     string longitude = position.Longitude.ToString(CultureInfo.InvariantCulture);
-                    string delmiter = "";
+                    string delimiter = "";
                     if (count < waypoints.Count - 1)
                     {
-                        delmiter = "|";
+                        delimiter = "|";
                     }
-                    string point = latitude + "," + longitude + delmiter;
+                    string point = latitude + "," + longitude + delimiter;
                     joinedWaypoints += point;
                     count++;
                 }
 
                 // The whole list, including the first and last points, is also passed as
                 // waypoints; optimize:true lets the service reorder them.
-                string url = (Environment.GetEnvironmentVariable("GOOGLE_MAPS_HOST")?.TrimEnd('/') ?? "https://maps.googleapis.com") + "/maps/api/directions/json?origin=" + origin + "," + origin1 + "&destination=" + destination + "," + destination1 + "&waypoints=optimize:true," + joinedWaypoints + "&sensor=false&units=metric&mode=" + strMode + "&key=" + key;
+                string url = (Environment.GetEnvironmentVariable("GOOGLE_MAPS_HOST")?.TrimEnd('/') ?? "https://maps.googleapis.com") + "/maps/api/directions/json?origin=" + originLatitude + "," + originLongitude + "&destination=" + destinationLatitude + "," + destinationLongitude + "&waypoints=optimize:true," + joinedWaypoints + "&sensor=false&units=metric&mode=" + strMode + "&key=" + key;
                 using var httpClient = new HttpClient();
                 using var response = await httpClient.GetAsync(url);
                 if (response.IsSuccessStatusCode)
@@ -152,7 +152,7 @@ namespace Zaldenia.Android.GoogleMaps.Utils
             int index = 0;
 
             int currentLat = 0, currentLng = 0;
-            int next5bits; int shifter; int temp;
+            int next5bits; int shifter; int chunk;
 
             try
             {
@@ -162,10 +162,10 @@ namespace Zaldenia.Android.GoogleMaps.Utils
                     shifter = 0; next5bits = 0;
                     do
                     {
-                        temp = (int)polylinechars[index++] - 63;
-                        next5bits |= (temp & 31) << shifter;
+                        chunk = (int)polylinechars[index++] - 63;
+                        next5bits |= (chunk & 31) << shifter;
                         shifter += 5;
-                    } while (temp >= 32 && index < polylinechars.Length);
+                    } while (chunk >= 32 && index < polylinechars.Length);
 
                     // A string that ends right after a latitude value stops here, without adding a
                     // half point.
@@ -178,13 +178,13 @@ namespace Zaldenia.Android.GoogleMaps.Utils
                     shifter = 0; next5bits = 0;
                     do
                     {
-                        temp = (int)polylinechars[index++] - 63;
-                        next5bits |= (temp & 31) << shifter;
+                        chunk = (int)polylinechars[index++] - 63;
+                        next5bits |= (chunk & 31) << shifter;
                         shifter += 5;
-                    } while (temp >= 32 && index < polylinechars.Length);
+                    } while (chunk >= 32 && index < polylinechars.Length);
 
                     // A truncated longitude stops decoding; points decoded so far are kept.
-                    if (index >= polylinechars.Length && temp >= 32)
+                    if (index >= polylinechars.Length && chunk >= 32)
                         break;
 
                     currentLng += (next5bits & 1) == 1 ? ~(next5bits >> 1) : (next5bits >> 1);
