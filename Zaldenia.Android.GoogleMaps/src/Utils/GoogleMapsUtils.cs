@@ -162,7 +162,7 @@ namespace Zaldenia.Android.GoogleMaps.Utils
                     shifter = 0; next5bits = 0;
                     do
                     {
-                        chunk = (int)polylinechars[index++] - 63;
+                        chunk = polylinechars[index++] - 63;
                         next5bits |= (chunk & 31) << shifter;
                         shifter += 5;
                     } while (chunk >= 32 && index < polylinechars.Length);
@@ -178,7 +178,7 @@ namespace Zaldenia.Android.GoogleMaps.Utils
                     shifter = 0; next5bits = 0;
                     do
                     {
-                        chunk = (int)polylinechars[index++] - 63;
+                        chunk = polylinechars[index++] - 63;
                         next5bits |= (chunk & 31) << shifter;
                         shifter += 5;
                     } while (chunk >= 32 && index < polylinechars.Length);
