@@ -13,7 +13,7 @@ namespace Zaldenia.Core.Common
         /// Falls back to the lower-cased type name when there is no SyncableAttribute, its
         /// TableName is blank, or reading attributes throws.
         /// </summary>
-        internal static string GetRedfinedTableNameByAttribute<T>()
+        internal static string GetRedefinedTableNameByAttribute<T>()
         {
             try
             {

@@ -145,7 +145,7 @@ namespace Zaldenia.Core.SAL
             }
             else
             {
-                tableName = CmsUtils.GetRedfinedTableNameByAttribute<T>();
+                tableName = CmsUtils.GetRedefinedTableNameByAttribute<T>();
             }
 
             return tableName;

@@ -177,7 +177,7 @@ namespace Zaldenia.Core.SAL
             return new DateTime(2000, 01, 01).ToString(newCulture);
         }
 
-        private IEnumerable<T> GetitemsByType<T>(Type type)
+        private IEnumerable<T> GetItemsByType<T>(Type type)
         {
             return (typeof(Zaldenia.Core.DL.Contracts.ICache)
                 .GetMethod("GetItems")
@@ -188,7 +188,7 @@ namespace Zaldenia.Core.SAL
 
         public IUpdateEntity GetUpdate(string table)
         {
-            return GetitemsByType<IUpdateEntity>(CmsUtils.GetUpdateTableType()).Where(i => i.Table.ToLower() == table.ToLower()).FirstOrDefault();
+            return GetItemsByType<IUpdateEntity>(CmsUtils.GetUpdateTableType()).Where(i => i.Table.ToLower() == table.ToLower()).FirstOrDefault();
         }
 
         public async Task Update(string code, bool reset = false)
@@ -228,7 +228,7 @@ namespace Zaldenia.Core.SAL
 
         public IUpdateDeviceEntity GetUpdateDevice(string table)
         {
-            return GetitemsByType<IUpdateDeviceEntity>(CmsUtils.GetUpdateDeviceTableType()).Where(i => i.Table.ToLower() == table.ToLower()).FirstOrDefault();
+            return GetItemsByType<IUpdateDeviceEntity>(CmsUtils.GetUpdateDeviceTableType()).Where(i => i.Table.ToLower() == table.ToLower()).FirstOrDefault();
         }
 
         /// <summary>
@@ -245,7 +245,7 @@ namespace Zaldenia.Core.SAL
             }
             else
             {
-                tablename = CmsUtils.GetRedfinedTableNameByAttribute<T>();
+                tablename = CmsUtils.GetRedefinedTableNameByAttribute<T>();
             }
 
             if (string.IsNullOrEmpty(tablename))
