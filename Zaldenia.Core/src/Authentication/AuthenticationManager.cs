@@ -67,15 +67,15 @@ namespace Zaldenia.Core.Authentication
             return await Authenticate(url, authRequest);
         }
 
-        public async Task<bool> Authenticate(string url, AuthenticationRequest aR)
+        public async Task<bool> Authenticate(string url, AuthenticationRequest authRequest)
         {
             try
             {
 
                 // Overwrites whatever AppId the request was built with, so the device-generated id
                 // from the request constructor is never sent.
-                aR.AppId = GetAuthenticationId().ToString();
-                var jsonResponse = await Zaldenia.Core.SAL.Cms.ApiParser.PostString(url, JsonConvert.SerializeObject(aR));
+                authRequest.AppId = GetAuthenticationId().ToString();
+                var jsonResponse = await Zaldenia.Core.SAL.Cms.ApiParser.PostString(url, JsonConvert.SerializeObject(authRequest));
                 if (string.IsNullOrWhiteSpace(jsonResponse) == false)
                 {
                     // Picks the single-argument generic DeserializeObject overload so the reply is

@@ -95,9 +95,9 @@ namespace Zaldenia.Core.SAL
             Cms.Debug("[ApiParser] - Posting authenticationrequest with tablename " + table);
 
             // The signed payload replaces the table name as the posted body.
-            string sign = await Cms.SignRequest(table);
+            string signedRequest = await Cms.SignRequest(table);
 
-            var postResult = JsonConvert.DeserializeObject<CmsListResponse<T>>(await PostString("GetData/" + Cms.AuthenticationId, JsonConvert.SerializeObject(sign)), new JsonSerializerSettings
+            var postResult = JsonConvert.DeserializeObject<CmsListResponse<T>>(await PostString("GetData/" + Cms.AuthenticationId, JsonConvert.SerializeObject(signedRequest)), new JsonSerializerSettings
             {
                 DateFormatHandling = DateFormatHandling.IsoDateFormat,
                 Culture = new CultureInfo("nl-NL")
@@ -171,8 +171,8 @@ namespace Zaldenia.Core.SAL
 
             // GetUpdateYesNo also stores the new local edit date, so this call must stay before
             // the download.
-            var _update = Cms.UpdateManager.GetUpdateYesNo<T>();
-            if (_update || reset)
+            var hasUpdate = Cms.UpdateManager.GetUpdateYesNo<T>();
+            if (hasUpdate || reset)
             {
                 if (Cms.Configuration.DisableAuthentication)
                 {
@@ -185,7 +185,7 @@ namespace Zaldenia.Core.SAL
                     ParseListResponseResult(response);
                 }
             }
-            return _update;
+            return hasUpdate;
         }
 
         /// <summary>
@@ -194,8 +194,8 @@ namespace Zaldenia.Core.SAL
         /// </summary>
         private async Task<bool> DoIncrementalUpdate<T>(string tableName) where T : class, IEntity, new()
         {
-            var _update = Cms.UpdateManager.GetUpdateYesNo<T>();
-            if (_update)
+            var hasUpdate = Cms.UpdateManager.GetUpdateYesNo<T>();
+            if (hasUpdate)
             {
                 var response = Cms.Configuration.DisableAuthentication
                     ? await UpdateUnEncryptedApiData<T>(tableName)
@@ -206,7 +206,7 @@ namespace Zaldenia.Core.SAL
                     Modules.DataCache.SaveItems(response.List, false);
                 }
             }
-            return _update;
+            return hasUpdate;
         }
 
         /// <summary>

@@ -156,8 +156,8 @@ namespace Zaldenia.Core.SAL
 
                 // Elapsed time is measured from the start timestamp taken before the started
                 // event.
-                var result = DateTime.Now.Subtract(updateTimeStamp).TotalMilliseconds;
-                Cms.Debug($"[{nameof(UpdateManager)}][Auto]-[Update] Updating the database took: {result} milliseconds.");
+                var elapsedMilliseconds = DateTime.Now.Subtract(updateTimeStamp).TotalMilliseconds;
+                Cms.Debug($"[{nameof(UpdateManager)}][Auto]-[Update] Updating the database took: {elapsedMilliseconds} milliseconds.");
 
             }
             catch (Exception ex)
