@@ -63,8 +63,7 @@ namespace Zaldenia.Core.Authentication
         /// <param name="url">URL.</param>
         public async Task<bool> Authenticate(string url)
         {
-            var authRequest = new AuthenticationRequest();
-            return await Authenticate(url, authRequest);
+            return await Authenticate(url, new AuthenticationRequest());
         }
 
         public async Task<bool> Authenticate(string url, AuthenticationRequest authRequest)

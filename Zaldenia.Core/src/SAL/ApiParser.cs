@@ -70,13 +70,11 @@ namespace Zaldenia.Core.SAL
             Cms.Debug("[ApiParser] - Posting authenticationrequest with tablename " + table);
 
             // The table name is sent as a JSON string literal, not as an object.
-            var postResult = JsonConvert.DeserializeObject<CmsListResponse<T>>(await PostString("GetData/" + Cms.AuthenticationId, JsonConvert.SerializeObject(table)), new JsonSerializerSettings
+            return JsonConvert.DeserializeObject<CmsListResponse<T>>(await PostString("GetData/" + Cms.AuthenticationId, JsonConvert.SerializeObject(table)), new JsonSerializerSettings
             {
                 DateFormatHandling = DateFormatHandling.IsoDateFormat,
                 Culture = new CultureInfo("nl-NL")
             });
-
-            return postResult;
         }
 
         /// <summary>
@@ -97,13 +95,11 @@ namespace Zaldenia.Core.SAL
             // The signed payload replaces the table name as the posted body.
             string signedRequest = await Cms.SignRequest(table);
 
-            var postResult = JsonConvert.DeserializeObject<CmsListResponse<T>>(await PostString("GetData/" + Cms.AuthenticationId, JsonConvert.SerializeObject(signedRequest)), new JsonSerializerSettings
+            return JsonConvert.DeserializeObject<CmsListResponse<T>>(await PostString("GetData/" + Cms.AuthenticationId, JsonConvert.SerializeObject(signedRequest)), new JsonSerializerSettings
             {
                 DateFormatHandling = DateFormatHandling.IsoDateFormat,
                 Culture = new CultureInfo("nl-NL")
             });
-
-            return postResult;
         }
 
         /// <summary>

@@ -173,8 +173,7 @@ namespace Zaldenia.Core.SAL
 
         private string getDefaultLastUpdateDate()
         {
-            var newCulture = CultureInfo.InvariantCulture;
-            return new DateTime(2000, 01, 01).ToString(newCulture);
+            return new DateTime(2000, 01, 01).ToString(CultureInfo.InvariantCulture);
         }
 
         private IEnumerable<T> GetItemsByType<T>(Type type)
@@ -210,8 +209,7 @@ namespace Zaldenia.Core.SAL
 
             if (!String.IsNullOrEmpty(lastupdate))
             {
-                var newCulture = CultureInfo.InvariantCulture;
-                DateTime.TryParse(lastupdate, newCulture, DateTimeStyles.None, out lastupdatedate);
+                DateTime.TryParse(lastupdate, CultureInfo.InvariantCulture, DateTimeStyles.None, out lastupdatedate);
             }
 
             return lastupdatedate;
