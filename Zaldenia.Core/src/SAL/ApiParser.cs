@@ -70,13 +70,11 @@ namespace Zaldenia.Core.SAL
             Cms.Debug("[ApiParser] - Posting authenticationrequest with tablename " + table);
 
             // The table name is sent as a JSON string literal, not as an object.
-            var postResult = JsonConvert.DeserializeObject<CmsListResponse<T>>(await PostString("GetData/" + Cms.AuthenticationId, JsonConvert.SerializeObject(table)), new JsonSerializerSettings
+            return JsonConvert.DeserializeObject<CmsListResponse<T>>(await PostString("GetData/" + Cms.AuthenticationId, JsonConvert.SerializeObject(table)), new JsonSerializerSettings
             {
                 DateFormatHandling = DateFormatHandling.IsoDateFormat,
                 Culture = new CultureInfo("nl-NL")
             });
-
-            return postResult;
         }
 
         /// <summary>
@@ -95,15 +93,13 @@ namespace Zaldenia.Core.SAL
             Cms.Debug("[ApiParser] - Posting authenticationrequest with tablename " + table);
 
             // The signed payload replaces the table name as the posted body.
-            string sign = await Cms.SignRequest(table);
+            string signedRequest = await Cms.SignRequest(table);
 
-            var postResult = JsonConvert.DeserializeObject<CmsListResponse<T>>(await PostString("GetData/" + Cms.AuthenticationId, JsonConvert.SerializeObject(sign)), new JsonSerializerSettings
+            return JsonConvert.DeserializeObject<CmsListResponse<T>>(await PostString("GetData/" + Cms.AuthenticationId, JsonConvert.SerializeObject(signedRequest)), new JsonSerializerSettings
             {
                 DateFormatHandling = DateFormatHandling.IsoDateFormat,
                 Culture = new CultureInfo("nl-NL")
             });
-
-            return postResult;
         }
 
         /// <summary>
@@ -145,7 +141,7 @@ namespace Zaldenia.Core.SAL
             }
             else
             {
-                tableName = CmsUtils.GetRedfinedTableNameByAttribute<T>();
+                tableName = CmsUtils.GetRedefinedTableNameByAttribute<T>();
             }
 
             return tableName;
@@ -171,8 +167,8 @@ namespace Zaldenia.Core.SAL
 
             // GetUpdateYesNo also stores the new local edit date, so this call must stay before
             // the download.
-            var _update = Cms.UpdateManager.GetUpdateYesNo<T>();
-            if (_update || reset)
+            var hasUpdate = Cms.UpdateManager.GetUpdateYesNo<T>();
+            if (hasUpdate || reset)
             {
                 if (Cms.Configuration.DisableAuthentication)
                 {
@@ -185,7 +181,7 @@ namespace Zaldenia.Core.SAL
                     ParseListResponseResult(response);
                 }
             }
-            return _update;
+            return hasUpdate;
         }
 
         /// <summary>
@@ -194,8 +190,8 @@ namespace Zaldenia.Core.SAL
         /// </summary>
         private async Task<bool> DoIncrementalUpdate<T>(string tableName) where T : class, IEntity, new()
         {
-            var _update = Cms.UpdateManager.GetUpdateYesNo<T>();
-            if (_update)
+            var hasUpdate = Cms.UpdateManager.GetUpdateYesNo<T>();
+            if (hasUpdate)
             {
                 var response = Cms.Configuration.DisableAuthentication
                     ? await UpdateUnEncryptedApiData<T>(tableName)
@@ -206,7 +202,7 @@ namespace Zaldenia.Core.SAL
                     Modules.DataCache.SaveItems(response.List, false);
                 }
             }
-            return _update;
+            return hasUpdate;
         }
 
         /// <summary>

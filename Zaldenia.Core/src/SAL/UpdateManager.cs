@@ -156,8 +156,8 @@ namespace Zaldenia.Core.SAL
 
                 // Elapsed time is measured from the start timestamp taken before the started
                 // event.
-                var result = DateTime.Now.Subtract(updateTimeStamp).TotalMilliseconds;
-                Cms.Debug($"[{nameof(UpdateManager)}][Auto]-[Update] Updating the database took: {result} milliseconds.");
+                var elapsedMilliseconds = DateTime.Now.Subtract(updateTimeStamp).TotalMilliseconds;
+                Cms.Debug($"[{nameof(UpdateManager)}][Auto]-[Update] Updating the database took: {elapsedMilliseconds} milliseconds.");
 
             }
             catch (Exception ex)
@@ -173,11 +173,10 @@ namespace Zaldenia.Core.SAL
 
         private string getDefaultLastUpdateDate()
         {
-            var newCulture = CultureInfo.InvariantCulture;
-            return new DateTime(2000, 01, 01).ToString(newCulture);
+            return new DateTime(2000, 01, 01).ToString(CultureInfo.InvariantCulture);
         }
 
-        private IEnumerable<T> GetitemsByType<T>(Type type)
+        private IEnumerable<T> GetItemsByType<T>(Type type)
         {
             return (typeof(Zaldenia.Core.DL.Contracts.ICache)
                 .GetMethod("GetItems")
@@ -188,7 +187,7 @@ namespace Zaldenia.Core.SAL
 
         public IUpdateEntity GetUpdate(string table)
         {
-            return GetitemsByType<IUpdateEntity>(CmsUtils.GetUpdateTableType()).Where(i => i.Table.ToLower() == table.ToLower()).FirstOrDefault();
+            return GetItemsByType<IUpdateEntity>(CmsUtils.GetUpdateTableType()).Where(i => i.Table.ToLower() == table.ToLower()).FirstOrDefault();
         }
 
         public async Task Update(string code, bool reset = false)
@@ -210,8 +209,7 @@ namespace Zaldenia.Core.SAL
 
             if (!String.IsNullOrEmpty(lastupdate))
             {
-                var newCulture = CultureInfo.InvariantCulture;
-                DateTime.TryParse(lastupdate, newCulture, DateTimeStyles.None, out lastupdatedate);
+                DateTime.TryParse(lastupdate, CultureInfo.InvariantCulture, DateTimeStyles.None, out lastupdatedate);
             }
 
             return lastupdatedate;
@@ -228,7 +226,7 @@ namespace Zaldenia.Core.SAL
 
         public IUpdateDeviceEntity GetUpdateDevice(string table)
         {
-            return GetitemsByType<IUpdateDeviceEntity>(CmsUtils.GetUpdateDeviceTableType()).Where(i => i.Table.ToLower() == table.ToLower()).FirstOrDefault();
+            return GetItemsByType<IUpdateDeviceEntity>(CmsUtils.GetUpdateDeviceTableType()).Where(i => i.Table.ToLower() == table.ToLower()).FirstOrDefault();
         }
 
         /// <summary>
@@ -245,7 +243,7 @@ namespace Zaldenia.Core.SAL
             }
             else
             {
-                tablename = CmsUtils.GetRedfinedTableNameByAttribute<T>();
+                tablename = CmsUtils.GetRedefinedTableNameByAttribute<T>();
             }
 
             if (string.IsNullOrEmpty(tablename))
