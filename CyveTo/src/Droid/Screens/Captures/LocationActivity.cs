@@ -28,7 +28,6 @@ using Zaldenia.Core.Attributes;
 
 using CyveTo.Core.Models;
 using CyveTo.Core.ViewModels.Captures;
-using VM2 = CyveTo.Core.ViewModels.Captures.LocationViewModel;
 using CyveTo.Droid.Base;
 using CyveTo.Droid.Screens.Common;
 using CyveTo.Droid.UI.Elements;
@@ -36,8 +35,8 @@ using CyveTo.Droid.UI.Elements;
 namespace CyveTo.Droid.Screens.Captures
 {
 	[Activity (Theme = "@style/AppTheme", ScreenOrientation = ScreenOrientation.Portrait, ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize | ConfigChanges.KeyboardHidden)]
-	[ViewType (typeof (VM2))]
-	public class LocationActivity : AppActivity<VM2>, GoogleMap.IOnCameraIdleListener, GoogleMap.IOnCameraMoveListener
+	[ViewType (typeof (LocationViewModel))]
+	public class LocationActivity : AppActivity<LocationViewModel>, GoogleMap.IOnCameraIdleListener, GoogleMap.IOnCameraMoveListener
 	{
 		private RelativeLayout _view;
 		private MapView _map;
