@@ -11,14 +11,14 @@ namespace CyveTo.Droid.Base
 	public class GlideScrollChangeListener : RecyclerView.OnScrollListener
 	{
 		/// <summary>
-		/// RecyclerView's scroll states: at rest (Settled), dragged (Moving), flinging to a stop
-		/// (Idle).
+		/// RecyclerView's scroll states: at rest (Idle), dragged (Dragging), flinging to a stop
+		/// (Settling).
 		/// </summary>
 		public static class ScrollState
 		{
-			public const int Settled = 0;
-			public const int Moving = 1;
-			public const int Idle = 2;
+			public const int Idle = 0;
+			public const int Dragging = 1;
+			public const int Settling = 2;
 		}
 
 		public class OnScrollChangedEventArgs : EventArgs

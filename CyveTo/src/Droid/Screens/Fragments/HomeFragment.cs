@@ -51,10 +51,10 @@ namespace CyveTo.Droid.Screens.Fragments
             _list.DoRefresh += OnRefresh;
             _list.DoLoadMore -= OnLoadMore;
             _list.DoLoadMore += OnLoadMore;
-            var d = new GlideScrollChangeListener();
-            d.OnChanged -= OnScrollChanged;
-            d.OnChanged += OnScrollChanged;
-            _list.List.AddOnScrollListener(d);
+            var scrollListener = new GlideScrollChangeListener();
+            scrollListener.OnChanged -= OnScrollChanged;
+            scrollListener.OnChanged += OnScrollChanged;
+            _list.List.AddOnScrollListener(scrollListener);
             _view.AddView(_list);
 
             _add = ViewBuilder.CreateView<AppButton>(Context, ViewBuilder.Match, ViewBuilder.Wrap, AppButton.ButtonType.AddCatch);
@@ -79,11 +79,11 @@ namespace CyveTo.Droid.Screens.Fragments
         {
             switch (e.State)
             {
-                case GlideScrollChangeListener.ScrollState.Moving:
-                case GlideScrollChangeListener.ScrollState.Idle:
+                case GlideScrollChangeListener.ScrollState.Dragging:
+                case GlideScrollChangeListener.ScrollState.Settling:
                     Glide.With(this).PauseRequests();
                     break;
-                case GlideScrollChangeListener.ScrollState.Settled:
+                case GlideScrollChangeListener.ScrollState.Idle:
                     Glide.With(this).ResumeRequests();
                     break;
             }
