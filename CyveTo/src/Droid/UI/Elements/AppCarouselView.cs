@@ -72,15 +72,15 @@ namespace CyveTo.Droid.UI.Elements
 
         private void OnLeftClick(object sender, System.EventArgs e)
         {
-            int smer = _pager.CurrentItem - 1;
+            int target = _pager.CurrentItem - 1;
 
             // Already on the first page. The arrows keep their current alpha.
-            if (smer == -1)
+            if (target == -1)
             {
                 return;
             }
 
-            _pager.SetCurrentItem(smer, true);
+            _pager.SetCurrentItem(target, true);
 
             // Arrows at an end are dimmed to 0.3 alpha but still receive clicks. The guards above
             // make those clicks no-ops.
@@ -90,16 +90,16 @@ namespace CyveTo.Droid.UI.Elements
 
         private void OnRightClick(object sender, System.EventArgs e)
         {
-            int smer = _pager.CurrentItem + 1;
+            int target = _pager.CurrentItem + 1;
 
             // Already on the last page. With an empty adapter, the target 1 never equals Count 0,
             // so this guard does not catch that case.
-            if (smer == _adapter.Count)
+            if (target == _adapter.Count)
             {
                 return;
             }
 
-            _pager.SetCurrentItem(smer, true);
+            _pager.SetCurrentItem(target, true);
 
             _left.Alpha = _leftEnabled ? 1f : 0.3f;
             _right.Alpha = _rightEnabled ? 1f : 0.3f;
