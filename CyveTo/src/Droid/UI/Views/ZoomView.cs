@@ -33,7 +33,7 @@ namespace CyveTo.Droid.UI.Views
 
         Mode _mode = Mode.None;
         PointF _start = new PointF();
-        PointF _end = new PointF();
+        PointF _mid = new PointF();
         float _distance = 1f;
         /// <summary>
         /// Pixels of the picture that must stay inside the view on every side while dragging.
@@ -110,7 +110,7 @@ namespace CyveTo.Droid.UI.Views
                     _distance = Spacing(e);
                     _savedMatrix.Set(_matrix);
                     // The pinch midpoint stays the zoom pivot for the whole gesture.
-                    MidPoint(_end, e);
+                    MidPoint(_mid, e);
                     _mode = Mode.Zoom;
                     break;
                 case MotionEventActions.Up:
@@ -132,8 +132,8 @@ namespace CyveTo.Droid.UI.Views
                             
                             // Displayed picture size: scale times intrinsic size, e.g. 2 × 400 =
                             // 800 px wide.
-                            float x2 = values[Matrix.MscaleX] * _image.Drawable.IntrinsicWidth;
-                            float y2 = values[Matrix.MscaleY] * _image.Drawable.IntrinsicHeight;
+                            float scaledWidth = values[Matrix.MscaleX] * _image.Drawable.IntrinsicWidth;
+                            float scaledHeight = values[Matrix.MscaleY] * _image.Drawable.IntrinsicHeight;
                             
                             float dx = e.GetX() - _start.X;
                             float dy = e.GetY() - _start.Y;
@@ -155,14 +155,14 @@ namespace CyveTo.Droid.UI.Views
 
                             // Stops the bottom edge from rising above _border px from the top of
                             // the view.
-                            if (newY < -(y2 - _border))
+                            if (newY < -(scaledHeight - _border))
                             {
-                                dy = -(y2 + y - _border);
+                                dy = -(scaledHeight + y - _border);
                             }
 
-                            if (newX < -(x2 - _border))
+                            if (newX < -(scaledWidth - _border))
                             {
-                                dx = -(x2 + x - _border);
+                                dx = -(scaledWidth + x - _border);
                             }
                             
                             _matrix.PostTranslate(dx, dy);
@@ -179,7 +179,7 @@ namespace CyveTo.Droid.UI.Views
                                     _matrix.Set(_savedMatrix);
 
                                     float scale = newDist / _distance;
-                                    _matrix.PostScale(scale, scale, _end.X, _end.Y);
+                                    _matrix.PostScale(scale, scale, _mid.X, _mid.Y);
                                 }
 
                                 float[] zoomValues = new float[9];
@@ -191,11 +191,11 @@ namespace CyveTo.Droid.UI.Views
                                 // is multiplied by 0.5 / 0.4 to reach 0.5.
                                 if (scaleX <= MIN_ZOOM)
                                 {
-                                    _matrix.PostScale((float) MIN_ZOOM / scaleX, (float) MIN_ZOOM / scaleY, _end.X, _end.Y);
+                                    _matrix.PostScale((float) MIN_ZOOM / scaleX, (float) MIN_ZOOM / scaleY, _mid.X, _mid.Y);
                                 }
                                 else if (scaleX >= MAX_ZOOM)
                                 {
-                                    _matrix.PostScale((float) MAX_ZOOM / scaleX, (float) MAX_ZOOM / scaleY, _end.X, _end.Y);
+                                    _matrix.PostScale((float) MAX_ZOOM / scaleX, (float) MAX_ZOOM / scaleY, _mid.X, _mid.Y);
                                 }
                             }
 
