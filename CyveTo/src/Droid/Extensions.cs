@@ -38,9 +38,7 @@ namespace CyveTo.Droid
         {
             var image = BitmapFactory.DecodeResource(res, id);
 
-            var bitmap = Bitmap.CreateScaledBitmap(image, size, size, false);
-
-            return bitmap;
+            return Bitmap.CreateScaledBitmap(image, size, size, false);
         }
     }
 }

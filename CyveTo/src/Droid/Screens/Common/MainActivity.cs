@@ -216,9 +216,7 @@ namespace CyveTo.Droid.Screens.Common
 
         private ViewGroup LeftMenu()
         {
-            LinearLayout view = ViewBuilder.CreateView<LinearLayout>(this, ViewBuilder.Match, ViewBuilder.Match);
-
-            return view;
+            return ViewBuilder.CreateView<LinearLayout>(this, ViewBuilder.Match, ViewBuilder.Match);
         }
 
         private ViewGroup RightMenu()

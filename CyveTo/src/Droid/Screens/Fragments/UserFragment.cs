@@ -76,7 +76,7 @@ namespace CyveTo.Droid.Screens.Fragments
 
 			_view.AddView(_avatar);
 			_view.AddView(_list);
-			((View)_list).SetWeight(1.0f);
+			_list.SetWeight(1.0f);
 			_view.AddView(_loader);
 			_view.AddView(_noData);
 

@@ -57,7 +57,7 @@ namespace CyveTo.Droid.UI.Elements
 
             var dialogBg = new GradientDrawable();
             dialogBg.SetColor((int) Color.White);
-            dialogBg.SetCornerRadius((float)16.DpToPx());
+            dialogBg.SetCornerRadius(16.DpToPx());
             dialog.Background = dialogBg;
 
             dialog.SetPadding(8.DpToPx());

@@ -191,11 +191,11 @@ namespace CyveTo.Droid.UI.Views
                                 // is multiplied by 0.5 / 0.4 to reach 0.5.
                                 if (scaleX <= MIN_ZOOM)
                                 {
-                                    _matrix.PostScale((float) MIN_ZOOM / scaleX, (float) MIN_ZOOM / scaleY, _mid.X, _mid.Y);
+                                    _matrix.PostScale(MIN_ZOOM / scaleX, MIN_ZOOM / scaleY, _mid.X, _mid.Y);
                                 }
                                 else if (scaleX >= MAX_ZOOM)
                                 {
-                                    _matrix.PostScale((float) MAX_ZOOM / scaleX, (float) MAX_ZOOM / scaleY, _mid.X, _mid.Y);
+                                    _matrix.PostScale(MAX_ZOOM / scaleX, MAX_ZOOM / scaleY, _mid.X, _mid.Y);
                                 }
                             }
 

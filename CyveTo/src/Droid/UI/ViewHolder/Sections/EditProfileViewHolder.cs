@@ -112,7 +112,7 @@ namespace CyveTo.Droid.UI.ViewHolder.Sections
             // Every non-custom item is given a new CoreSectionItem built on the whole row.
             if (_item.Type != SectionItemType.CustomType)
             {
-                _sectionItem = new CoreSectionItem(_view, (Zaldenia.Core.FormBuilder.SectionItem)_item);
+                _sectionItem = new CoreSectionItem(_view, _item);
             }
 
             if (_item.Type == SectionItemType.Switch)
