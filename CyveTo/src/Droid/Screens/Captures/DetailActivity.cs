@@ -336,7 +336,7 @@ namespace CyveTo.Droid.Screens.Captures
 			{
 				_context = context;
 
-				LayoutParameters = new LayoutParams(-1, -2);
+				LayoutParameters = new LayoutParams(LayoutParams.MatchParent, LayoutParams.WrapContent);
 				Orientation = Orientation.Vertical;
 
 				_holder = ViewBuilder.CreateView<LinearLayout>(_context, ViewBuilder.Match, ViewBuilder.Wrap);

@@ -17,9 +17,8 @@ namespace CyveTo.Droid.UI.Elements
         {
             _context = context;
 
-            // -1 and -2 are MatchParent and WrapContent, giving a full-width label sized to its
-            // text.
-            LayoutParameters = new LinearLayout.LayoutParams(-1, -2);
+            // A full-width label sized to its text.
+            LayoutParameters = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.WrapContent);
             Gravity = Android.Views.GravityFlags.Center;
 
             this.SetSize(16);

@@ -53,11 +53,11 @@ namespace CyveTo.Droid.UI.Views
         void Init(Context context)
         {
             _context = context;
-            LayoutParameters = new LayoutParams(-1, -1);
+            LayoutParameters = new LayoutParams(LayoutParams.MatchParent, LayoutParams.MatchParent);
             SetBackgroundColor(Android.Graphics.Color.White);
 
             _image = new ImageView(_context);
-            _image.LayoutParameters = new LayoutParams(-1, -1);
+            _image.LayoutParameters = new LayoutParams(LayoutParams.MatchParent, LayoutParams.MatchParent);
             // Matrix scale type is required; any other scale type makes the ImageView ignore
             // ImageMatrix.
             _image.SetScaleType(ImageView.ScaleType.Matrix);
