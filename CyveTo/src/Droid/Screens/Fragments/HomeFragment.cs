@@ -168,15 +168,15 @@ namespace CyveTo.Droid.Screens.Fragments
 
                 // Every null placeholder is found, not just the last one, in case several
                 // load-more calls stacked up.
-                var index = new List<int>();
+                var nullIndexes = new List<int>();
                 for (var i = 0; i < _items.Count; i++)
                 {
-                    if (_items[i] == null) index.Add(i);
+                    if (_items[i] == null) nullIndexes.Add(i);
                 }
 
                 // Removing from the highest index down keeps the lower indices valid; e.g. nulls
                 // at 3 and 7 are removed as 7, then 3.
-                foreach (var i in index.OrderByDescending(x => x))
+                foreach (var i in nullIndexes.OrderByDescending(x => x))
                     _items.RemoveAt(i);
 
                 _adapter?.SetListItems(_items);

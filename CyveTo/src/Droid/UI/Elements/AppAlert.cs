@@ -164,18 +164,18 @@ namespace CyveTo.Droid.UI.Elements
             var list = ViewBuilder.CreateView<LinearLayout>(_context, ViewBuilder.Match, ViewBuilder.Wrap);
             list.Orientation = Orientation.Vertical;
 
-            foreach (var button in args.ButtonCommands)
+            foreach (var command in args.ButtonCommands)
             {
                 var bottom = 8.DpToPx();
                 // The last button gets no bottom margin, so the list ends flush with the buttons
                 // below. This compares by reference, so a command instance repeated in the array
                 // also loses its margin each time it appears.
-                if (button == args.ButtonCommands[args.ButtonCommands.Length - 1])
+                if (command == args.ButtonCommands[args.ButtonCommands.Length - 1])
                 {
                     bottom = 0;
                 }
 
-                var btn = new AppButton(_context, button.GetType() == typeof(Zaldenia.Core.Commands.DialogCancelCommand) ? 
+                var btn = new AppButton(_context, command.GetType() == typeof(Zaldenia.Core.Commands.DialogCancelCommand) ? 
                     AppButton.ButtonType.Cancel : AppButton.ButtonType.Confirm);
 
                 (btn.LayoutParameters as LinearLayout.LayoutParams)?.SetMargins(
@@ -183,9 +183,9 @@ namespace CyveTo.Droid.UI.Elements
                 );
                 // Runs the command first and then dismisses. The dialog therefore closes even when
                 // the command is null.
-                btn.SetCommand(new Zaldenia.Core.Commands.ZaldeniaCommand(p => { button?.Execute(); Dismiss(); }));
+                btn.SetCommand(new Zaldenia.Core.Commands.ZaldeniaCommand(p => { command?.Execute(); Dismiss(); }));
 
-                btn.Text = button.Text;
+                btn.Text = command.Text;
 
                 list.AddView(btn);
             }

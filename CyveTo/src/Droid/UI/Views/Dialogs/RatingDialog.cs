@@ -40,18 +40,18 @@ namespace CyveTo.Droid.UI.Views.Dialogs
 
             for (int i = 0; i < 5; i++)
             {
-                AppStar item = new AppStar(_context, 24);
-                item.Click -= OnStarClick;
-                item.Click += OnStarClick;
+                AppStar star = new AppStar(_context, 24);
+                star.Click -= OnStarClick;
+                star.Click += OnStarClick;
 
                 // The last star gets no right margin so the row stays centred.
                 if (i != 4)
                 {
-                    item.SetMarginRight(16.DpToPx());
+                    star.SetMarginRight(16.DpToPx());
                 }
 
-                _stars.Add(item);
-                layout.AddView(item);
+                _stars.Add(star);
+                layout.AddView(star);
             }
 
             AddView(layout);
