@@ -51,10 +51,10 @@ namespace CyveTo.Droid.Screens.Fragments
             _list.DoRefresh += OnRefresh;
             _list.DoLoadMore -= OnLoadMore;
             _list.DoLoadMore += OnLoadMore;
-            var d = new GlideScrollChangeListener();
-            d.OnChanged -= OnScrollChanged;
-            d.OnChanged += OnScrollChanged;
-            _list.List.AddOnScrollListener(d);
+            var scrollListener = new GlideScrollChangeListener();
+            scrollListener.OnChanged -= OnScrollChanged;
+            scrollListener.OnChanged += OnScrollChanged;
+            _list.List.AddOnScrollListener(scrollListener);
             _view.AddView(_list);
 
             _add = ViewBuilder.CreateView<AppButton>(Context, ViewBuilder.Match, ViewBuilder.Wrap, AppButton.ButtonType.AddCatch);
@@ -79,11 +79,11 @@ namespace CyveTo.Droid.Screens.Fragments
         {
             switch (e.State)
             {
-                case GlideScrollChangeListener.ScrollState.Moving:
-                case GlideScrollChangeListener.ScrollState.Idle:
+                case GlideScrollChangeListener.ScrollState.Dragging:
+                case GlideScrollChangeListener.ScrollState.Settling:
                     Glide.With(this).PauseRequests();
                     break;
-                case GlideScrollChangeListener.ScrollState.Settled:
+                case GlideScrollChangeListener.ScrollState.Idle:
                     Glide.With(this).ResumeRequests();
                     break;
             }
@@ -168,15 +168,15 @@ namespace CyveTo.Droid.Screens.Fragments
 
                 // Every null placeholder is found, not just the last one, in case several
                 // load-more calls stacked up.
-                var index = new List<int>();
+                var nullIndexes = new List<int>();
                 for (var i = 0; i < _items.Count; i++)
                 {
-                    if (_items[i] == null) index.Add(i);
+                    if (_items[i] == null) nullIndexes.Add(i);
                 }
 
                 // Removing from the highest index down keeps the lower indices valid; e.g. nulls
                 // at 3 and 7 are removed as 7, then 3.
-                foreach (var i in index.OrderByDescending(x => x))
+                foreach (var i in nullIndexes.OrderByDescending(x => x))
                     _items.RemoveAt(i);
 
                 _adapter?.SetListItems(_items);
