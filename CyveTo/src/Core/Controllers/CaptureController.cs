@@ -214,7 +214,7 @@ namespace CyveTo.Core.Controllers
 
             // Thumbnails use the 480 size for lists and 320 for profile views, each cached as its
             // own file.
-            return await FetchImage(capture.Pictures.First(), 480);
+            return await FetchImage(capture.Pictures.First(), Constants.CaptureThumbnailSize);
         }
         
         public async Task<bool> FetchProfileThumbnail(Capture capture)
@@ -225,7 +225,7 @@ namespace CyveTo.Core.Controllers
             if (!capture.HasPictures)
                 return false;
 
-            return await FetchImage(capture.Pictures.First(), 320);
+            return await FetchImage(capture.Pictures.First(), Constants.CaptureProfileThumbnailSize);
         }
         public async Task<byte[]> GetImage(Capture capture)
         {

@@ -78,7 +78,7 @@ namespace CyveTo.Core.Controllers
             if (!user.HasAvatar)
                 return false;
 
-            return await FetchImage(user.Avatar, 480);
+            return await FetchImage(user.Avatar, Constants.UserImageSize);
         }
 
         public async Task<bool> FetchThumbnail(User user)
@@ -89,14 +89,14 @@ namespace CyveTo.Core.Controllers
             if (!user.HasAvatar)
                 return false;
 
-            return await FetchImage(user.Avatar, 120);
+            return await FetchImage(user.Avatar, Constants.UserThumbnailSize);
         }
 
         public async Task<byte[]> GetImage(User user)
         {
             var success = await FetchImage(user);
             if (success)
-                return await FileController.Instance.GetFile(GetFolder(), $"{user.Avatar.Id}_{480}.jpg", false);
+                return await FileController.Instance.GetFile(GetFolder(), $"{user.Avatar.Id}_{Constants.UserImageSize}.jpg", false);
             return null;
         }
 

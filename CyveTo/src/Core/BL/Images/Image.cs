@@ -17,7 +17,7 @@ namespace CyveTo.Core.BL.Images
             get
             {
                 // Default cache lifetime is 10 days.
-                return System.DateTime.Now > FetchedOn.AddDays(10);
+                return System.DateTime.Now > FetchedOn.AddDays(Constants.DefaultImageExpires);
             }
         }
     }

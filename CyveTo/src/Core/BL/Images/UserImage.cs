@@ -11,7 +11,7 @@ namespace CyveTo.Core.BL.Images
         {
             get
             {
-                return System.DateTime.Now > FetchedOn.AddDays(7);
+                return System.DateTime.Now > FetchedOn.AddDays(Constants.UserImageExpires);
             }
         }
     }
