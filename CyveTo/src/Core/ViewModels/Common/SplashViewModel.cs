@@ -27,7 +27,7 @@ using Translation = CyveTo.Core.BL.Translation;
 
 namespace CyveTo.Core.ViewModels.Common
 {
-	[DatabaseConfigurationAttribute("CyveTo.db3", false)]
+	[DatabaseConfigurationAttribute(Constants.DatabaseName, false)]
     public class SplashViewModel : SplashViewModel<Translation>
     {
 	    protected override async Task LoadModules(Assembly assembly)
@@ -57,13 +57,13 @@ namespace CyveTo.Core.ViewModels.Common
 	    {
 		    var translationFileVersion = CrossSettings.Current.GetValueOrDefault("Version", 0, "Settings.dat");
 
-		    // When the stored version is below 175, the translation table and cache are cleared
-		    // once and the version is set to 175 so this does not repeat.
-		    if (translationFileVersion < 175)
+		    // When the stored version is below TranslationVersion, the translation table and cache are
+		    // cleared once and the version is set to it so this does not repeat.
+		    if (translationFileVersion < Constants.TranslationVersion)
 		    {
 			    Zaldenia.Core.DL.Database.ClearTable<Translation>();
 			    Zaldenia.Core.Controllers.TranslationController<Translation>.Instance.Reset();
-			    CrossSettings.Current.AddOrUpdateValue("Version", 175, "Settings.dat");
+			    CrossSettings.Current.AddOrUpdateValue("Version", Constants.TranslationVersion, "Settings.dat");
 		    }
 	    }
 
