@@ -28,7 +28,7 @@ namespace CyveTo.Core.Controllers
         /// </summary>
         public async Task<bool> Login()
         {
-            var token = await SecureStorageController.Instance.Get<BaseToken>("token");
+            var token = await SecureStorageController.Instance.Get<BaseToken>(Constants.TokenKey);
 
             if (token != null && !token.IsExpired)
             {
@@ -48,7 +48,7 @@ namespace CyveTo.Core.Controllers
         /// </summary>
         public async Task<bool> RefreshToken()
         {
-            var credentials = await SecureStorageController.Instance.Get<LoginCredentials>("credentials");
+            var credentials = await SecureStorageController.Instance.Get<LoginCredentials>(Constants.CredentialsKey);
 
             if (credentials != null)
                 return await Login(credentials.Email, credentials.Password);
@@ -79,14 +79,14 @@ namespace CyveTo.Core.Controllers
             // asking the user.
             if (saveCredentials)
             {
-                await SecureStorageController.Instance.Save("credentials", new LoginCredentials()
+                await SecureStorageController.Instance.Save(Constants.CredentialsKey, new LoginCredentials()
                 {
                     Email = email,
                     Password = password
                 });
             }
 
-            await SecureStorageController.Instance.Save("token", token);
+            await SecureStorageController.Instance.Save(Constants.TokenKey, token);
 
             return true;
         }
@@ -97,8 +97,8 @@ namespace CyveTo.Core.Controllers
         /// </summary>
         public override async Task Logout()
         {
-            await SecureStorageController.Instance.Clear("credentials");
-            await SecureStorageController.Instance.Clear("token");
+            await SecureStorageController.Instance.Clear(Constants.CredentialsKey);
+            await SecureStorageController.Instance.Clear(Constants.TokenKey);
             CurrentAccount.Reset();
             SpecieController.Instance.DeleteAllImages();
             UserController.Instance.DeleteAllImages();
@@ -109,13 +109,13 @@ namespace CyveTo.Core.Controllers
 
         public async Task<bool> UpdateEmail(string email)
         {
-            var credentials = await SecureStorageController.Instance.Get<LoginCredentials>("credentials");
+            var credentials = await SecureStorageController.Instance.Get<LoginCredentials>(Constants.CredentialsKey);
 
             if (credentials == null)
                 return false;
 
             credentials.Email = email;
-            return await SecureStorageController.Instance.Save("credentials", credentials);
+            return await SecureStorageController.Instance.Save(Constants.CredentialsKey, credentials);
         }
 
         /// <summary>

@@ -74,7 +74,7 @@ namespace CyveTo.Core.Controllers
 
         private string GetEncryptionKeyName(string name)
         {
-            return $"{name}_key";
+            return $"{name}{Constants.EncryptionKeySuffix}";
         }
 
         //
