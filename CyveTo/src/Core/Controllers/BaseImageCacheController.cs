@@ -23,14 +23,14 @@ namespace CyveTo.Core.Controllers
         /// </summary>
         protected virtual int MaxCount { get; } = 25;
 
-        private SemaphoreSlim _fethImageSemaphore;
+        private SemaphoreSlim _fetchImageSemaphore;
         public FileController FileController => FileController.Instance;
 
         public BaseImageCacheController()
         {
             // Reads the virtual MaxCount in the base constructor, so subclasses must supply it
             // from an initializer, not their own constructor.
-            _fethImageSemaphore = new SemaphoreSlim(MaxCount, MaxCount);
+            _fetchImageSemaphore = new SemaphoreSlim(MaxCount, MaxCount);
         }
 
         protected abstract IFolder GetFolder();
@@ -43,7 +43,7 @@ namespace CyveTo.Core.Controllers
             {
                 // If WaitAsync throws, finally still releases, which can raise the count above the
                 // start value.
-                await _fethImageSemaphore.WaitAsync();
+                await _fetchImageSemaphore.WaitAsync();
                 //Check if we already have an image in cache
                 var currentImage = Cache.GetItems<TEntityImage>().Where(p => p.EntityId == entity.Id && p.Size == size).FirstOrDefault();
                 if(currentImage != null && !currentImage.IsExpired)
@@ -63,7 +63,7 @@ namespace CyveTo.Core.Controllers
             }
             finally
             {
-                _fethImageSemaphore.Release();
+                _fetchImageSemaphore.Release();
             }
         }
 

@@ -84,7 +84,7 @@ namespace CyveTo.Core.ViewModels.Common
         private List<CarouselItem> _carouselItems;
         private int _carouselActiveIndex;
 
-        private readonly System.Timers.Timer _carrouselTimer;
+        private readonly System.Timers.Timer _carouselTimer;
 
         public MainViewModel()
             : base()
@@ -103,8 +103,8 @@ namespace CyveTo.Core.ViewModels.Common
 
             // The carousel moves on every 5000 ms; the handler is attached once here and the timer
             // is started in Load.
-            _carrouselTimer = new System.Timers.Timer(5000);
-            _carrouselTimer.Elapsed += OnCarousselTimerElapsed;
+            _carouselTimer = new System.Timers.Timer(5000);
+            _carouselTimer.Elapsed += OnCarouselTimerElapsed;
         }
 
         protected override async Task Load()
@@ -123,7 +123,7 @@ namespace CyveTo.Core.ViewModels.Common
 
                 // The timer runs only when there are carousel items to move through.
                 if (HasCarouselItems)
-                    _carrouselTimer.Start();
+                    _carouselTimer.Start();
 
                 await LoadCaptures();
             }
@@ -319,8 +319,8 @@ namespace CyveTo.Core.ViewModels.Common
             {
                 CarouselActiveIndex = CarouselActiveIndex - 1;
 
-                _carrouselTimer.Stop();
-                _carrouselTimer.Start();
+                _carouselTimer.Stop();
+                _carouselTimer.Start();
             }
             else
             {
@@ -336,8 +336,8 @@ namespace CyveTo.Core.ViewModels.Common
             {
                 CarouselActiveIndex = CarouselActiveIndex + 1;
 
-                _carrouselTimer.Stop();
-                _carrouselTimer.Start();
+                _carouselTimer.Stop();
+                _carouselTimer.Start();
             }
             else
             {
@@ -361,7 +361,7 @@ namespace CyveTo.Core.ViewModels.Common
         /// System.Timers raises this on a thread-pool thread every 5000 ms once Load has started
         /// it, so the index change is notified from that thread.
         /// </summary>
-        private void OnCarousselTimerElapsed(object sender, System.Timers.ElapsedEventArgs e)
+        private void OnCarouselTimerElapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
             C_CarouselNext.Execute();
         }
