@@ -256,15 +256,15 @@ namespace CyveTo.Core.Controllers
         private DateTime GetCorrectDateTime(DateTime dateTime)
         {
             var dutch = CultureInfo.CreateSpecificCulture("nl-NL");
-            var dString = dateTime.ToUniversalTime().ToString("dd-MM-yyyy HH:mm:ss", dutch.DateTimeFormat);
-            if (!DateTime.TryParse(dString, dutch.DateTimeFormat, DateTimeStyles.None, out var d))
+            var utcText = dateTime.ToUniversalTime().ToString("dd-MM-yyyy HH:mm:ss", dutch.DateTimeFormat);
+            if (!DateTime.TryParse(utcText, dutch.DateTimeFormat, DateTimeStyles.None, out var parsed))
             {
                 return DateTime.UtcNow;
             }
 
             // The parsed value is already UTC but has Unspecified kind; it is marked UTC, so it is
             // not shifted once more by the device offset.
-            return DateTime.SpecifyKind(d, DateTimeKind.Utc);
+            return DateTime.SpecifyKind(parsed, DateTimeKind.Utc);
         }
     }
 }

@@ -69,13 +69,12 @@ namespace CyveTo.Core.ViewModels.Users
         {
             SearchTerm = obj as string;
             // Only accepted friendships are listed, showing the receiver with an unfollow icon.
-            var friendships = Friendships?.Where( q => q.Relation == RelationType.Accepted ).Select( q =>
+            var users = Friendships?.Where( q => q.Relation == RelationType.Accepted ).Select( q =>
             {
                 q.Receiver.FriendIcon = FriendIcon.UnFollow;
                 return q.Receiver;
             } );
 
-            var users = friendships;
             if ( !string.IsNullOrWhiteSpace( SearchTerm ) )
                 users = users?.Where( q => q.Matches( SearchTerm ) );
 

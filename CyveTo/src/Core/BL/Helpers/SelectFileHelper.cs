@@ -111,22 +111,22 @@ namespace CyveTo.Core.BL.Helpers
         /// With a callback the bytes only go to it and no navigation happens. Async void, so
         /// failures in the profile fetch are not seen by the caller.
         /// </summary>
-        public async void OnFileSelected(MediaInteractionPickedEventArgs obj)
+        public async void OnFileSelected(MediaInteractionPickedEventArgs args)
         {
             if (Callback != null)
             {
-                Callback(obj.Bytes);
+                Callback(args.Bytes);
             }
             else
             {
                 if (CaptureHelper == null)
                 {
-                    CaptureHelper = new CaptureHelper { Image = obj.Bytes, Capture = new Capture() };
+                    CaptureHelper = new CaptureHelper { Image = args.Bytes, Capture = new Capture() };
                     // When the photo has a location, the location step is skipped and the flow
                     // goes straight to species selection.
-                    if (obj.Location != null)
+                    if (args.Location != null)
                     {
-                        CaptureHelper.Location = obj.Location;
+                        CaptureHelper.Location = args.Location;
 
                         User user = await ProfileApiParser.Instance.Get(AccountController.Instance.CurrentAccount.User.Id);
                         // ShareLocation stays false when the profile or its settings are missing.
@@ -145,7 +145,7 @@ namespace CyveTo.Core.BL.Helpers
                 {
                     // With an existing helper only the image is replaced and the user stays on the
                     // current screen.
-                    CaptureHelper.Image = obj.Bytes;
+                    CaptureHelper.Image = args.Bytes;
                 }
             }
         }

@@ -86,10 +86,10 @@ namespace CyveTo.Core.SAL.Requests
 				return string.Empty;
 
 			var parameterString = string.Empty;
-			foreach (var obj in parameters)
+			foreach (var pair in parameters)
 			{
-				string prefix = parameters.First().Key == obj.Key ? "?" : "&";
-				parameterString += prefix + obj.Key + "=" + Uri.EscapeDataString(ValueToString(obj.Value));
+				string prefix = parameters.First().Key == pair.Key ? "?" : "&";
+				parameterString += prefix + pair.Key + "=" + Uri.EscapeDataString(ValueToString(pair.Value));
 			}
 			return parameterString;
 		}

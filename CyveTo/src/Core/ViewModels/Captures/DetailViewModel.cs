@@ -91,17 +91,17 @@ namespace CyveTo.Core.ViewModels.Captures
         {
             // Two parameter forms are accepted: a (capture id, hide back button) tuple, or a bare
             // capture id string. Any other parameter throws.
-            if (Parameter is Tuple<string, bool> id)
+            if (Parameter is Tuple<string, bool> idAndHideBackButton)
             {
-                CaptureId = id.Item1;
+                CaptureId = idAndHideBackButton.Item1;
 
-                ShouldHideBackButton = id.Item2;
+                ShouldHideBackButton = idAndHideBackButton.Item2;
                 return;
             }
 
-            if (Parameter is string item)
+            if (Parameter is string id)
             {
-                CaptureId = item;
+                CaptureId = id;
                 return;
             }
 

@@ -185,8 +185,8 @@ namespace CyveTo.Core.ViewModels.Helpers
             else if (AddSearchTerm)
             {
                 // With an empty term, any custom entry without an id is dropped from the lists.
-                RemoveSearchTermToSpecieList(freshSpecies);
-                RemoveSearchTermToSpecieList(saltSpecies);
+                RemoveSearchTermFromSpecieList(freshSpecies);
+                RemoveSearchTermFromSpecieList(saltSpecies);
             }
 
             FreshSpecies = freshSpecies.ToObservableCollection();
@@ -214,7 +214,7 @@ namespace CyveTo.Core.ViewModels.Helpers
             }
         }
 
-        void RemoveSearchTermToSpecieList(List<Specie> species)
+        void RemoveSearchTermFromSpecieList(List<Specie> species)
         {
             var alternateSpecie = species.FirstOrDefault(q => string.IsNullOrWhiteSpace(q.Id));
 
