@@ -63,7 +63,7 @@ namespace CyveTo.Core
         {
             if ( !date.HasValue ) return string.Empty;
             
-            return date?.DiffForHumans( ) ?? string.Empty; ;
+            return date?.DiffForHumans( ) ?? string.Empty;
         }
 
         public static string ParseAsString( this double value )

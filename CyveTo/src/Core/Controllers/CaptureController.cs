@@ -142,7 +142,7 @@ namespace CyveTo.Core.Controllers
             {
                 // The result of setting the best capture is not checked and does not affect the
                 // response.
-                var bestCapture = await ProfileApiParser.Instance.SetBestCapture(AccountController.Instance.CurrentAccount.User.Id,
+                await ProfileApiParser.Instance.SetBestCapture(AccountController.Instance.CurrentAccount.User.Id,
                     updatedCapture);
             }
 
@@ -163,9 +163,7 @@ namespace CyveTo.Core.Controllers
                 ModificationDateTime = DateTime.UtcNow,
                 FishCatch = new Capture() { Id = capture.Id }
             };
-            var newReaction = await CaptureApiParser.Instance.AddReaction(capture, reaction);
-
-            return newReaction;
+            return await CaptureApiParser.Instance.AddReaction(capture, reaction);
         }
 
 
@@ -181,9 +179,7 @@ namespace CyveTo.Core.Controllers
                 Score = score
             };
 
-            var newRating = await CaptureApiParser.Instance.AddRating(capture, rating);
-
-            return newRating;
+            return await CaptureApiParser.Instance.AddRating(capture, rating);
         }
 
 

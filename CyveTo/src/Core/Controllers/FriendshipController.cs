@@ -23,8 +23,7 @@ namespace CyveTo.Core.Controllers
                 Created = DateTime.Now.ToUniversalTime()
             };
 
-            var result = await FriendshipApiParser.Instance.Store(friendship);
-            return result;
+            return await FriendshipApiParser.Instance.Store(friendship);
         }
 
         /// <summary>
@@ -41,8 +40,7 @@ namespace CyveTo.Core.Controllers
                 Created = friendship.Created
             };
 
-            var result = await FriendshipApiParser.Instance.Remove(newFriendship);
-            return result;
+            return await FriendshipApiParser.Instance.Remove(newFriendship);
         }
     }
 }

@@ -28,8 +28,7 @@ namespace CyveTo.Core.SAL
 				PageSize = pageSize,
 			};
 
-			var result = await GetJson<ListResponse<Capture>>(request);
-			return result;
+			return await GetJson<ListResponse<Capture>>(request);
 		}
 
 		public async Task<ListResponse<Capture>> Capture(int page = 1, int pageSize = 5)
@@ -41,8 +40,7 @@ namespace CyveTo.Core.SAL
 				PageSize = pageSize,
 			};
 
-			var result = await GetJson<ListResponse<Capture>>(request);
-			return result;
+			return await GetJson<ListResponse<Capture>>(request);
 		}
 
 		/// <summary>
@@ -57,8 +55,7 @@ namespace CyveTo.Core.SAL
 				PageSize = pageSize,
 			};
 
-			var result = await GetJson<ListResponse<Picture>>(request);
-			return result;
+			return await GetJson<ListResponse<Picture>>(request);
 		}
 
 		/// <summary>
@@ -76,8 +73,7 @@ namespace CyveTo.Core.SAL
 				} : null
 			};
 
-			var result = await GetJson<Picture>(request);
-			return result;
+			return await GetJson<Picture>(request);
 		}
 
 		/// <summary>
@@ -90,8 +86,7 @@ namespace CyveTo.Core.SAL
 				Endpoint = $"picture/{pictureId}/{width}",
 			};
 
-			var result = await GetJson<Picture>(request);
-			return result;
+			return await GetJson<Picture>(request);
 		}
 
 		public async Task<Statistics> Statistics()
@@ -101,8 +96,7 @@ namespace CyveTo.Core.SAL
 				Endpoint = $"statistics",
 			};
 
-			var result = await GetJson<Statistics>(request);
-			return result;
+			return await GetJson<Statistics>(request);
 		}
 
 		/// <summary>
@@ -117,8 +111,7 @@ namespace CyveTo.Core.SAL
 				UseAuthentication = true,
 			};
 
-			var result = await GetJson<ListResponse<Condition>>(request);
-			return result;
+			return await GetJson<ListResponse<Condition>>(request);
 		}
 	}
 }

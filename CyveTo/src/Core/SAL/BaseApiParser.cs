@@ -54,8 +54,7 @@ namespace CyveTo.Core.SAL
                 if (response == null)
                     return null;
 
-                var result = await response.Content.ReadAsByteArrayAsync();
-                return result;
+                return await response.Content.ReadAsByteArrayAsync();
             }
             catch (Exception ex)
             {
@@ -76,8 +75,7 @@ namespace CyveTo.Core.SAL
                 if (response == null)
                     return null;
 
-                var result = await response.Content.ReadAsStringAsync();
-                return result;
+                return await response.Content.ReadAsStringAsync();
             }
             catch (Exception ex)
             {

@@ -43,8 +43,7 @@ namespace CyveTo.Core.SAL
 				Json = json
 			};
 
-			var response = await PostJson<Capture>(request);
-			return response;
+			return await PostJson<Capture>(request);
 		}
 
 		public async Task<Capture> Update(Capture capture)
@@ -57,8 +56,7 @@ namespace CyveTo.Core.SAL
 				Json = json
 			};
 
-			var response = await PutJson<Capture>(request);
-			return response;
+			return await PutJson<Capture>(request);
 		}
 
 		public async Task<bool> Delete(Capture capture)
@@ -100,8 +98,7 @@ namespace CyveTo.Core.SAL
 				Json = json
 			};
 
-			var response = await PostJson<Reaction>(request);
-			return response;
+			return await PostJson<Reaction>(request);
 		}
 
 		public async Task<Rating> AddRating(Capture capture, Rating rating)
@@ -114,8 +111,7 @@ namespace CyveTo.Core.SAL
 				Json = json
 			};
 
-			var response = await PostJson<Rating>(request);
-			return response;
+			return await PostJson<Rating>(request);
 		}
 	}
 }

@@ -61,8 +61,7 @@ namespace CyveTo.Core.SAL
 				Json = json
 			};
 
-			var response = await PostJson<Friendship>(request);
-			return response;
+			return await PostJson<Friendship>(request);
 		}
 		/// <summary>
 		/// Removal is a PUT of the whole friendship, not a DELETE, so the server reads the new
@@ -78,8 +77,7 @@ namespace CyveTo.Core.SAL
 				Json = json
 			};
 
-			var response = await PutJson<Friendship>(request);
-			return response;
+			return await PutJson<Friendship>(request);
 		}
 	}
 }

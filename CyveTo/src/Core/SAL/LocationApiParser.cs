@@ -20,8 +20,7 @@ namespace CyveTo.Core.SAL
 				Json = json
 			};
 
-			var response = await PostJson<FishLocation>(request);
-			return response;
+			return await PostJson<FishLocation>(request);
 		}
 
 		public async Task<FishLocation> Update(FishLocation location)
@@ -34,8 +33,7 @@ namespace CyveTo.Core.SAL
 				Json = json
 			};
 
-			var response = await PutJson<FishLocation>(request);
-			return response;
+			return await PutJson<FishLocation>(request);
 		}
 	}
 }

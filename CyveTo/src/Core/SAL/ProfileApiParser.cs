@@ -31,8 +31,7 @@ namespace CyveTo.Core.SAL
 			};
 
 			// GET profile/{id}, with the response body deserialized straight into a User.
-			var result = await GetJson<User>(request);
-			return result;
+			return await GetJson<User>(request);
 		}
 
 		/// <summary>
@@ -48,8 +47,7 @@ namespace CyveTo.Core.SAL
 				PageSize = pageSize,
 			};
 
-			var result = await GetJson<ListResponse<Capture>>(request);
-			return result;
+			return await GetJson<ListResponse<Capture>>(request);
 		}
 
 		/// <summary>
@@ -70,8 +68,7 @@ namespace CyveTo.Core.SAL
 				}
 			};
 
-			var result = await GetJson<ListResponse<User>>(request);
-			return result;
+			return await GetJson<ListResponse<User>>(request);
 		}
 
 		/// <summary>

@@ -26,8 +26,7 @@ namespace CyveTo.Core.SAL
 				PageSize = pageSize,
 			};
 
-			var result = await GetJson<ListResponse<Specie>>(request);
-			return result;
+			return await GetJson<ListResponse<Specie>>(request);
 		}
 
 		/// <summary>
@@ -46,8 +45,7 @@ namespace CyveTo.Core.SAL
 				}
 			};
 
-			var result = await GetBytes(request);
-			return result;
+			return await GetBytes(request);
 		}
 	}
 }

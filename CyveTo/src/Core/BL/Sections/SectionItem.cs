@@ -71,7 +71,7 @@ namespace CyveTo.Core.BL.Sections
 			OnTapped = new CyveTo.Core.Commands.Command(p =>
 			{
 				// The cast throws if the dialog passes anything but a DateTime or null.
-				DialogController.RaiseDialog(Zaldenia.Core.Common.Extensions.BaseTranslate("Common_Select_Date"), string.Empty, (object) CustomDialogType.DatePickerDialog, this, new Zaldenia.Core.Commands.DialogCancelCommand { Text = Zaldenia.Core.Common.Extensions.BaseTranslate("Common_Cancel") }, new CyveTo.Core.Commands.Command((q) => { Value = (DateTime?)q; }) { Text = Zaldenia.Core.Common.Extensions.BaseTranslate("Common_Select") });
+				DialogController.RaiseDialog(Zaldenia.Core.Common.Extensions.BaseTranslate("Common_Select_Date"), string.Empty, CustomDialogType.DatePickerDialog, this, new Zaldenia.Core.Commands.DialogCancelCommand { Text = Zaldenia.Core.Common.Extensions.BaseTranslate("Common_Cancel") }, new CyveTo.Core.Commands.Command((q) => { Value = (DateTime?)q; }) { Text = Zaldenia.Core.Common.Extensions.BaseTranslate("Common_Select") });
 			});
 		}
 	}
@@ -85,7 +85,7 @@ namespace CyveTo.Core.BL.Sections
 	        // Same dialog flow as the date picker, but with the time dialog type.
 	        OnTapped = new CyveTo.Core.Commands.Command(p =>
 	        {
-		        DialogController.RaiseDialog(Zaldenia.Core.Common.Extensions.BaseTranslate("Common_Select_Time"), string.Empty, (object) CustomDialogType.TimePickerDialog, this, new Zaldenia.Core.Commands.DialogCancelCommand { Text = Zaldenia.Core.Common.Extensions.BaseTranslate("Common_Cancel") }, new CyveTo.Core.Commands.Command((q) => { Value = (DateTime?)q; }) { Text = Zaldenia.Core.Common.Extensions.BaseTranslate("Common_Select") });
+		        DialogController.RaiseDialog(Zaldenia.Core.Common.Extensions.BaseTranslate("Common_Select_Time"), string.Empty, CustomDialogType.TimePickerDialog, this, new Zaldenia.Core.Commands.DialogCancelCommand { Text = Zaldenia.Core.Common.Extensions.BaseTranslate("Common_Cancel") }, new CyveTo.Core.Commands.Command((q) => { Value = (DateTime?)q; }) { Text = Zaldenia.Core.Common.Extensions.BaseTranslate("Common_Select") });
 	        });
         }
 

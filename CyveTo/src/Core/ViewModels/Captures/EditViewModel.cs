@@ -368,9 +368,7 @@ namespace CyveTo.Core.ViewModels.Captures
 			{
 				const NumberStyles style = NumberStyles.Float | NumberStyles.AllowThousands;
 				var provider = new CultureInfo("en-US");
-                var doubleTryParse = double.TryParse(value?.ToString(), style, provider, out var amount);
-
-                if (doubleTryParse)
+                if (double.TryParse(value?.ToString(), style, provider, out var amount))
                     return amount;
             }
             catch (Exception ex)
