@@ -100,7 +100,7 @@ namespace CyveTo.Core.SAL
 
                     var response = await client.GetAsync(url);
                     // A 406 waits one second and calls Get once more; a second 406 returns null.
-                    if ((int)response.StatusCode == 406 && !retry)
+                    if (response.StatusCode == System.Net.HttpStatusCode.NotAcceptable && !retry)
                     {
                         await Task.Delay(1000);
                         return await Get(request, true);
