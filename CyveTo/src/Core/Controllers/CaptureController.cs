@@ -142,7 +142,7 @@ namespace CyveTo.Core.Controllers
             {
                 // The result of setting the best capture is not checked and does not affect the
                 // response.
-                var bestCapture = await ProfileApiParser.Instance.SetBestCapture(AccountController.Instance.CurrentAccount.User.Id,
+                await ProfileApiParser.Instance.SetBestCapture(AccountController.Instance.CurrentAccount.User.Id,
                     updatedCapture);
             }
 
@@ -163,9 +163,7 @@ namespace CyveTo.Core.Controllers
                 ModificationDateTime = DateTime.UtcNow,
                 FishCatch = new Capture() { Id = capture.Id }
             };
-            var newReaction = await CaptureApiParser.Instance.AddReaction(capture, reaction);
-
-            return newReaction;
+            return await CaptureApiParser.Instance.AddReaction(capture, reaction);
         }
 
 
@@ -181,9 +179,7 @@ namespace CyveTo.Core.Controllers
                 Score = score
             };
 
-            var newRating = await CaptureApiParser.Instance.AddRating(capture, rating);
-
-            return newRating;
+            return await CaptureApiParser.Instance.AddRating(capture, rating);
         }
 
 
@@ -214,7 +210,7 @@ namespace CyveTo.Core.Controllers
 
             // Thumbnails use the 480 size for lists and 320 for profile views, each cached as its
             // own file.
-            return await FetchImage(capture.Pictures.First(), 480);
+            return await FetchImage(capture.Pictures.First(), Constants.CaptureThumbnailSize);
         }
         
         public async Task<bool> FetchProfileThumbnail(Capture capture)
@@ -225,7 +221,7 @@ namespace CyveTo.Core.Controllers
             if (!capture.HasPictures)
                 return false;
 
-            return await FetchImage(capture.Pictures.First(), 320);
+            return await FetchImage(capture.Pictures.First(), Constants.CaptureProfileThumbnailSize);
         }
         public async Task<byte[]> GetImage(Capture capture)
         {
@@ -256,15 +252,15 @@ namespace CyveTo.Core.Controllers
         private DateTime GetCorrectDateTime(DateTime dateTime)
         {
             var dutch = CultureInfo.CreateSpecificCulture("nl-NL");
-            var dString = dateTime.ToUniversalTime().ToString("dd-MM-yyyy HH:mm:ss", dutch.DateTimeFormat);
-            if (!DateTime.TryParse(dString, dutch.DateTimeFormat, DateTimeStyles.None, out var d))
+            var utcText = dateTime.ToUniversalTime().ToString("dd-MM-yyyy HH:mm:ss", dutch.DateTimeFormat);
+            if (!DateTime.TryParse(utcText, dutch.DateTimeFormat, DateTimeStyles.None, out var parsed))
             {
                 return DateTime.UtcNow;
             }
 
             // The parsed value is already UTC but has Unspecified kind; it is marked UTC, so it is
             // not shifted once more by the device offset.
-            return DateTime.SpecifyKind(d, DateTimeKind.Utc);
+            return DateTime.SpecifyKind(parsed, DateTimeKind.Utc);
         }
     }
 }
